@@ -135,6 +135,32 @@ namespace AppUpdateInterface
         }
 
         /// <summary>
+        /// True when the server's version ("-" = none) is higher than the installed one. Missing
+        /// parts count as 0, so "1.1" is newer than "1.0.0.0"; an unreadable installed version
+        /// counts as older.
+        /// </summary>
+        public bool isAppUpdateAvailable()
+        {
+            Version hNewVersion = toVersion(m_hStrNewAppVersion);
+            if (null == hNewVersion)
+            {
+                return false;
+            }
+            Version hCurrentVersion = toVersion(m_hStrCurrentAppVersion);
+            return (null == hCurrentVersion) || (0 < hNewVersion.CompareTo(hCurrentVersion));
+        }
+
+        private static Version toVersion(string f_hStrVersion)
+        {
+            Version hVersion = null;
+            if (string.IsNullOrEmpty(f_hStrVersion) || !Version.TryParse(f_hStrVersion.Trim(), out hVersion))
+            {
+                return null;
+            }
+            return new Version(hVersion.Major, hVersion.Minor, Math.Max(hVersion.Build, 0), Math.Max(hVersion.Revision, 0));
+        }
+
+        /// <summary>
         /// Returns the Current Application Version
         /// </summary>
         /// <returns></returns>

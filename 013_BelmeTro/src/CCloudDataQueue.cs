@@ -130,7 +130,20 @@ public class CCloudDataQueue : IDisposable
         }
     }
 
-    
+    /// <summary>
+    /// Takes the oldest table and its entity off the queue; false when nothing is queued.
+    /// </summary>
+    public bool dequeue(ref CloudTable f_hKey, ref DynamicTableEntity f_hValue)
+    {
+        if ((null == m_hCloudLoggingQueue) || (0 == m_hCloudLoggingQueue.Count))
+        {
+            return false;
+        }
+        f_hKey = (CloudTable)m_hCloudLoggingQueue.Dequeue();
+        f_hValue = m_hDictKeyValue[f_hKey];
+        m_hDictKeyValue.Remove(f_hKey);
+        return true;
+    }
 
     protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool f_boDisposing)
     {

@@ -188,7 +188,7 @@ namespace ZaldaLin
 		
 		#region Default strings
 
-		public static string DEFAULTSTRING_LANGUAGE = CAppLanguages.ENGLISH_LANGUAGE;
+		public static string DEFAULTSTRING_LANGUAGE = SylaZo.CLanguages.ENGLISH_LANGUAGE;
 
 		public static string DEFAULTSTRING_BLUETOOTH_SUPPORT = VALUESTRING_BLUETOOTH_SUPPORT_DISABLED;
 

@@ -246,7 +246,7 @@ namespace MonitorLANVIVO
                     continue;
                 }
 
-                startLANVIVOForForcedUpgrade(CAppStrings.CALL_FORM_BG_APP_FLAG + " " + CAppStrings.LANVIVO_ENABLE_LOGS_FLAG);
+                startLANVIVOForForcedUpgrade(CAppStrings.CALL_FORM_BG_APP_FLAG + " " + CAppStrings.SDFU_ENABLE_LOGS_FLAG);
                 break;
             }
         }
@@ -278,6 +278,7 @@ namespace MonitorLANVIVO
             bool l_boInitialisationComplete = false;
             try
             {
+                m_hLogManager = new CLogManager("MonitorSDFU");
                 CUsbHidImpl l_hUsbHsStack = CUsbHidImpl.getInstance();
 
                 m_hUSBStack = null;
@@ -293,7 +294,7 @@ namespace MonitorLANVIVO
                 l_hSupportedVIDList.Add("0x1395");
                 setSupportedHSVID(l_hSupportedVIDList);
 
-                m_hStrLocalAppData_Fenlanix_FenlanixUpdaer = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + CPeltezaStrings.LANVIVO_UPDATE_INFO_COMMON_FOLDER + CPeltezaStrings.LANVIVO_APP_COMMON_DATA_FOLDER;
+                m_hStrLocalAppData_Fenlanix_FenlanixUpdaer = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + CPeltezaStrings.SDFU_UPDATE_INFO_COMMON_FOLDER + CPeltezaStrings.SDFU_APP_COMMON_DATA_FOLDER;
 
                 //Delete existing forced upgrade xml file - as it is supposed to contain a fresh list
                 string l_hShareForcedUpgradeFolder = m_hStrLocalAppData_Fenlanix_FenlanixUpdaer;
@@ -425,7 +426,7 @@ namespace MonitorLANVIVO
             // The updater is started only when isProcessRunning reports false. The method returns
             // true whether or not a process was launched.
             if  (!isProcessRunning(CAppStrings.BELMETRO_APP_EXE_NAME))
-                Process.Start(l_hUpdaterExe, f_hStrArgument);
+                CProgramLink.start(l_hUpdaterExe, f_hStrArgument);
 
             return true;
         }
@@ -514,7 +515,7 @@ namespace MonitorLANVIVO
         {
             XmlDocument l_hXmlDoc;
             List<string> l_hStrFUReqdModelList = null;
-            string l_hStrConfigXmlFile = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + CPeltezaStrings.LANVIVO_UPDATE_INFO_COMMON_FOLDER + CPeltezaStrings.LANVIVO_APP_COMMON_DATA_FOLDER + CForcedUpgradeElements.FU_XML_FILE_NAME;
+            string l_hStrConfigXmlFile = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + CPeltezaStrings.SDFU_UPDATE_INFO_COMMON_FOLDER + CPeltezaStrings.SDFU_APP_COMMON_DATA_FOLDER + CForcedUpgradeElements.FU_XML_FILE_NAME;
 
             l_hXmlDoc = new XmlDocument();
             // With no resolver, external DTDs and entities are not fetched while loading.
@@ -549,7 +550,7 @@ namespace MonitorLANVIVO
                 string l_hSystemDrivePath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
                 // This file is read from the all-users data folder, while the forced upgrade file
                 // lives in the per-user LocalApplicationData folder.
-                string l_hDeviceUpdateInfoXmlPath = l_hSystemDrivePath + CPeltezaStrings.LANVIVO_UPDATE_INFO_COMMON_FOLDER + CPeltezaStrings.LANVIVO_APP_COMMON_DATA_SUB_FOLDER + CPeltezaStrings.LANVIVO_APP_LOCAL_SERVER_FOLDER + CPeltezaStrings.LANVIVO_APP_LOCAL_SERVER_HEADSETUP_FOLDER + CForcedUpgradeElements.FU_HSU_VERSION_INFO_FILE_NAME;
+                string l_hDeviceUpdateInfoXmlPath = l_hSystemDrivePath + CPeltezaStrings.SDFU_UPDATE_INFO_COMMON_FOLDER + CPeltezaStrings.SDFU_APP_COMMON_DATA_SUB_FOLDER + CPeltezaStrings.SDFU_APP_LOCAL_SERVER_FOLDER + CPeltezaStrings.SDFU_APP_LOCAL_SERVER_HEADSETUP_FOLDER + CForcedUpgradeElements.FU_HSU_VERSION_INFO_FILE_NAME;
                 l_hUpdateInfoXml.Load(l_hDeviceUpdateInfoXmlPath);
 
                 // get required data of device from list
@@ -697,7 +698,7 @@ namespace MonitorLANVIVO
             l_hStrAppConfigs4 = string.Empty;
             l_hStrLanguage = CLanguages.ENGLISH_LANGUAGE;
 
-            getValueFromRegistry(CAppUpdateStrings.LANVIVO_CONFIGS_REGISTRY_KEY_PATH, CAppUpdateStrings.LANVIVO_REGNAME_INSTALLATION_INFORMATION, ref l_hStrAppConfigs4);
+            getValueFromRegistry(CAppUpdateStrings.SDFU_CONFIGS_REGISTRY_KEY_PATH, CAppUpdateStrings.SDFU_REGNAME_INSTALLATION_INFORMATION, ref l_hStrAppConfigs4);
             if (!string.IsNullOrEmpty(l_hStrAppConfigs4))
             {
                 // The first four characters of the registry value are read as a decimal language

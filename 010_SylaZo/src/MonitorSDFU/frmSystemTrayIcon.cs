@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using System.IO;
+using MonitorLANVIVO;
 
 namespace MonitorSDFU
 {

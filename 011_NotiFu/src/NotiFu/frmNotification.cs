@@ -6,7 +6,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Xml;
-using NotiFu.ConfigDefines;
+using Notify_Application.ConfigDefines;
 
 namespace NotiFu
 {
@@ -374,7 +374,7 @@ namespace NotiFu
 				this.sendMessageToProcess("LorneDex", this.m_nStartFU);
 				return;
 			}
-			Process.Start(CConfigDataStrings.BELMETRO_APP_EXE_NAME, "-callFromNotifyApp");
+			CProgramLink.start(CConfigDataStrings.BELMETRO_APP_EXE_NAME, "-callFromNotifyApp");
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]

@@ -136,7 +136,12 @@ namespace SylaZo
         public static string FILE_NAME_PART_UNDERSCORE = "_";
         public static string FILE_NAME_PART_UNDERSCORE_AT_SERVER = "__";
 
-        public static string BELMETRO_APP_EXE_NAME = "LorneDex.exe";
+        /// <summary>
+        /// Process names of the updater and the pop-up, as the tray monitor looks them up; it adds ".exe"
+        /// for the file it starts.
+        /// </summary>
+        public static string BELMETRO_APP_EXE_NAME = "LorneDex";
+        public static string NOTIFY_APP_EXE_NAME = "NotiFu";
 
         public static string HELP_FILE_REL_PATH_STRING = "Docs";
         public static string HELP_FILE_NAME_STRING = "Help.chm";

@@ -675,7 +675,7 @@ namespace BelmeTro
 			if (checkIfLanguageIsValid(f_hStrLanguage))
 				hStrValidLangSource = f_hStrLanguage;
 
-			hStrHelpFilePath = getApplicationExecutablePath() + CAppStrings.HELP_FILE_REL_PATH_STRING + "\\" + CResourceStrings.getLocalizedString("HELP_FILE_NAME_STR", hStrValidLangSource);
+			hStrHelpFilePath = getApplicationExecutablePath() + CAppStrings.HELP_FILE_REL_PATH_STRING + "\\" + CStringTable.getString("HELP_FILE_NAME_STR", hStrValidLangSource);
 
 			return hStrHelpFilePath;
 		}
@@ -893,5 +893,252 @@ namespace BelmeTro
 			f_hStrImagePath = hStrPath;
 		}
 
+		/// <summary>
+		/// Update server address: the enterprise configuration's UpdateURL when it has one, else
+		/// the UpdateURL value the installer wrote under the Configs key. Empty when neither is set.
+		/// </summary>
+		public static string getUpdateURL()
+		{
+			string hStrUpdateURL = string.Empty;
+			CAppConfigData hAppConfigData = CDataManager.getInstance().m_hAppConfigData;
+
+			if ((null != hAppConfigData) && !string.IsNullOrEmpty(hAppConfigData.m_hStrUpdateURL))
+			{
+				return hAppConfigData.m_hStrUpdateURL;
+			}
+			getValueFromRegistry(CAppUpdateStrings.SDFU_CONFIGS_REGISTRY_KEY_PATH, CAppUpdateStrings.PELTEZA_APPLICATION_REGNAME_HSU_UPDATE_URL, ref hStrUpdateURL);
+			return hStrUpdateURL;
+		}
+
+		/// <summary>
+		/// Reads a value of HKLM\f_hStrKeyPath. Returns false, leaving f_hStrValue unchanged, when
+		/// the key or the value is missing or cannot be read.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		public static bool getValueFromRegistry(string f_hStrKeyPath, string f_hStrValueName, ref string f_hStrValue)
+		{
+			string hStrValue = getRegistryValue(RegistryHive.LocalMachine, f_hStrKeyPath, f_hStrValueName);
+			if (null == hStrValue)
+			{
+				return false;
+			}
+			f_hStrValue = hStrValue;
+			return true;
+		}
+
+		/// <summary>
+		/// Returns the value as text, or null when the key or the value is missing or unreadable.
+		/// </summary>
+		public static string getRegistryValue(RegistryHive f_eHive, string f_hStrKeyPath, string f_hStrValueName)
+		{
+			try
+			{
+				using (RegistryKey hBaseKey = RegistryKey.OpenBaseKey(f_eHive, RegistryView.Default))
+				using (RegistryKey hKey = hBaseKey.OpenSubKey(f_hStrKeyPath))
+				{
+					object hValue = (null == hKey) ? null : hKey.GetValue(f_hStrValueName);
+					return (null == hValue) ? null : hValue.ToString();
+				}
+			}
+			catch (Exception)
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// Text of the first element named f_hStrTag in the XML file, else the value of the first
+		/// attribute of that name. Empty when the file, the tag or the attribute is missing or the
+		/// file cannot be read.
+		/// </summary>
+		public static string readConfigFile(string f_hStrFileName, string f_hStrTag)
+		{
+			string hStrValue = string.Empty;
+			if (string.IsNullOrEmpty(f_hStrTag) || !File.Exists(f_hStrFileName))
+			{
+				return hStrValue;
+			}
+			try
+			{
+				XmlDocument hXmlDoc = new XmlDocument();
+				hXmlDoc.XmlResolver = null;
+				hXmlDoc.Load(f_hStrFileName);
+				XmlNodeList hXmlNodeList = hXmlDoc.GetElementsByTagName(f_hStrTag);
+				XmlNode hXmlNode = (0 < hXmlNodeList.Count) ? hXmlNodeList[0] : hXmlDoc.SelectSingleNode("//@" + f_hStrTag);
+				if (null != hXmlNode)
+				{
+					hStrValue = hXmlNode.InnerText.Trim();
+				}
+			}
+			catch (Exception)
+			{
+				hStrValue = string.Empty;
+			}
+			return hStrValue;
+		}
+
+		/// <summary>
+		/// Ends every running process of that name.
+		/// </summary>
+		public static void killProcess(string f_hStrProcessName)
+		{
+			foreach (Process hProcess in Process.GetProcessesByName(f_hStrProcessName))
+			{
+				hProcess.Kill();
+			}
+		}
+
+		/// <summary>
+		/// Deletes the file, read-only or not; a missing file is left alone.
+		/// </summary>
+		public static void deleteThisFile(string f_hStrFileName)
+		{
+			if (File.Exists(f_hStrFileName))
+			{
+				changeFileAttribute(f_hStrFileName, false);
+				File.Delete(f_hStrFileName);
+			}
+		}
+
+		/// <summary>
+		/// The version shown for a headset: the lowest of the versions read from the parts that
+		/// adapter updates (headset and base station for DW, dongle for Capricorn and BTROM,
+		/// headset otherwise), or "-" when none was read.
+		/// </summary>
+		public static string getCurrentHSVersion(Dictionary<string, string> f_hCurrentVersion, FWUAdapter f_eAdapter)
+		{
+			string[] astrKeys = null;
+			string hStrVersion = CPeltezaStrings.FWU_NEXT_HEADSET_CURRENT_VERSION;
+
+			switch (f_eAdapter)
+			{
+				case FWUAdapter.FWU_ADAPTER_DWO:
+					astrKeys = new string[] { CFWUpdateStrings.FWU_HEADSETVERSION, CFWUpdateStrings.FWU_BASESTATIONVERSION };
+					break;
+				case FWUAdapter.FWU_ADAPTER_CAPRICORN:
+				case FWUAdapter.FWU_ADAPTER_BTROM:
+					astrKeys = new string[] { CFWUpdateStrings.FWU_DONGLEVERSION, CFWUpdateStrings.FWU_MODI_DONGLEVERSION };
+					break;
+				default:
+					astrKeys = new string[] { CFWUpdateStrings.FWU_HEADSETVERSION };
+					break;
+			}
+			if (null == f_hCurrentVersion)
+			{
+				return hStrVersion;
+			}
+			foreach (string hStrKey in astrKeys)
+			{
+				if (f_hCurrentVersion.ContainsKey(hStrKey) && !string.IsNullOrEmpty(f_hCurrentVersion[hStrKey]) &&
+					((CPeltezaStrings.FWU_NEXT_HEADSET_CURRENT_VERSION == hStrVersion) || canFWBeUpdated(f_hCurrentVersion[hStrKey], hStrVersion)))
+				{
+					hStrVersion = f_hCurrentVersion[hStrKey];
+				}
+			}
+			return hStrVersion;
+		}
+
+		/// <summary>
+		/// True when the new version is higher than the current one; false when either is "-" or
+		/// not a version.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		public static bool canFWBeUpdated(string f_hStrCurrentVersion, string f_hStrNewVersion)
+		{
+			try
+			{
+				Version hCurrentVersion = convertToVersion(f_hStrCurrentVersion);
+				Version hNewVersion = convertToVersion(f_hStrNewVersion);
+				return (null != hCurrentVersion) && (null != hNewVersion) && (0 > hCurrentVersion.CompareTo(hNewVersion));
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// Finds the model's image downloaded by updateHSImageFile (png, bmp, jpg or jpeg). Returns
+		/// false, leaving f_hStrImagePath unchanged, when there is none.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		public static bool getPathOfHSModelImage(string f_hStrModel, ref string f_hStrImagePath)
+		{
+			if (string.IsNullOrEmpty(f_hStrModel))
+			{
+				return false;
+			}
+			string[] astrExtns = { CAppStrings.PNG_FORMAT_STRING, CAppStrings.BMP_FORMAT_STRING, CAppStrings.JPG_FORMAT_STRING, CAppStrings.JPEG_FORMAT_STRING };
+			foreach (string hStrExtn in astrExtns)
+			{
+				string hStrPath = string.Format("{0}{1}{2}", getImagesDownloadDir(), f_hStrModel, hStrExtn);
+				if (File.Exists(hStrPath))
+				{
+					f_hStrImagePath = hStrPath;
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Adds the models whose product config names the Capricorn adapter.
+		/// </summary>
+		public static void getListOfCapricornDevices(ref List<string> f_hlstDevices)
+		{
+			Dictionary<string, int> hProductAdapterData = new Dictionary<string, int>();
+			updateProductAdapterData(hProductAdapterData);
+			foreach (KeyValuePair<string, int> hEntry in hProductAdapterData)
+			{
+				if ((int)FWUAdapter.FWU_ADAPTER_CAPRICORN == hEntry.Value)
+				{
+					f_hlstDevices.Add(hEntry.Key);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Fills model -> adapter from the FirmwareAdapter of each "&lt;Model&gt;_config.dat" in
+		/// the product configs folder (the default and unknown configs name no model).
+		/// </summary>
+		public static void updateProductAdapterData(Dictionary<string, int> f_hProductAdapterData)
+		{
+			string hStrConfigFolder = getFWUConfigFilesPath();
+			int nAdapter;
+			if (!Directory.Exists(hStrConfigFolder))
+			{
+				return;
+			}
+			foreach (string hStrFile in Directory.GetFiles(hStrConfigFolder, "*" + CPeltezaStrings.FIRMWARE_VALID_CONFIG_FILE_SUFFIX))
+			{
+				string hStrFileName = Path.GetFileName(hStrFile);
+				if ((0 == string.Compare(hStrFileName, CPeltezaStrings.FIRMWARE_DEFAULT_CONFIG_FILE_NAME, true)) ||
+					(0 == string.Compare(hStrFileName, CPeltezaStrings.FIRMWARE_UNKNOWN_CONFIG_FILE_NAME, true)))
+				{
+					continue;
+				}
+				if (int.TryParse(readConfigFile(hStrFile, CFWUpdateStrings.FWU_FIRMWARE_ADAPTER_TYPE), out nAdapter))
+				{
+					f_hProductAdapterData[hStrFileName.Substring(0, hStrFileName.Length - CPeltezaStrings.FIRMWARE_VALID_CONFIG_FILE_SUFFIX.Length)] = nAdapter;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Sets the headset's adapter from its model's product config; unknown models keep theirs.
+		/// </summary>
+		public static void updateFirmwareAdapter(CHeadsetInfo f_hHeadset)
+		{
+			Dictionary<string, int> hProductAdapterData = new Dictionary<string, int>();
+			if ((null == f_hHeadset) || string.IsNullOrEmpty(f_hHeadset.m_hStrModel))
+			{
+				return;
+			}
+			updateProductAdapterData(hProductAdapterData);
+			if (hProductAdapterData.ContainsKey(f_hHeadset.m_hStrModel))
+			{
+				f_hHeadset.setFWUAdapter(hProductAdapterData[f_hHeadset.m_hStrModel]);
+			}
+		}
 	}
 }

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using RalteRia;
 using System.Xml.Serialization;
 using BelmeTro;
-using UpdaterClasses;
 
 namespace BelmeTro
 {
@@ -58,6 +57,188 @@ namespace BelmeTro
                 m_hActiveInstance = new CDataManager();
             }
             return m_hActiveInstance;
+        }
+
+        /// <summary>
+        /// The settings file is PDS\BelmeTro.dat in the configurables folder; nothing is read
+        /// until read is called.
+        /// </summary>
+        private CDataManager()
+        {
+            m_hLogManager = new CLogManager("DataManager");
+            m_hPDSData = new CPDSData();
+            m_hAppConfigData = new CAppConfigData();
+            m_hStrFilePath = string.Format("{0}\\{1}", CCommonUtilities.getPDSFolder(), SylaZo.CAppStrings.PDSFILENAME);
+            m_boNewPDSCreated = false;
+            m_boValuesRead = false;
+        }
+
+        /// <summary>
+        /// Fills m_hPDSData from the settings file. A missing file, or one lacking any of the
+        /// checked values, is written anew (from the defaults and the install configuration);
+        /// then newer options from sdfu_fu_options.xml are merged in and read.
+        /// </summary>
+        public void read()
+        {
+            if (!File.Exists(m_hStrFilePath) || !checkIfAllValuesRead(readPDSFile()))
+            {
+                logMessage("BelmeTro::CDataManager::read", "Writing a new settings file " + m_hStrFilePath);
+                Directory.CreateDirectory(CCommonUtilities.getPDSFolder());
+                createDefaultXmlFile();
+                readPDSFile();
+            }
+            if (modifyPDSFileAccordingToFUOptions())
+            {
+                readPDSFile();
+            }
+            m_boValuesRead = true;
+        }
+
+        public void write(string f_hStrXMLTag, bool f_boValue)
+        {
+            write(f_hStrXMLTag, Convert.ToString(f_boValue));
+        }
+
+        /// <summary>
+        /// Sets the element's text in the settings file, adding the element under the root when it
+        /// is missing; the file is created first if it does not exist.
+        /// </summary>
+        public void write(string f_hStrXMLTag, string f_hStrValue)
+        {
+            lock (this)
+            {
+                try
+                {
+                    if (!File.Exists(m_hStrFilePath))
+                    {
+                        read();
+                    }
+                    XmlDocument hXmlDoc = new XmlDocument();
+                    hXmlDoc.XmlResolver = null;
+                    hXmlDoc.Load(m_hStrFilePath);
+                    XmlNodeList hXmlNodeList = hXmlDoc.DocumentElement.GetElementsByTagName(f_hStrXMLTag);
+                    XmlNode hXmlNode = (0 < hXmlNodeList.Count) ? hXmlNodeList[0] : hXmlDoc.DocumentElement.AppendChild(hXmlDoc.CreateElement(f_hStrXMLTag));
+                    hXmlNode.InnerText = f_hStrValue;
+                    hXmlDoc.Save(m_hStrFilePath);
+                }
+                catch (Exception hException)
+                {
+                    logMessage("BelmeTro::CDataManager::write", "Writing " + f_hStrXMLTag + " failed: " + hException.Message);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reads every known element of the settings file into m_hPDSData and returns the
+        /// upper-cased names of those read (checkIfAllValuesRead's form); an unreadable file gives
+        /// an empty list.
+        /// </summary>
+        private List<string> readPDSFile()
+        {
+            List<string> hlstValuesRead = new List<string>();
+            CPDSData hPDSData = m_hPDSData;
+            int nValue;
+            try
+            {
+                XmlDocument hXmlDoc = new XmlDocument();
+                hXmlDoc.XmlResolver = null;
+                hXmlDoc.Load(m_hStrFilePath);
+                foreach (XmlNode hXmlNode in hXmlDoc.DocumentElement.ChildNodes)
+                {
+                    string hStrTag = hXmlNode.Name;
+                    string hStrValue = hXmlNode.InnerText.Trim();
+                    bool boRead = (XmlNodeType.Element == hXmlNode.NodeType);
+                    int.TryParse(hStrValue, out nValue);
+                    if (hStrTag == SylaZo.CPDSDataStrings.XMLTAG_START_UP_OPTION)
+                    {
+                        hPDSData.m_boAppLaunchAtStartup = (0 == string.Compare(hStrValue, "true", true));
+                    }
+                    else if (hStrTag == SylaZo.CPDSDataStrings.XMLTAG_LANGUAGE_USED)
+                    {
+                        boRead = CCommonUtilities.checkIfLanguageIsValid(hStrValue);
+                        hPDSData.m_hStrLanguage = boRead ? hStrValue : SylaZo.CPDSDataStrings.DEFAULTSTRING_LANGUAGE;
+                    }
+                    else if (hStrTag == SylaZo.CPDSDataStrings.XMLTAG_UPDATE_DOWNLOAD_TIMEOUT)
+                    {
+                        boRead = (0 < nValue);
+                        hPDSData.m_nDownloadTimeout = boRead ? nValue * 60 * 1000 : hPDSData.m_nDownloadTimeout;
+                    }
+                    else if (hStrTag == SylaZo.CPDSDataStrings.XMLTAG_SHOW_FWU_MODE_SELECTION_OPTIONS)
+                    {
+                        hPDSData.m_boDisplayFWUModeOptions = (hStrValue == SylaZo.CPDSDataStrings.VALUESTRING_DISPLAY_FWU_MODE_OPTIONS);
+                    }
+                    else if (hStrTag == SylaZo.CPDSDataStrings.XMLTAG_SHOW_FWU_MODE_SELECTION_OPTIONS_RD)
+                    {
+                        hPDSData.m_boRDMode = (0 == string.Compare(hStrValue, "true", true));
+                    }
+                    else if (hStrTag == SylaZo.CPDSDataStrings.XMLTAG_ALLOW_TECHNICAL_DOWNGRADE)
+                    {
+                        hPDSData.m_boAllowTechnicalDowngrade = (hStrValue == SylaZo.CPDSDataStrings.VALUESTRING_ALLOW_DOWNGRADE);
+                    }
+                    else if (hStrTag == SylaZo.CPDSDataStrings.XMLTAG_SUPPORTED_HS_VID)
+                    {
+                        hPDSData.m_hlstStrVIDSupportedHS.Clear();
+                        foreach (XmlNode hXmlVID in hXmlNode.SelectNodes(SylaZo.CPDSDataStrings.XMLTAG_HS_VID_SUB_NODE))
+                        {
+                            hPDSData.m_hlstStrVIDSupportedHS.Add(hXmlVID.InnerText.Trim());
+                        }
+                    }
+                    else if (hStrTag == SylaZo.CPDSDataStrings.XMLTAG_TIMEOUT_FWBINDOWNLOAD_DWO)
+                    {
+                        hPDSData.m_nTimeout_FWBinDownload_DWO = nValue;
+                    }
+                    else if (hStrTag == SylaZo.CPDSDataStrings.XMLTAG_TIMEOUT_FWBINDOWNLOAD_CAPRICORN)
+                    {
+                        hPDSData.m_nTimeout_FWBinDownload_Capricorn = nValue;
+                    }
+                    else if (hStrTag == SylaZo.CPDSDataStrings.XMLTAG_TIMEOUT_FWBINDOWNLOAD_CONEXANT)
+                    {
+                        hPDSData.m_nTimeout_FWBinDownload_Conexant = nValue;
+                    }
+                    else if (hStrTag == SylaZo.CPDSDataStrings.XMLTAG_TIMEOUT_FWBINDOWNLOAD_RIO3)
+                    {
+                        hPDSData.m_nTimeout_FWBinDownload_Rio3 = nValue;
+                    }
+                    else if (hStrTag == SylaZo.CPDSDataStrings.XMLTAG_TIMEOUT_FWUPGRADE_DWO)
+                    {
+                        hPDSData.m_nTimeOut_FWUpgrade_DWO = nValue;
+                    }
+                    else if (hStrTag == SylaZo.CPDSDataStrings.XMLTAG_TIMEOUT_FWUPGRADE_CAPRICORN)
+                    {
+                        hPDSData.m_nTimeOut_FWUpgrade_Capricorn = nValue;
+                    }
+                    else if (hStrTag == SylaZo.CPDSDataStrings.XMLTAG_TIMEOUT_FWUPGRADE_CONEXANT)
+                    {
+                        hPDSData.m_nTimeOut_FWUpgrade_Conexant = nValue;
+                    }
+                    else if (hStrTag == SylaZo.CPDSDataStrings.XMLTAG_TIMEOUT_FWUPGRADE_RIO3)
+                    {
+                        hPDSData.m_nTimeOut_FWUpgrade_Rio3 = nValue;
+                    }
+                    else if (hStrTag == SylaZo.CPDSDataStrings.XMLTAG_TIMEOUT_READ_DWO_FW_VERSION_AFTER_THIS_TIME)
+                    {
+                        hPDSData.m_nTimeout_Read_DWO_FWVersion = nValue;
+                        hPDSData.m_nTimeout_Read_DWO_FW_Version_After_This_Time = nValue;
+                    }
+                    else if (hStrTag == SylaZo.CPDSDataStrings.XMLTAG_PDS_FILE_VERSION)
+                    {
+                        hPDSData.m_hStrPDSFileVersion = hStrValue;
+                    }
+                    else if (hStrTag == SylaZo.CPDSDataStrings.XMLTAG_LOG_REPORTS_IN_CLOUD)
+                    {
+                        hPDSData.m_boLogReportsInCloud = (0 == string.Compare(hStrValue, "yes", true)) || (0 == string.Compare(hStrValue, "true", true));
+                    }
+                    if (boRead)
+                    {
+                        hlstValuesRead.Add(hStrTag.ToUpper());
+                    }
+                }
+            }
+            catch (Exception hException)
+            {
+                logMessage("BelmeTro::CDataManager::readPDSFile", "Exception: " + hException.Message);
+            }
+            return hlstValuesRead;
         }
 
         /// <summary>

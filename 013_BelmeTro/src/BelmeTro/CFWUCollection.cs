@@ -8,7 +8,6 @@ namespace BelmeTro
 {
     using WelbeBex;
     using TortaDex;
-    using PeltezaCommonDefinitions;
     using FWUModule;
     using RalteRia;
     using NorreTro;
@@ -541,6 +540,128 @@ namespace BelmeTro
         {
             Dictionary<string, int> hRetVal = this.m_hProductAdapterData;
             return hRetVal;
+        }
+
+        /// <summary>
+        /// The adapter that the model's product config names, or NOT_SET for a model without one.
+        /// </summary>
+        public FWUAdapter getProductAdapter(string f_hStrModelName)
+        {
+            FWUAdapter eAdapter = FWUAdapter.NOT_SET;
+            if (!string.IsNullOrEmpty(f_hStrModelName) && this.m_hProductAdapterData.ContainsKey(f_hStrModelName.Trim()))
+            {
+                eAdapter = (FWUAdapter)this.m_hProductAdapterData[f_hStrModelName.Trim()];
+            }
+            return eAdapter;
+        }
+
+        /// <summary>
+        /// The version class follows the model's adapter: DW gives CDWOVersionInfo, Capricorn
+        /// CCSRVersionInfo, Boston (USB-CX) CBostonVersionInfo and BTROM CBTROMVersionInfo. A model
+        /// of no known adapter gives null. The object is not added to the collection here.
+        /// </summary>
+        private IFWUVersionInfo createFWVersionObject(string f_hStrModelName, string f_hStrFWU_URL)
+        {
+            IFWUVersionInfo hFWUVersionInfo = null;
+            FWUAdapter eAdapter = this.getProductAdapter(f_hStrModelName);
+
+            if (FWUAdapter.FWU_ADAPTER_DRAGON == eAdapter)
+            {
+                hFWUVersionInfo = new CDWOVersionInfo(this.m_hLogManager);
+            }
+            else if (FWUAdapter.FWU_ADAPTER_CAPRICORN == eAdapter)
+            {
+                hFWUVersionInfo = new CCSRVersionInfo(this.m_hLogManager);
+            }
+            else if (FWUAdapter.FWU_ADAPTER_BOSTON == eAdapter)
+            {
+                hFWUVersionInfo = new CBostonVersionInfo(this.m_hLogManager);
+            }
+            else if (FWUAdapter.FWU_ADAPTER_BTROM == eAdapter)
+            {
+                hFWUVersionInfo = new CBTROMVersionInfo(this.m_hLogManager);
+            }
+            else
+            {
+                this.writeToLog("BelmeTro::CFWUCollection::createFWVersionObject", "No adapter known for model : " + f_hStrModelName);
+                return null;
+            }
+            hFWUVersionInfo.setModelName(f_hStrModelName);
+            hFWUVersionInfo.setFWU_URL(f_hStrFWU_URL);
+            return hFWUVersionInfo;
+        }
+
+        /// <summary>
+        /// Like createFWVersionObject, and the new object takes the place of the model's earlier
+        /// entry in the collection, as the update index has been read again.
+        /// </summary>
+        private IFWUVersionInfo createFirmwareVersionObject(string f_hStrModelName, string f_hStrFWU_URL)
+        {
+            IFWUVersionInfo hFWUVersionInfo = this.createFWVersionObject(f_hStrModelName, f_hStrFWU_URL);
+            if (null != hFWUVersionInfo)
+            {
+                this.InnerList.Remove(this.getThisHSModelInfo(f_hStrModelName));
+                this.InnerList.Add(hFWUVersionInfo);
+            }
+            return hFWUVersionInfo;
+        }
+
+        /// <summary>
+        /// The versions that follow the model element in a version file, keyed by component.
+        /// </summary>
+        private Dictionary<string, string> readVersionInfo(XmlTextReader f_hXmlReader, string f_hStrModelName)
+        {
+            this.writeToLog("BelmeTro::CFWUCollection::readVersionInfo", "Model : " + f_hStrModelName);
+            return CLorneDexeUtilities.readNewVersionInfo(f_hXmlReader, null, CFWUpdateStrings.FWU_HEADSETVERSION,
+                CFWUpdateStrings.FWU_BASESTATIONVERSION, CFWUpdateStrings.FWU_DONGLEVERSION, CFWUpdateStrings.FWU_MODI_DONGLEVERSION);
+        }
+
+        /// <summary>
+        /// For each model in the collection: a product config missing locally is asked for at the
+        /// model's firmware URL. One older than the model's HeadsetConfig entry in the DFU files
+        /// list is downloaded again into the config download folder, under the local file name;
+        /// the updater copies it into place when the download is done.
+        /// </summary>
+        public void checkAndUpdateConfigFiles()
+        {
+            string hStrModel = null;
+            string hStrLocalConfigFile = null;
+            Version hLocalVersion = null;
+            CFWUFileInformation hServerConfigInfo = null;
+            IDictionary<string, string> hlstFiles = null;
+
+            if (null == this.m_hEventListener)
+            {
+                return;
+            }
+            this.m_hFWUFiles = CDownloadDFUFiles.getInstance(this.m_hLogManager);
+            foreach (CFWUFileInformation hConfigFileInfo in this.getConfigDatFileInformation())
+            {
+                hStrModel = hConfigFileInfo.getExtraInformation();
+                hStrLocalConfigFile = CCommonUtilities.getHeadsetConfigFile(hStrModel);
+                if (!System.IO.File.Exists(hStrLocalConfigFile))
+                {
+                    this.writeToLog("BelmeTro::CFWUCollection::checkAndUpdateConfigFiles", "Config file missing for : " + hStrModel);
+                    this.m_hEventListener.downloadConfigForThisHSModel(hStrModel, hConfigFileInfo.getDownloadURL());
+                    continue;
+                }
+                hServerConfigInfo = this.m_hFWUFiles.getInfoOfThisFileType(DownloadFileType.CONFIG_FILES, hStrModel);
+                if (null == hServerConfigInfo)
+                {
+                    continue;
+                }
+                hLocalVersion = CCommonUtilities.convertToVersion(CCommonUtilities.readConfigFile(hStrLocalConfigFile, CFWUpdateStrings.FWU_ELEMENT_CONFIG_FILE_VERSION));
+                if ((null == hLocalVersion) || (0 > hLocalVersion.CompareTo(hServerConfigInfo.getFileVersion())))
+                {
+                    this.writeToLog("BelmeTro::CFWUCollection::checkAndUpdateConfigFiles", "Newer config file for : " + hStrModel);
+                    hlstFiles = new Dictionary<string, string>();
+                    foreach (string hStrFile in hServerConfigInfo.getDownloadFileList())
+                    {
+                        hlstFiles.Add(hStrFile, string.Format("{0}\\{1}", CLorneDexeUtilities.getConfigFileDownloadPath(), System.IO.Path.GetFileName(hStrLocalConfigFile)));
+                    }
+                    this.m_hEventListener.downloadFilesForFWU(DownloadFileType.CONFIG_FILES, hlstFiles);
+                }
+            }
         }
 
         /// <summary>

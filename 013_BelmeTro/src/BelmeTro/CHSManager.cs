@@ -5,6 +5,7 @@ using RenneNex;
 using HSStackInterface;
 using RalteRia;
 using PeltezaUsbHidAdapterImpl;
+using PelteZaHSDefines;
 
 namespace BelmeTro
 {
@@ -245,6 +246,31 @@ namespace BelmeTro
             }
             return true;
 
+        }
+
+        /// <summary>
+        /// The stack reports a headset (CHeadsetInfo) that arrived or was removed; the list follows
+        /// and the event is passed on to the listener.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool handleHSEvents(HSEvents f_eHSEvent, object f_hObjHeadset)
+        {
+            CHeadsetInfo hHS = (CHeadsetInfo)f_hObjHeadset;
+            if (null == m_hlstUSBHS)
+            {
+                return false;
+            }
+            writeToLog("HS event " + f_eHSEvent + " " + hHS.m_hStrUSBHSPath);
+            removeHeadsetAtThisPath(hHS.m_hStrUSBHSPath);
+            if (HSEvents.HS_DEVICE_ARRIVED == f_eHSEvent)
+            {
+                addHeadsetToList(hHS);
+            }
+            if (null != m_hHSEventListener)
+            {
+                return m_hHSEventListener.handleHSEvents(f_eHSEvent, f_hObjHeadset);
+            }
+            return true;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]

@@ -44,6 +44,34 @@ namespace BelmeTro
         }
 
         /// <summary>
+        /// The values used until the settings file is read and written into a new one. The download
+        /// timeout is kept in milliseconds, the other timeouts as the settings file gives them.
+        /// </summary>
+        public void assignDefaultValues()
+        {
+            m_hStrLanguage = SylaZo.CPDSDataStrings.DEFAULTSTRING_LANGUAGE;
+            m_boAppLaunchAtStartup = Convert.ToBoolean(SylaZo.CPDSDataStrings.DEFAULTSTRING_STARTUP_OPTION);
+            m_boDisplayFWUModeOptions = (SylaZo.CPDSDataStrings.VALUESTRING_DISPLAY_FWU_MODE_OPTIONS == SylaZo.CPDSDataStrings.DEFAULTSTRING_FWU_MODE_DISPLAY);
+            m_boAllowTechnicalDowngrade = (SylaZo.CPDSDataStrings.VALUESTRING_ALLOW_DOWNGRADE == SylaZo.CPDSDataStrings.DEFAULTSTRING_TECHNICAL_DOWNGRADE);
+            m_nDownloadTimeout = Convert.ToInt32(SylaZo.CPDSDataStrings.DEFAULTSTRING_UPDATE_DOWNLOAD_TIMEOUT) * 60 * 1000;
+            m_hlstStrVIDSupportedHS.Clear();
+            m_hlstStrVIDSupportedHS.Add(SylaZo.CPDSDataStrings.VALUESTRING_PELTEZA_HS_VID);
+            m_boRDMode = Convert.ToBoolean(SylaZo.CPDSDataStrings.DEFAULTSTRING_RD_OPTION);
+            m_nTimeout_Read_DWO_FWVersion = Convert.ToInt32(SylaZo.CPDSDataStrings.DEFAULTVALUE_TIMEOUT_READ_DWO_FW_Version);
+            m_nTimeout_FWBinDownload_DWO = Convert.ToInt32(SylaZo.CPDSDataStrings.DEFAULTVALUE_TIMEOUT_FWBINDOWNLOAD_DWO);
+            m_nTimeout_FWBinDownload_Capricorn = Convert.ToInt32(SylaZo.CPDSDataStrings.DEFAULTVALUE_TIMEOUT_FWBINDOWNLOAD_CAPRICORN);
+            m_nTimeout_FWBinDownload_Conexant = Convert.ToInt32(SylaZo.CPDSDataStrings.DEFAULTVALUE_TIMEOUT_FWBINDOWNLOAD_CONEXANT);
+            m_nTimeout_FWBinDownload_Rio3 = Convert.ToInt32(SylaZo.CPDSDataStrings.DEFAULTVALUE_TIMEOUT_FWBINDOWNLOAD_RIO3);
+            m_nTimeOut_FWUpgrade_DWO = Convert.ToInt32(SylaZo.CPDSDataStrings.DEFAULTVALUE_TIMEOUT_FWUPGRADE_DWO);
+            m_nTimeOut_FWUpgrade_Capricorn = Convert.ToInt32(SylaZo.CPDSDataStrings.DEFAULTVALUE_TIMEOUT_FWUPGRADE_CAPRICORN);
+            m_nTimeOut_FWUpgrade_Conexant = Convert.ToInt32(SylaZo.CPDSDataStrings.DEFAULTVALUE_TIMEOUT_FWUPGRADE_CONEXANT);
+            m_nTimeOut_FWUpgrade_Rio3 = Convert.ToInt32(SylaZo.CPDSDataStrings.DEFAULTVALUE_TIMEOUT_FWUPGRADE_RIO3);
+            m_nTimeout_Read_DWO_FW_Version_After_This_Time = Convert.ToInt32(SylaZo.CPDSDataStrings.DEFAULTVALUE_TIMEOUT_Read_DWO_FW_Version_After_This_Time);
+            m_hStrPDSFileVersion = string.Empty;
+            m_boLogReportsInCloud = (0 == string.Compare("yes", SylaZo.CPDSDataStrings.DEFAULT_VALUE_LOG_REPORTS_IN_CLOUD, true));
+        }
+
+        /// <summary>
         /// Only the language reference is cleared. The VID list and the value fields keep their
         /// contents after Dispose.
         /// </summary>
@@ -167,6 +195,25 @@ namespace BelmeTro
             m_boConfigSet = false;
             m_boValuesRead = false;
         }
+        /// <summary>
+        /// Reads the enterprise installation options (EnterpriseInstall\DeviceUpdateOptions.xml
+        /// under the common application data folder): update URL, installation language and FWU
+        /// mode options. A missing file leaves the defaults and m_boConfigSet false.
+        /// </summary>
+        public void readConfigFile()
+        {
+            string hStrFilePath = CCommonUtilities.getAppConfigurationFilePath() + TortaDex.CPeltezaStrings.SDFU_CONFIGURATION_FILE_NAME;
+            if (System.IO.File.Exists(hStrFilePath))
+            {
+                m_hStrUpdateURL = CCommonUtilities.readConfigFile(hStrFilePath, ZalveLin.CFeatureStrings.FEATURE_STRING_UPDATE_URL);
+                m_hStrInstallnLang = CCommonUtilities.readConfigFile(hStrFilePath, ZalveLin.CFeatureStrings.FEATURE_STRING_LANGUAGE);
+                m_boDisplayFWUModeOptions = (0 == string.Compare(ZalveLin.CFeatureStrings.FEATURE_STRING_SUPPORTED,
+                    CCommonUtilities.readConfigFile(hStrFilePath, ZalveLin.CFeatureStrings.FEATURE_STRING_DISPLAY_FWU_MODE_OPTIONS), true));
+                m_boConfigSet = true;
+            }
+            m_boValuesRead = true;
+        }
+
         /// <summary>
         /// After Dispose both strings are null, not empty, so a reader that expects the empty
         /// values set by the constructor would see null.

@@ -7,25 +7,16 @@ using System.Windows.Forms;
 using System.ServiceProcess;
 using System.Diagnostics;
 using Microsoft.Win32;
-using UDILVersionChecker;
 using SylaZo;
 using NorreTro;
 using WelbeBex;
 using TortaDex;
-using PowerManager;
 using FWUInterface;
 using FWUModule;
-using PeltezaChipID;
 using RalteRia;
-using HSAccess;
 using RenneNex;
-using PeltezaAppQueue;
-using AppRestart;
 using NordeTra;
-using GatewayConfiguration;
-using FWUModule.DigitalWaveWrapper;
-using PELTEZA_Register_Offsets;
-using HSParser;
+using EFWUAdepters = NorreTro.FWUAdapter;
 
 namespace BelmeTro
 {

@@ -2,33 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.CompilerServices;
-using DWAdapter;
 using RenneNex;
-using BelmeTro.WelbeBex;
-using BelmeTro.BelmeTroDefines;
 using System.Threading;
-using UpdaterClasses;
 using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using AppUpdateInterface;
-using Capricorn;
-using FileUpdaterInterface;
 using FWUInterface;
-using HIDInterface;
-using HSInterface;
 using NordeTra;
 using RalteRia;
-using PeltezaParser;
 using BelmeTro;
-using BelmeTro.BelmeTroForms;
 using NorreTro;
-using PeltezaOTAPackageParser;
 using FWUModule;
+using WelbeBex;
 using System.Security.Cryptography;
-using PeltezaCommonUtilities;
-using PeltezaServiceManager;
-using PeltezaSDFUDataManager;
 using Microsoft.WindowsAzure.Storage.Table;
 using System.ServiceProcess;
 
@@ -134,7 +121,7 @@ namespace BelmeTro
 				this.m_boManualStart = true;
 				if (flag2 == this.m_boIsReconnectAfterUpgradeRequired && (this.m_hlstHSList.Count > 0)) 
 				{
-					this.getUIManager().showMessageBox((BelmeTro.BelmeTroDefines.SylaZo.AppMessages)SylaZo.AppMessages.DFU_REVCOVERY_REBOOT_INFO_MSG, (BelmeTro.BelmeTroDefines.SylaZo.MessageBoxType)SylaZo.MessageBoxType.MSGBOX_INFO, SylaZo.MessageBoxButton.MSGBOX_OK);
+					this.getUIManager().showMessageBox(SylaZo.AppMessages.DFU_REVCOVERY_REBOOT_INFO_MSG, SylaZo.MessageBoxType.MSGBOX_INFO, SylaZo.MessageBoxButton.MSGBOX_OK);
 				}
 
                 // Result entries are disposed when they implement IDisposable. Both lists are then
@@ -226,7 +213,7 @@ namespace BelmeTro
                 }
                 else
                 {
-                    this.getUIManager().showMessageBox((BelmeTro.BelmeTroDefines.SylaZo.AppMessages)BelmeTroDefines.SylaZo.AppMessages.DFU_SINGLE_RIO3_DEVICE_CAN_BE_USED, (BelmeTro.BelmeTroDefines.SylaZo.MessageBoxType)SylaZo.MessageBoxType.MSGBOX_INFO, SylaZo.MessageBoxButton.MSGBOX_OK);
+                    this.getUIManager().showMessageBox(SylaZo.AppMessages.DFU_SINGLE_RIO3_DEVICE_CAN_BE_USED, SylaZo.MessageBoxType.MSGBOX_INFO, SylaZo.MessageBoxButton.MSGBOX_OK);
                     flag = false;
                 }
             }
@@ -604,7 +591,7 @@ namespace BelmeTro
 			if (flag)
 			{
 				this.writeToLog("BelmeTro::CSDFUCore::showNewDeviceDetectedMessage", Convert.ToString(this.m_boNoNewtworkConnectivity));
-				this.getUIManager().showMessageBox((BelmeTro.BelmeTroDefines.SylaZo.AppMessages)SylaZo.AppMessages.DFU_NEW_DEVICE_PLUGGED, (BelmeTro.BelmeTroDefines.SylaZo.MessageBoxType)SylaZo.MessageBoxType.MSGBOX_CONFIRM, SylaZo.MessageBoxButton.MSGBOX_OK);
+				this.getUIManager().showMessageBox(SylaZo.AppMessages.DFU_NEW_DEVICE_PLUGGED, SylaZo.MessageBoxType.MSGBOX_CONFIRM, SylaZo.MessageBoxButton.MSGBOX_OK);
 			}
 			this.writeToLog("BelmeTro::CSDFUCore::showNewDeviceDetectedMessage", "END");
 		}

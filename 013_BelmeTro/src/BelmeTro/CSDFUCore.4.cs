@@ -1,5 +1,4 @@
 using FWUModule;
-using HSStateChangeManager;
 using Microsoft.Win32;
 using NordeTra;
 using BelmeTro;

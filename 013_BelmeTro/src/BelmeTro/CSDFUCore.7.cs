@@ -5,12 +5,10 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Xml;
 
-using LogManager;
 using AppUpdateInterface;
 using SylaZo;
 using WelbeBex;
 using NorreTro;
-using PelteZaParserWrapper;
 using NordeTra;
 using RenneNex;
 using TortaDex;

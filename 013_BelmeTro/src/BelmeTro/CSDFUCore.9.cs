@@ -1,7 +1,5 @@
 namespace BelmeTro
 {
-    using ATRom;
-    using PeltezaDFUEngineAdapter;
     using RenneNex;
     using System;
     using System.Collections.Generic;

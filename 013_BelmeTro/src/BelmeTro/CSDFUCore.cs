@@ -9,8 +9,6 @@ using System.Collections;
 using System.Threading;
 using TortaDex;
 using NordeTra;
-using LorneDexeServiceInterface;
-using PeltezaCapricornAdapter;
 using RalteRia;
 using System.Security.Cryptography;
 using Microsoft.WindowsAzure;
@@ -381,7 +379,7 @@ namespace BelmeTro
             
             if (!m_boApplnUpdating)
             {
-                m_hServiceManager.executeCommand((uint)SylaZo.StatusChangeType.INFORM_SERVICE_TO_DELETE_FOLDERS);
+                m_hServiceManager.executeCommand((int)SylaZo.StatusChangeType.INFORM_SERVICE_TO_DELETE_FOLDERS);
             }
         }
 
@@ -486,6 +484,7 @@ namespace BelmeTro
 
                 m_boStartCloudLoggingThreadAfterUpgrade = false;
                 m_nCurrentStepNum = 0;
+                m_boCloudLoggingInProgress = false;
             }
             writeToLog("BelmeTro::CSDFUCore::insertAzureTableData", "End");
         }
@@ -495,7 +494,12 @@ namespace BelmeTro
             writeToLog("BelmeTro::CSDFUCore::setAzureTablePropertiesForCloudReports", "Start");
 
             m_hStrAzureTableStorageConnectionString = SylaZo.CAppStrings.STORAGE_CONNECTION_STRING;
-            m_hCloudStorageAccount = CloudStorageAccount.Parse(m_hStrAzureTableStorageConnectionString);
+            // a setting may point the report at another account, e.g. "UseDevelopmentStorage=true" for Azurite on 127.0.0.1
+            if (!String.IsNullOrEmpty(Environment.GetEnvironmentVariable("SDFU_STORAGE_CONNECTION_STRING")))
+            {
+                m_hStrAzureTableStorageConnectionString = Environment.GetEnvironmentVariable("SDFU_STORAGE_CONNECTION_STRING");
+            }
+            CloudStorageAccount.TryParse(m_hStrAzureTableStorageConnectionString, out m_hCloudStorageAccount);
             if (null != m_hCloudStorageAccount)
             {
                 m_hTableClient = m_hCloudStorageAccount.CreateCloudTableClient();

@@ -1,7 +1,5 @@
 using AppUpdateInterface;
-using DWAdapters;
 using RenneNex;
-using PeltezaInterfaces;
 using RalteRia;
 using PeltezaParserWrapper;
 using SylaZo;
@@ -568,12 +566,12 @@ namespace BelmeTro
             Exception ex = null;
             Exception exThrow = null;
             writeToLog("CSDFUUIMgr::startUpgrade()", "Start");
-            m_hListenerObj.setUpgradeCancelButtonStatus(f_bEnable: false);
+            m_hListenerObj.setUpgradeCancelButtonStatus(f_boStatus: false);
             if (null != m_hUpdateStatusWindow)
             {
                 return;
             }
-            m_hListenerObj.setUndockedStatusOfDWOHeadset(f_boDWUndockStatus: false);
+            m_hListenerObj.setUndockedStatusOfDWOHeadset(f_boDWOHeadsetUndocked: false);
             int numOfFWUSteps = m_hListenerObj.getNumOfFWUSteps();
             NorreTro.FWUAdapter fWUAdapter = (NorreTro.FWUAdapter)m_hListenerObj.getAdapterNameOfValidConfig();
             m_hListenerObj.setCurrentAdapter(fWUAdapter);
@@ -582,7 +580,7 @@ namespace BelmeTro
             // from ShowDialog is caught and logged, so the flag is still reset.
             setUpgradeProcessGoingOnStatus(f_boUpgradeProcessGoingOn: true);
             m_hListenerObj.setNameOfHeadsetForUpgraded(f_hStrCurrentHeadsetModel);
-            m_hUpdateStatusWindow = new frmFWUpdateStatusWindow(this, f_hlstMessageDetails, bStartingFWUpdate: true, m_hLogManager, numOfFWUSteps, fWUAdapter, m_hListenerObj.getFirmwareUpdateTimeout());
+            m_hUpdateStatusWindow = new frmFWUpdateStatusWindow(this, f_hlstMessageDetails, f_boStartStatus: true, m_hLogManager, numOfFWUSteps, fWUAdapter, m_hListenerObj.getFirmwareUpdateTimeout());
             m_hUpdateStatusWindow.setCurrentModelName(f_hStrCurrentHeadsetModel);
             try
             {
@@ -810,7 +808,7 @@ namespace BelmeTro
             // state to false, so the check further down does not return early.
             if (!m_hListenerObj.isUpgradeOfMarkedHeadsetsGoingOn())
             {
-                m_hListenerObj.markedHeadsetsUpgradeCompleted(f_bUpdatesCompletd: false);
+                m_hListenerObj.markedHeadsetsUpgradeCompleted(f_boStatus: false);
             }
             string modelOfThisHSName = getModelOfThisHSName(f_hStrHSName);
             m_hListenerObj.setNameAndAddressOfHeadsetBeingUpgraded(modelOfThisHSName, f_hStrHSPath);
@@ -828,7 +826,7 @@ namespace BelmeTro
             if (null != f_hStrHSPath && f_hStrHSPath.StartsWith(CFWUpdateStrings.BLUETOOTH_DEVICE_PATH_PREFIX))
             {
                 m_hListenerObj.setPathOfBluetoothHeadsetBeingUpgraded(f_hStrHSPath);
-                m_hListenerObj.setPairedHsUpgrade(f_boPairedHsUpgrade: true);
+                m_hListenerObj.setPairedHsUpgrade(b_PairedHSUpgradeInitiated: true);
                 m_boOkBtnOnFrmCapricornInstn = false;
                 m_boNextBtnOnFrmCapricornInstn = false;
                 // The first instruction form is skipped only for these three names. "Fenlanix
@@ -871,7 +869,7 @@ namespace BelmeTro
                     {
                         m_hListenerObj.setNameAndAddressOfHeadsetBeingUpgraded("", "");
                         m_hListenerObj.setPathOfBluetoothHeadsetBeingUpgraded("");
-                        m_hListenerObj.setPairedHsUpgrade(f_boPairedHsUpgrade: false);
+                        m_hListenerObj.setPairedHsUpgrade(b_PairedHSUpgradeInitiated: false);
                         return;
                     }
                 }
@@ -910,7 +908,7 @@ namespace BelmeTro
                     {
                         m_hListenerObj.setNameAndAddressOfHeadsetBeingUpgraded("", "");
                         m_hListenerObj.setPathOfBluetoothHeadsetBeingUpgraded("");
-                        m_hListenerObj.setPairedHsUpgrade(f_boPairedHsUpgrade: false);
+                        m_hListenerObj.setPairedHsUpgrade(b_PairedHSUpgradeInitiated: false);
                         return;
                     }
                 }
@@ -921,7 +919,7 @@ namespace BelmeTro
             {
                 m_hListenerObj.setNameAndAddressOfHeadsetBeingUpgraded("", "");
                 m_hListenerObj.setPathOfBluetoothHeadsetBeingUpgraded("");
-                m_hListenerObj.setPairedHsUpgrade(f_boPairedHsUpgrade: false);
+                m_hListenerObj.setPairedHsUpgrade(b_PairedHSUpgradeInitiated: false);
                 return;
             }
             int numOfFWUSteps = m_hListenerObj.getNumOfFWUSteps(f_hStrHSName, f_hStrHSPath);
@@ -961,7 +959,7 @@ namespace BelmeTro
                     }
                     else
                     {
-                        m_hListenerObj.setReconnectRequiredAfterUpgrade(f_boNewValue: true);
+                        m_hListenerObj.setReconnectRequiredAfterUpgrade(f_bValue: true);
                     }
                     break;
             }
@@ -985,7 +983,7 @@ namespace BelmeTro
             // again.
             m_hListenerObj.setNameAndAddressOfHeadsetBeingUpgraded("", "");
             m_hListenerObj.setPathOfBluetoothHeadsetBeingUpgraded("");
-            m_hListenerObj.setPairedHsUpgrade(f_boPairedHsUpgrade: false);
+            m_hListenerObj.setPairedHsUpgrade(b_PairedHSUpgradeInitiated: false);
             if (boTrue == m_hListenerObj.isUpgradeOfMarkedHeadsetsGoingOn())
             {
                 m_hListenerObj.updateMarkedHeadsets();
@@ -1436,7 +1434,7 @@ namespace BelmeTro
                 closeRecoverDFUDeviceMessage();
                 if (null == m_hfrmRecoverDFUDevice)
                 {
-                    m_hfrmRecoverDFUDevice = new frmRecoverDFUDevice(this, m_hStrCurrentLanguage, f_boExceedsPairingLimit: true);
+                    m_hfrmRecoverDFUDevice = new frmRecoverDFUDevice(this, m_hStrCurrentLanguage, f_boShowOkButton: true);
                     m_hfrmRecoverDFUDevice.TopMost = true;
                     m_hfrmRecoverDFUDevice.ShowDialog();
                 }
@@ -1450,7 +1448,7 @@ namespace BelmeTro
                     m_hUpdateStatusWindow.Close();
                     m_hUpdateStatusWindow = null;
                 }
-                m_hfrmRecoverDFUDevice = new frmRecoverDFUDevice(this, m_hStrCurrentLanguage, f_boExceedsPairingLimit: false);
+                m_hfrmRecoverDFUDevice = new frmRecoverDFUDevice(this, m_hStrCurrentLanguage, f_boShowOkButton: false);
                 m_hfrmRecoverDFUDevice.TopMost = true;
                 m_hfrmRecoverDFUDevice.ShowDialog();
             }

@@ -68,6 +68,7 @@ namespace BelmeTro
         private ToolStripSeparator m_hMnuStrpItemSepModeAndLaunchOpn;
         private ToolStripMenuItem m_hMnuStrpItemClose;
         private ToolStripMenuItem m_htlStrpMnuItmLastSelection;
+        private System.Diagnostics.Process m_hHelpProcess;
 
         [DllImport("user32.dll")]
         private static extern bool SendNotifyMessageW(IntPtr hWnd, uint Msg, UIntPtr wParam, IntPtr lParam);
@@ -111,6 +112,7 @@ namespace BelmeTro
                 // This needs m_hListener, which is assigned above, because it queries the
                 // listener. It also sets m_hboShowFWUMode, which the next check reads.
                 initializeVariables();
+                updateUIAsLanguage();
 
                 //for Avoid diaply for DWO Standalone mode
                 m_nCountOfDWODevices = f_nCountOfDWODevices;
@@ -145,16 +147,16 @@ namespace BelmeTro
                 strforcedUpgradeBLDevices =
                     CCommonUtilities.readConfigFile(sdfuXmlPath, "ForcedUpgrade");
 
-                registerWindowsMessage(CHECK_FOR_UPDATES, ref m_nCheckForUpdates);
+                CWindowMessages.registerWindowsMessage(CHECK_FOR_UPDATES, ref m_nCheckForUpdates);
 
-                registerWindowsMessage(EXIT_BGAPP, ref m_nExitBGApp);
+                CWindowMessages.registerWindowsMessage(EXIT_BGAPP, ref m_nExitBGApp);
 
                 // The comparison ignores case, so "TRUE" also matches. A null or any other value
                 // leaves the forced-upgrade message unregistered.
                 if (0 == string.Compare("true", strforcedUpgradeBLDevices, true))
                 {
 
-                    registerWindowsMessage(START_FORCEDUPGRADE_MESSAGE, ref m_nStartFU);
+                    CWindowMessages.registerWindowsMessage(START_FORCEDUPGRADE_MESSAGE, ref m_nStartFU);
                 }
 
                 writeToLog("BelmeTro::FrmBelmeTroApp::FrmBelmeTroApp", "End");
@@ -513,7 +515,7 @@ namespace BelmeTro
 
             strFrmLiteral = null;
 
-            strFrmLiteral = hResources.GetString(f_hStrLiteralId);
+            strFrmLiteral = CStringTable.getString("FrmBelmeTroApp." + f_hStrLiteralId, m_hStrCurrentLanguage) ?? hResources.GetString(f_hStrLiteralId);
 
             //Added null checking to overcome, the issue that if a literal not present in the resource file causes a crash.
             if (null == strFrmLiteral || 0 >= strFrmLiteral.Length)
@@ -687,6 +689,56 @@ namespace BelmeTro
             strHelpFileName = CCommonUtilities.getHelpFileName(m_hStrCurrentLanguage);
 
             endProcess(strHelpFileName, "");
+        }
+
+        /// <summary>
+        /// Ends the help viewer that openHelp started for this file, if it still runs.
+        /// </summary>
+        private void endProcess(string f_hStrFileName, string f_hStrArguments)
+        {
+            try
+            {
+                if (null != m_hHelpProcess && !m_hHelpProcess.HasExited && f_hStrFileName == m_hHelpProcess.StartInfo.FileName && f_hStrArguments == m_hHelpProcess.StartInfo.Arguments)
+                {
+                    m_hHelpProcess.Kill();
+                }
+            }
+            catch (Exception ex)
+            {
+                writeToLog("BelmeTro::FrmBelmeTroApp::endProcess : Exception : ", ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Opens the help file of the current language with the program the system has for it.
+        /// </summary>
+        private void openHelp()
+        {
+            string strHelpFileName = CCommonUtilities.getHelpFileName(m_hStrCurrentLanguage);
+            try
+            {
+                m_hHelpProcess = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(strHelpFileName, ""));
+            }
+            catch (Exception ex)
+            {
+                writeToLog("BelmeTro::FrmBelmeTroApp::openHelp : Exception : ", ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// The help of the old language is closed before the change, then the new language is
+        /// checked in the menu, handed to the listener (which updates the other forms and saves it)
+        /// and applied to this form's texts.
+        /// </summary>
+        private void makeSettingsForChangedLanguage(ToolStripMenuItem f_hMnuItemLanguage, string f_hStrLanguage)
+        {
+            closeHelp();
+            m_htlStrpMnuItmLastSelection.Checked = false;
+            f_hMnuItemLanguage.Checked = true;
+            m_htlStrpMnuItmLastSelection = f_hMnuItemLanguage;
+            m_hStrCurrentLanguage = f_hStrLanguage;
+            m_hListener.informLanguageChanged(f_hStrLanguage);
+            updateUIAsLanguage();
         }
 
         private unsafe void FrmBelmeTroApp_Load(object f_hObjSender, EventArgs f_hEvntArgs)

@@ -3,9 +3,8 @@ using System.Windows.Forms;
 using System.Security.Cryptography.X509Certificates;
 using System.Runtime.InteropServices;
 using Newtonsoft.Json;
-using DFUEngineWrapper;
 using RalteRia;
-using FWULib;
+using LorneDex;
 
 
 
@@ -51,6 +50,63 @@ namespace BelmeTro
         {
             InitializeComponent();
 
+        }
+
+        /// <summary>
+        /// One row of the simple-mode list: the updater itself (f_boComponentIsHeadset false) or a
+        /// headset. The row shows its picture, name, current and new version, the Update button
+        /// and check box (enabled when an update is available) and the release-note link when the
+        /// note file is there.
+        /// </summary>
+        public FrmLorneDexeComponents(object f_hListener, Control f_hParentControl, string f_hStrComponentName, string f_hStrComponentPath,
+            string f_hStrImagePath, string f_hStrCurrentVersion, string f_hStrNewVersion, string f_hStrReleaseNotePath,
+            bool f_boUpdateAvailable, bool f_boComponentIsHeadset, string f_hStrHSModel, CLogManager f_hLogManager, bool f_boRemoveBorder)
+        {
+            InitializeComponent();
+
+            m_hListener = f_hListener;
+            m_hParentControl = f_hParentControl;
+            m_hStrComponentName = f_hStrComponentName;
+            m_hStrComponentPath = f_hStrComponentPath;
+            m_hStrImagePath = f_hStrImagePath;
+            m_hStrCurrentVersion = f_hStrCurrentVersion;
+            m_hStrNewVersion = f_hStrNewVersion;
+            m_hStrReleaseNoteURL = f_hStrReleaseNotePath;
+            m_boUpdateAvailable = f_boUpdateAvailable;
+            m_boComponentIsHeadset = f_boComponentIsHeadset;
+            m_hStrHSModel = f_hStrHSModel;
+            m_hLogManager = f_hLogManager;
+
+            writeToLog("FrmLorneDexeComponents::FrmLorneDexeComponents()", "Start");
+
+            // Headsets passed without a picture get their model's picture.
+            if (m_boComponentIsHeadset && string.IsNullOrEmpty(m_hStrImagePath))
+            {
+                CCommonUtilities.getPathOfHSModelImage(m_hStrHSModel, ref m_hStrImagePath);
+            }
+            m_hpicBoxHSU.Visible = !m_boComponentIsHeadset;
+            m_hpicBoxHeadset.Visible = m_boComponentIsHeadset;
+            if (System.IO.File.Exists(m_hStrImagePath))
+            {
+                (m_boComponentIsHeadset ? m_hpicBoxHeadset : m_hpicBoxHSU).Image = System.Drawing.Image.FromFile(m_hStrImagePath);
+            }
+
+            this.Width = m_hParentControl.ClientSize.Width;
+            CUIDisplayUtilities.adjustTextOn2Labels(m_hStrComponentName, m_hlblCompName, m_hlblCompNameContd, m_hlblCurrentVersion.Left);
+            m_hlblCurrentVersion.Text = m_hStrCurrentVersion;
+            m_hlblNewVersion.Text = m_hStrNewVersion;
+            m_hpnlBorder.Visible = !f_boRemoveBorder;
+
+            m_hbtnUpdate.Enabled = m_boUpdateAvailable;
+            m_hchkBox.Enabled = m_boUpdateAvailable || m_hStrComponentName.StartsWith(TortaDex.CPeltezaStrings.PELTEZA_DEVICE_IN_DFU_MODE_STRING);
+
+            loadDefaults();
+            if (string.IsNullOrEmpty(m_hStrReleaseNoteURL) || !System.IO.File.Exists(m_hStrReleaseNoteURL))
+            {
+                displayNoReleaseNoteLink();
+            }
+
+            writeToLog("FrmLorneDexeComponents::FrmLorneDexeComponents()", "End");
         }
 
 
@@ -251,6 +307,15 @@ namespace BelmeTro
 
 
 
+        /// <summary>
+        /// A row built before any language is set follows the UI thread's culture, which the
+        /// simple-mode form sets to the application language just before it builds the rows.
+        /// </summary>
+        private string getFrmStringLiteral(string f_hStrLiteralId)
+        {
+            return CStringTable.getFormString(typeof(FrmLorneDexeComponents), f_hStrLiteralId, m_hStrAppLanguage ?? System.Threading.Thread.CurrentThread.CurrentUICulture.Name);
+        }
+
         private void displayNoReleaseNoteLink()
         {
             m_hlinkLblReleaseNote.Text = "-";
@@ -315,6 +380,20 @@ namespace BelmeTro
             }
 
             listener.updateThisComponent(m_boComponentIsHeadset, m_hStrComponentName, m_hStrComponentPath);
+        }
+
+        private void m_hlinkLblReleaseNote_LinkClicked(object f_hObjSender, LinkLabelLinkClickedEventArgs f_hEvntArgs)
+        {
+            IUpdatableComponentEventListener listener = null;
+
+            listener = m_hListener as IUpdatableComponentEventListener;
+
+            if (null == listener)
+            {
+                return;
+            }
+
+            listener.displayReleaseNote(m_hStrReleaseNoteURL, m_hStrComponentPath);
         }
 
         private void m_hchkBox_Click(object f_hObjSender, EventArgs f_hEvtArgs)

@@ -8,12 +8,11 @@ using System.Runtime.InteropServices;
 using RalteRia;
 using BelmeTro;
 using RenneNex;
-using LorneDexe;
+using LorneDex;
 using AppUpdateInterface;
 using WelbeBex;
 using TortaDex;
 using SylaZo;
-using FWUEngine;
 
 namespace BelmeTro
 {
@@ -1945,6 +1944,36 @@ addDWOHeadsetInformation
                 //remove the border
                 f_boRemoveBorder
             );
+        }
+
+        /// <summary>
+        /// Boston (USB-CX) headsets: current version as that adapter reports it, new version and
+        /// release note from the server information when there is some.
+        /// </summary>
+        private void addBostonHeadsetsInfo(IFWUVersionInfo f_hHSFW, CHeadsetInfo f_hlstHeadsets, [MarshalAs(UnmanagedType.U1)] bool f_boIsFirstBostonHS,
+            List<FrmLorneDexeComponents> f_hlstHSComponents, [MarshalAs(UnmanagedType.U1)] bool f_boRemoveBorder)
+        {
+            string hStrNewFWVersion = CPeltezaStrings.FWU_NO_NEW_VERSION_AVAILABLE;
+            string hStrReleaseNoteDestnPath = string.Empty;
+            string hStrCurrentFWVersion = CCommonUtilities.getCurrentHSVersion(f_hlstHeadsets.getCurrentVersion(), NorreTro.FWUAdapter.FWU_ADAPTER_BOSTON);
+            if (null != (object)f_hHSFW)
+            {
+                hStrNewFWVersion = f_hHSFW.getNewVersion();
+                hStrReleaseNoteDestnPath = f_hHSFW.getReleaseNoteDestnPath();
+            }
+            createAndAddHSInfo(f_hlstHeadsets.m_hStrHSName, f_hlstHeadsets.m_hStrUSBHSPath, string.Empty, hStrCurrentFWVersion, hStrNewFWVersion,
+                hStrReleaseNoteDestnPath, f_hlstHeadsets.m_hStrModel, CCommonUtilities.canFWBeUpdated(hStrCurrentFWVersion, hStrNewFWVersion),
+                f_hlstHSComponents, f_boRemoveBorder);
+        }
+
+        /// <summary>
+        /// As in FrmBelmeTroApp, the UI thread's culture is set to the application language; the
+        /// updatable components built right after read it from there.
+        /// </summary>
+        private string getFrmStringLiteral(string f_hStrLiteralId)
+        {
+            Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(m_hStrAppLanguage);
+            return CStringTable.getFormString(typeof(FrmSimpleModeFWU), f_hStrLiteralId, m_hStrAppLanguage);
         }
 
         /// <summary>

@@ -455,6 +455,41 @@ namespace BelmeTro
         }
 
         /// <summary>
+        /// Shows the versions read from the headset on the version labels of their components.
+        /// </summary>
+        public void showFirmwareVersion(Dictionary<string, string> f_hVersionInfo)
+        {
+            Label[] hlblVersions = { this.m_hlblShowHeadsetVer, this.m_hlblShowBaseStationVer, this.m_hlblShowInterfaceBoardVer, this.m_hlblShowDongleVer };
+            string[] hStrKeys = { NorreTro.CFWUpdateStrings.FWU_HEADSETVERSION, NorreTro.CFWUpdateStrings.FWU_BASESTATIONVERSION, NorreTro.CFWUpdateStrings.FWU_INTERFACEBOARDVERSION, NorreTro.CFWUpdateStrings.FWU_DONGLEVERSION };
+            this.writeToLog("BelmeTro::FrmTechnicalModeFWU::showFirmwareVersion", "Start");
+            for (int iLoop = 0; iLoop < hStrKeys.Length; ++iLoop)
+            {
+                if (f_hVersionInfo.ContainsKey(hStrKeys[iLoop]))
+                {
+                    hlblVersions[iLoop].Text = f_hVersionInfo[hStrKeys[iLoop]];
+                }
+            }
+        }
+
+        /// <summary>
+        /// Shows the model's picture on the label; an empty model clears it.
+        /// </summary>
+        private void loadHeadsetImage(string f_hStrModel, Label f_hlblImage)
+        {
+            string hStrImagePath = string.Empty;
+            f_hlblImage.Image = null;
+            if (string.IsNullOrEmpty(f_hStrModel))
+            {
+                return;
+            }
+            CCommonUtilities.getPathOfHSModelImage(f_hStrModel, ref hStrImagePath);
+            if (File.Exists(hStrImagePath))
+            {
+                f_hlblImage.Image = Image.FromFile(hStrImagePath);
+            }
+        }
+
+        /// <summary>
         /// Fills the region and PIN controls from a dictionary keyed by feature, where each value
         /// is a dictionary of hidden, update, locked, data and data-list entries. Null input
         /// changes nothing.

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Threading;
 using System.Globalization;
 
-using UpdaterClasses;
 namespace BelmeTro{
 	/// <summary>
 	/// Dialog listing the connected devices. The rows act as one group because each click clears

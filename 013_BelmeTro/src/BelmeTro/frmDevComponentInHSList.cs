@@ -26,6 +26,24 @@ namespace BelmeTro
         private System.ComponentModel.Container components = null;
 
         /// <summary>
+        /// A row for the named headset, with the picture of its model.
+        /// </summary>
+        public frmDevComponentInHSList(object f_hEventListener, string f_hStrHeadsetName)
+        {
+            InitializeComponent();
+            m_hEventListener = f_hEventListener as ITechnicalUpdateListener;
+            m_hStrHeadsetName = f_hStrHeadsetName;
+            m_hlblHSNameInList.Text = f_hStrHeadsetName;
+            m_hStrHeadsetModelName = m_hEventListener.getModelOfThisHSName(f_hStrHeadsetName);
+            m_hStrHeadsetImage = string.Empty;
+            CCommonUtilities.getPathOfHSModelImage(m_hStrHeadsetModelName, ref m_hStrHeadsetImage);
+            if (System.IO.File.Exists(m_hStrHeadsetImage))
+            {
+                m_hpicBoxHeadsetInList.Image = Image.FromFile(m_hStrHeadsetImage);
+            }
+        }
+
+        /// <summary>
         /// clean up unmanaged resources
         /// </summary>
         void releaseResources()

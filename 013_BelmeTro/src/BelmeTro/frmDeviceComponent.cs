@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using UpdaterClasses;
 namespace BelmeTro{
 	/// <summary>
 	/// One row of the device list: model picture, name label and a radio button. Clicking the

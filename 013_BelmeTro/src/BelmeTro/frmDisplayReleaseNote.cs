@@ -65,6 +65,21 @@ namespace BelmeTro
         }
 
         /// <summary>
+        /// Shows the release note file (RTF by its .rtf extension, plain text otherwise). Returns
+        /// false when the file is not there.
+        /// </summary>
+        /// <param name="f_hStrFilePath">Full path of the release note file</param>
+        public bool showThisFileContents(String f_hStrFilePath)
+        {
+            if (false == System.IO.File.Exists(f_hStrFilePath))
+            {
+                return false;
+            }
+            m_hrichTextBoxFileContents.LoadFile(f_hStrFilePath, (0 == String.Compare(System.IO.Path.GetExtension(f_hStrFilePath), ".rtf", true)) ? RichTextBoxStreamType.RichText : RichTextBoxStreamType.PlainText);
+            return true;
+        }
+
+        /// <summary>
         /// Cleanup of the form.
         /// </summary>
         private void destructor()

@@ -269,6 +269,7 @@ namespace BelmeTro
                 }
                 m_LFileSize = f_LFileSize;
                 m_LDownloadedSize = 0;
+                m_hprogBarFWUStatus.Maximum = Convert.ToInt32(f_LFileSize);
             }
 
         }//END OF PUBLIC void setFWBinaryFileSize()
@@ -330,6 +331,40 @@ namespace BelmeTro
 
             updateProcessState();
         }
+
+        /// <summary>
+        /// Records the event, step and percent the engine reports (from any thread) and posts the
+        /// matching message, so the window shows it on its own thread: 1089 success, 1079 failure
+        /// (LParam 1 for a file that failed validation), 1049 progress.
+        /// </summary>
+        public void showFirmwareUpdateStatus(FWUEvents f_eFWUEvent, int f_nCurrentStepNum, uint f_unPercentComplete)
+        {
+            switch (f_eFWUEvent)
+            {
+                case FWUEvents.FIRMWARE_UPGRADE_SUCCESSFUL:
+                    Module1.PostMessageW(m_hThisWnd, 1089u, 0u, 0);
+                    break;
+
+                case FWUEvents.FIRMWARE_UPGRADE_FAILED:
+                case FWUEvents.FIRMWARE_VALIDATION_FAILED:
+                case FWUEvents.EFWUE_UPGRADE_FINISHED:
+                case FWUEvents.FWU_TIMEDOUT:
+                case FWUEvents.EVENT_FWU_NOT_STARTED:
+                case FWUEvents.FIRMWARE_DOWNLOAD_FAILED:
+                    Module1.PostMessageW(m_hThisWnd, 1079u, 0u, (FWUEvents.FIRMWARE_VALIDATION_FAILED == f_eFWUEvent) ? 1 : 0);
+                    break;
+
+                default:
+                    m_eCurrentFWUEvent = f_eFWUEvent;
+                    if (0 < f_nCurrentStepNum)
+                    {
+                        ms_nCurrentStep = f_nCurrentStepNum;
+                    }
+                    m_nFWPercentComplete = f_unPercentComplete;
+                    Module1.PostMessageW(m_hThisWnd, 1049u, 0u, 0);
+                    break;
+            }
+        }//END OF PUBLIC void showFirmwareUpdateStatus()
 
         public void setCurrentModelName(string f_hStrCurrentModelName)
         {
@@ -1064,6 +1099,42 @@ namespace BelmeTro
 
         }//END OF PRIVATE void manageUpdateStatus()
 
+        /// <summary>
+        /// Shows the state of the update in words: downloading, updating (with the step), done,
+        /// failed. A failed download keeps the text downloadFailed_FW set.
+        /// </summary>
+        private void updateProcessState()
+        {
+            string l_hStrTextId = null;
+            switch (m_eCurrentFWUEvent)
+            {
+                case FWUEvents.FIRMWARE_DOWNLOAD_FAILED:
+                    return;
+
+                case FWUEvents.FIRMWARE_DOWNLOAD_SUCCESSFUL:
+                    l_hStrTextId = "SDFU_STATUS_DOWNLOADING_STR";
+                    break;
+
+                case FWUEvents.FIRMWARE_UPGRADE_SUCCESSFUL:
+                    l_hStrTextId = "SDFU_STATUS_UPGRADE_SUCCESSFUL_STR";
+                    break;
+
+                case FWUEvents.FIRMWARE_UPGRADE_FAILED:
+                    l_hStrTextId = "SDFU_STATUS_UPGRADE_FAILED_STR";
+                    break;
+
+                case FWUEvents.FIRMWARE_VALIDATION_FAILED:
+                    l_hStrTextId = "SDFU_STATUS_VALIDATION_FAILED_STR";
+                    break;
+
+                default:
+                    l_hStrTextId = "SDFU_STATUS_UPGRADING_STR";
+                    break;
+            }
+            m_hStrStatusText = string.Format(SylaZo.CFWUUILabelTextTranslator.getLabelText(l_hStrTextId, m_hStrAppLanguage), ms_nCurrentStep, m_nTotalFWUStep);
+            m_hlblUpdateStatusText.Text = m_hStrStatusText;
+        }//END OF PRIVATE void updateProcessState()
+
         private void writeToLog(string f_hStrFuncnName, string f_hStrMessage)
         {
             string l_strLogMessage = null;
@@ -1246,6 +1317,30 @@ namespace BelmeTro
                 m_hStartUpdateTimer.Enabled = true;
             }	
         }//END OF PRIVATE void frmFWUpdateStatusWindow_Shown()
+
+        /// <summary>
+        /// Fires once, a moment after the window opened. The list-driven (technical) mode starts
+        /// the upgrade and its timeout; the other mode starts downloading the firmware files and
+        /// polling their size.
+        /// </summary>
+        private void m_hStartUpdateTimer_Tick(Object f_hObjSender, EventArgs f_hEvntArgs)
+        {
+            m_hStartUpdateTimer.Enabled = false;
+            if (true == m_boFWUPart1)
+            {
+                m_hTimerFWUpdate.Enabled = true;
+                if (!m_hEventListener.startFirmwareUpgrade())
+                {
+                    showFirmwareUpdateStatus(FWUEvents.FIRMWARE_UPGRADE_FAILED, 0, 100);
+                }
+            }
+            else
+            {
+                m_nFwBinDonwnLoadID = m_hEventListener.startDownladingFWBinaries();
+                writeToLog("BelmeTro::frmFWUpdateStatusWindow::m_hStartUpdateTimer_Tick", "FW binaries download id for " + m_hStrHeadsetName + " : " + m_nFwBinDonwnLoadID.ToString());
+                Module1.PostMessageW(m_hThisWnd, 1055u, 0u, 0);
+            }
+        }//END OF PRIVATE void m_hStartUpdateTimer_Tick()
 
         private void m_hTimerCheckFileSize_Tick(Object f_hObjSender, EventArgs f_hEvntArgs)
         {

@@ -164,6 +164,33 @@ namespace BelmeTro
         }
 
         /// <summary>
+        /// Runs on this form's thread once the size of the file is known: the bar is scaled to it,
+        /// the size polling starts and the listener is asked to download the file.
+        /// </summary>
+        /// <param name="f_LFileSize">Size of the file</param>
+        public void showProgressMethod(long f_LFileSize)
+        {
+            writeToLog("frmSDFUDownloadStatus::showProgressMethod()", String.Format("File size: {0}", f_LFileSize));
+            m_LFileSize = f_LFileSize;
+            m_hprogBarDownloadStatus.Maximum = Convert.ToInt32(f_LFileSize);
+            m_htimerCheckDownloadSize.Enabled = true;
+            m_hEventListener.startDownload();
+        }
+
+        /// <summary>
+        /// The whole file is there: both timers stop, 100% is shown and the form closes, which
+        /// ends the modal download window.
+        /// </summary>
+        public void downloadCompleted()
+        {
+            writeToLog("frmSDFUDownloadStatus::downloadCompleted()", "");
+            m_htimerCheckDownloadSize.Enabled = false;
+            m_htimerDownloadStatus.Enabled = false;
+            m_hlblUpdateStatus.Text = String.Format("{0}%", 100);
+            this.Close();
+        }
+
+        /// <summary>
         /// Stops the size polling and enables OK so the user can close the form after reading the
         /// failure text.
         /// </summary>

@@ -21,6 +21,16 @@ namespace BelmeTro
         private System.ComponentModel.Container components = null;
 
         /// <summary>
+        /// Shows the two lines of the waiting message in the given language.
+        /// </summary>
+        public frmWaitingForLocalFirmwareUpdate(string f_hStrLanguage)
+        {
+            InitializeComponent();
+            m_hlblMsgLine1.Text = CStringTable.getFormString(typeof(frmWaitingForLocalFirmwareUpdate), "m_hlblMsgLine1.Text", f_hStrLanguage);
+            m_hlblMsgLine2.Text = CStringTable.getFormString(typeof(frmWaitingForLocalFirmwareUpdate), "m_hlblMsgLine2.Text", f_hStrLanguage);
+        }
+
+        /// <summary>
         /// Clean up any resources being used.
         /// </summary>
         private void releaseResources()

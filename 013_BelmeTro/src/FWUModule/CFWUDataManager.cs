@@ -99,9 +99,9 @@ namespace FWUModule
                 //read the name of headset from the file name
                 l_iLength = f_hStrFilePath.LastIndexOf("/");
                 l_iChkLastIndex = -1;
-                // Backslash is searched only when there is no forward slash at all, so a path
-                // containing both is cut at its last '/'.
-                if (0 > l_iLength)
+                // A path containing both separators (a Unix folder joined with '\') is cut at the
+                // later one.
+                if (f_hStrFilePath.LastIndexOf("\\") > l_iLength)
                 {
                     l_iLength = f_hStrFilePath.LastIndexOf("\\");
                 }

@@ -1123,6 +1123,67 @@ namespace FWUModule
 
         #region Internal functions
         /// <summary>
+        /// Reads the default and the unknown configuration from the product config folder; valid
+        /// configurations are read per headset when it is connected.
+        /// </summary>
+        public void initializeFWUConfig()
+        {
+            string hStrConfigPath = BelmeTro.CCommonUtilities.getFWUConfigFilesPath();
+
+            if (!readConfig(string.Format("{0}\\{1}", hStrConfigPath, TortaDex.CPeltezaStrings.FIRMWARE_DEFAULT_CONFIG_FILE_NAME)))
+            {
+                writeToLog("FWUModule::CFWUManager::initializeFWUConfig", "Default config not read from " + hStrConfigPath);
+            }
+            if (!readConfig(string.Format("{0}\\{1}", hStrConfigPath, TortaDex.CPeltezaStrings.FIRMWARE_UNKNOWN_CONFIG_FILE_NAME)))
+            {
+                writeToLog("FWUModule::CFWUManager::initializeFWUConfig", "Unknown config not read from " + hStrConfigPath);
+            }
+        }
+
+        /// <summary>
+        /// The adapter named by the valid configuration read last, or null when there is none.
+        /// </summary>
+        private IFWUInterface getAdapterOfValidConfig()
+        {
+            return getAdapterOfThisConfig(getConfigSettings(FWUConfigType.FWU_CONFIG_VALID));
+        }
+
+        /// <summary>
+        /// The adapter named by the valid configuration of this headset model, or null.
+        /// </summary>
+        private IFWUInterface getAdapterOfValidConfig(string f_hStrHsName)
+        {
+            return getAdapterOfThisConfig(getConfigSettings(FWUConfigType.FWU_CONFIG_VALID, f_hStrHsName));
+        }
+
+        private IFWUInterface getAdapterOfThisConfig(CFWUConfiguration f_hFWUConfig)
+        {
+            IFWUInterface hFWUAdapter = null;
+
+            if (null == f_hFWUConfig)
+            {
+                return null;
+            }
+            if (FWUAdapter.FWU_ADAPTER_DRAGON == f_hFWUConfig.m_eAdapter)
+            {
+                hFWUAdapter = m_hDWAdapter;
+            }
+            else if (FWUAdapter.FWU_ADAPTER_CAPRICORN == f_hFWUConfig.m_eAdapter)
+            {
+                hFWUAdapter = m_hCapricornAdapter;
+            }
+            else if (FWUAdapter.FWU_ADAPTER_BOSTON == f_hFWUConfig.m_eAdapter)
+            {
+                hFWUAdapter = m_hBostonFWUAdapter;
+            }
+            else if (FWUAdapter.FWU_ADAPTER_BTROM == f_hFWUConfig.m_eAdapter)
+            {
+                hFWUAdapter = m_hBTROMFWUAdapter;
+            }
+            return hFWUAdapter;
+        }
+
+        /// <summary>
         /// Writes the given message to the log, if a log manager is set
         /// </summary>
         private void writeToLog(String f_hStrSource, String f_hMessage)

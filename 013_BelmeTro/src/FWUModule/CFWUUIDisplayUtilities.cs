@@ -188,6 +188,46 @@ namespace FWUModule
             return boRetVal;
         }
 
+        /// <summary>
+        /// Adds one dictionary per element, keyed by the element name, holding the details its type
+        /// has: display details for message elements; hidden, update and locked flags for the
+        /// others, plus the value for value elements and the value and list for list elements.
+        /// Returns false only for null arguments.
+        /// </summary>
+        private static bool populateElements(List<CFWUElement> f_hlstElements, ref Dictionary<string, object> f_hDataCollection)
+        {
+            Dictionary<string, object> hElementDetails = null;
+            ConfigFileElementType eElementType;
+
+            if (null == f_hlstElements || null == f_hDataCollection)
+            {
+                return false;
+            }
+            foreach (CFWUElement hElement in f_hlstElements)
+            {
+                hElementDetails = new Dictionary<string, object>();
+                eElementType = hElement.getElementType();
+                if (ConfigFileElementType.CONFIG_FILE_MESSAGE_DETAILS == eElementType)
+                {
+                    addMessageTypeElementDetails(hElement as CFWUMessageDetails, hElementDetails);
+                }
+                else
+                {
+                    addSimpleTypeElementDetails(hElement, hElementDetails);
+                    if (ConfigFileElementType.CONFIG_FILE_ELEMENT_WITH_VALUE == eElementType || ConfigFileElementType.CONFIG_FILE_ELEMENT_WITH_LIST == eElementType)
+                    {
+                        addValueTypeElementDetails(hElement as CFWUElementWithValue, hElementDetails);
+                    }
+                    if (ConfigFileElementType.CONFIG_FILE_ELEMENT_WITH_LIST == eElementType)
+                    {
+                        addListTypeElementDetails(hElement as CFWUElementWithList, hElementDetails);
+                    }
+                }
+                f_hDataCollection[hElement.m_hStrElementName] = hElementDetails;
+            }
+            return true;
+        }
+
         // Category specific functions
 
         private static bool addMessageTypeElementDetails(CFWUMessageDetails f_hMessageElement,

@@ -287,6 +287,15 @@ namespace WelbeBex
         }
 
         /// <summary>
+        /// Reads this model's part of FWInfo.xml: the new ROM (dongle) version, its firmware file and
+        /// the release note.
+        /// </summary>
+        public virtual void readNewVersionInfo(System.Xml.XmlTextReader f_hReader)
+        {
+            setNewVersion(CLorneDexeUtilities.readNewVersionInfo(f_hReader, this, CFWUpdateStrings.FWU_DONGLEVERSION));
+        }
+
+        /// <summary>
         /// Returns true only when every check passes and the dongle's current version is strictly
         /// older than the stored new version. Every other path returns false.
         /// </summary>

@@ -337,6 +337,77 @@ namespace WelbeBex
         }
 
         /// <summary>
+        /// Reads this model's part of FWInfo.xml: the new headset version (hex parts), its firmware
+        /// file and the release note.
+        /// </summary>
+        public virtual void readNewVersionInfo(System.Xml.XmlTextReader f_hReader)
+        {
+            setNewVersion(CLorneDexeUtilities.readNewVersionInfo(f_hReader, this, CFWUpdateStrings.FWU_HEADSETVERSION));
+        }
+
+        /// <summary>
+        /// Same checks as the other version classes: not blocked, a current version and a path,
+        /// not in DFU mode, a new version, connected; then the headset's current version (hex
+        /// parts) must be older than the new one.
+        /// </summary>
+        public virtual bool isUpdatePossible(Dictionary<string, string> f_hCurrentVersion, string f_hStrDevicePath)
+        {
+            if (!m_boCanBeUpdated || (null == f_hCurrentVersion) || string.IsNullOrEmpty(f_hStrDevicePath) || (f_hCurrentVersion.Count <= 0))
+            {
+                return false;
+            }
+            if (f_hStrDevicePath.Contains(CPeltezaStrings.PELTEZA_DEVICE_IN_DFU_MODE_PATH_LOWERCASE)
+                || f_hStrDevicePath.Contains(CPeltezaStrings.PELTEZA_DEVICE_IN_DFU_MODE_PATH_UPPERCASE)
+                || string.IsNullOrEmpty(this.getNewVersion()) || !m_boHSConnected)
+            {
+                return false;
+            }
+            if (f_hCurrentVersion.ContainsKey(CFWUpdateStrings.FWU_HEADSETVERSION))
+            {
+                System.Version l_hCurrentVersion = this.convertHexToVersion(f_hCurrentVersion[CFWUpdateStrings.FWU_HEADSETVERSION]);
+                return (null != l_hCurrentVersion) && (l_hCurrentVersion.CompareTo(m_hNewVersion) < 0);
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// "a.b.c.d" with hex parts (as in the firmware file names, e.g. "2.1.0.A") to a version;
+        /// missing parts count as 0. Returns null for text that is not such a version.
+        /// </summary>
+        private System.Version convertHexToVersion(string f_hStrVersion)
+        {
+            int[] l_anParts = new int[4];
+            string[] l_hStrParts = (null == f_hStrVersion) ? new string[0] : f_hStrVersion.Trim().Split('.');
+
+            if ((l_hStrParts.Length < 1) || (l_hStrParts.Length > 4))
+            {
+                return null;
+            }
+            try
+            {
+                for (int l_nIndex = 0; l_nIndex < l_hStrParts.Length; ++l_nIndex)
+                {
+                    l_anParts[l_nIndex] = Convert.ToInt32(l_hStrParts[l_nIndex], 16);
+                }
+            }
+            catch (Exception l_hException)
+            {
+                this.writeToLog("WelbeBex::CBostonVersionInfo::convertHexToVersion", "Exception: " + l_hException.Message);
+                return null;
+            }
+            return new System.Version(l_anParts[0], l_anParts[1], l_anParts[2], l_anParts[3]);
+        }
+
+        /// <summary>
+        /// The reverse of convertHexToVersion: each part written in hex, e.g. 2.1.0.10 gives "2.1.0.A".
+        /// </summary>
+        private string convertToHexFromVersion(System.Version f_hVersion)
+        {
+            return string.Format("{0:X}.{1:X}.{2:X}.{3:X}", f_hVersion.Major, f_hVersion.Minor,
+                Math.Max(0, f_hVersion.Build), Math.Max(0, f_hVersion.Revision));
+        }
+
+        /// <summary>
         /// This will set the Release note URL to this class.
         /// </summary>
         /// <param name="f_hStrReleaseNoteURL"></param>

@@ -341,6 +341,15 @@ namespace WelbeBex
         }
 
         /// <summary>
+        /// Reads this model's part of FWInfo.xml: the new dongle and mono dongle versions, their
+        /// firmware files and the release note.
+        /// </summary>
+        public virtual void readNewVersionInfo(System.Xml.XmlTextReader f_hReader)
+        {
+            setNewVersion(CLorneDexeUtilities.readNewVersionInfo(f_hReader, this, NorreTro.CFWUpdateStrings.FWU_DONGLEVERSION, NorreTro.CFWUpdateStrings.FWU_MODI_DONGLEVERSION));
+        }
+
+        /// <summary>
         /// This function is used to find whether a product is capable of being updated or not.
         /// This function will return false if
         /// 1. Product has been marked as not capable of being updated

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BelmeTroInterfaces;
 using RalteRia;
-using LorneDexeUtilities_Classlib;
 using NorreTro;
 using System.IO;
 
@@ -279,6 +277,47 @@ namespace WelbeBex
                 sHSModelName = f_hFWUVersionInfo.getHSModel();
                 string.Compare(sHSModelName, getHSModel());
             }
+        }
+
+        /// <summary>
+        /// Reads this model's part of FWInfo.xml: the new headset and base station versions, their
+        /// firmware files and the release note.
+        /// </summary>
+        public virtual void readNewVersionInfo(System.Xml.XmlTextReader f_hReader)
+        {
+            setNewVersion(CLorneDexeUtilities.readNewVersionInfo(f_hReader, this, CFWUpdateStrings.FWU_HEADSETVERSION, CFWUpdateStrings.FWU_BASESTATIONVERSION));
+        }
+
+        /// <summary>
+        /// False if the device was marked as not updatable, is not connected, has no current
+        /// versions or path, or is in DFU mode. Otherwise true when the headset or the base station
+        /// runs an older version than the new one; a part without a version ("-") is skipped.
+        /// </summary>
+        public virtual bool isUpdatePossible(Dictionary<string, string> f_hCurrentVersion, string f_hStrDevicePath)
+        {
+            if (!m_boCanBeUpdated || !m_boHSConnected || (null == f_hCurrentVersion) || string.IsNullOrEmpty(f_hStrDevicePath)
+                || f_hStrDevicePath.ToLower().Contains(TortaDex.CPeltezaStrings.PELTEZA_DEVICE_IN_DFU_MODE_PATH_LOWERCASE))
+            {
+                writeToLog("WelbeBex::CDWOVersionInfo::isUpdatePossible", "isUpdatePossible returned false");
+                return false;
+            }
+
+            Dictionary<string, string> hlstNewVersion = new Dictionary<string, string>();
+            hlstNewVersion.Add(CFWUpdateStrings.FWU_HEADSETVERSION, m_hStrNewHSVersion);
+            hlstNewVersion.Add(CFWUpdateStrings.FWU_BASESTATIONVERSION, m_hStrNewBaseSVersion);
+            foreach (KeyValuePair<string, string> hNewVersion in hlstNewVersion)
+            {
+                if (f_hCurrentVersion.ContainsKey(hNewVersion.Key))
+                {
+                    Version hCurrent = CLorneDexeUtilities.convertToVersion(f_hCurrentVersion[hNewVersion.Key]);
+                    Version hNew = CLorneDexeUtilities.convertToVersion(hNewVersion.Value);
+                    if ((null != hCurrent) && (null != hNew) && (hCurrent.CompareTo(hNew) < 0))
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
         }
 
         public virtual void setReleaseNoteURL(string f_hStrReleaseNoteURL)

@@ -269,6 +269,69 @@ namespace WelbeBex
         #region Private Methods
 
         /// <summary>
+        /// Fills one entry from a FileInformation element: its Type (mapped to the download type
+        /// that the updater looks it up by), Version, DownloadUrl, the FileName items of Files and
+        /// ExtraInfo (the headset model for a HeadsetConfig). Unknown elements are skipped.
+        /// </summary>
+        private void readFileData(XmlReader f_hReader, CFWUFileInformation f_hFileInfo)
+        {
+            string l_hStrValue;
+
+            while (f_hReader.Read())
+            {
+                if (XmlNodeType.Element != f_hReader.NodeType)
+                {
+                    continue;
+                }
+                if (NorreTro.CFWUpdateStrings.FWU_ELEMENT_DFUFILE_TYPE == f_hReader.Name)
+                {
+                    l_hStrValue = f_hReader.ReadString().Trim();
+                    if (NorreTro.CFWUpdateStrings.FWU_ELEMENT_DFUFILE_TYPE_32BIT_DRIVER == l_hStrValue)
+                    {
+                        f_hFileInfo.setDownloadFileType(NorreTro.DownloadFileType.DRIVERS32BIT);
+                    }
+                    else if (NorreTro.CFWUpdateStrings.FWU_ELEMENT_DFUFILE_TYPE_64BIT_DRIVER == l_hStrValue)
+                    {
+                        f_hFileInfo.setDownloadFileType(NorreTro.DownloadFileType.DRIVERS64BIT);
+                    }
+                    else if (NorreTro.CFWUpdateStrings.FWU_ELEMENT_DFUFILE_TYPE_SECOMPARSER == l_hStrValue)
+                    {
+                        f_hFileInfo.setDownloadFileType(NorreTro.DownloadFileType.SECOMPARSER_DLL);
+                    }
+                    else if (NorreTro.CFWUpdateStrings.FWU_ELEMENT_DFUFILE_TYPE_TESTENGINE == l_hStrValue)
+                    {
+                        f_hFileInfo.setDownloadFileType(NorreTro.DownloadFileType.TE_DLL);
+                    }
+                    else if (NorreTro.CFWUpdateStrings.FWU_ELEMENT_DFUFILE_TYPE_DFUENGINE == l_hStrValue)
+                    {
+                        f_hFileInfo.setDownloadFileType(NorreTro.DownloadFileType.EXECUTABLE);
+                    }
+                    else if (NorreTro.CFWUpdateStrings.FWU_ELEMENT_DFUFILE_TYPE_HEADSETCONFIG == l_hStrValue)
+                    {
+                        f_hFileInfo.setDownloadFileType(NorreTro.DownloadFileType.CONFIG_FILES);
+                    }
+                }
+                else if (NorreTro.CFWUpdateStrings.FWU_ELEMENT_DFUFILE_VERSION == f_hReader.Name)
+                {
+                    f_hFileInfo.setFileVersion(f_hReader.ReadString());
+                }
+                else if (NorreTro.CFWUpdateStrings.FWU_ELEMENT_DFUFILE_DOWNLOADURL == f_hReader.Name)
+                {
+                    f_hFileInfo.setDownloadURL(f_hReader.ReadString().Trim());
+                }
+                else if (NorreTro.CFWUpdateStrings.FWU_ELEMENT_DFUFILE_DOWNLOADFILENAME == f_hReader.Name)
+                {
+                    f_hFileInfo.addDownloadFile(f_hReader.ReadString().Trim());
+                }
+                else if (NorreTro.CFWUpdateStrings.FWU_ELEMENT_DFUFILE_EXTRAINFORMATION == f_hReader.Name)
+                {
+                    f_hFileInfo.setExtraInformation(f_hReader.ReadString().Trim());
+                }
+            }
+            f_hReader.Close();
+        }
+
+        /// <summary>
         /// This function is used to create the list of the files to be downloaded
         /// </summary>
         /// <param name="f_hLogManager">Log manager used for writing the logs</param>

@@ -1,6 +1,8 @@
 using System;
 using System.Text;
 using System.IO;
+using System.Xml;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Windows.Forms;
 using SylaZo;
@@ -163,6 +165,100 @@ namespace WelbeBex
             // empty.
             int findCharAtLocation = hStrAppPath.LastIndexOf('\\');
             return hStrAppPath.Substring(0, findCharAtLocation+1);
-        }       
+        }
+
+        /// <summary>
+        /// The common download folder, shared with the update service (which takes the downloaded
+        /// parser and test-engine DLLs from it). It ends with a backslash, so callers append names
+        /// directly, and it is created when missing.
+        /// </summary>
+        public static string getDownloadPath()
+        {
+            string hStrDownloadPath = string.Format("{0}{1}{2}", Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), CAppUpdateStrings.SDFU_APP_UPDATE_INFO_COMMON_FOLDER, CPeltezaStrings.PELTEZA_FIRMWARE_COMMON_FOLDER);
+
+            if (!Directory.Exists(hStrDownloadPath))
+            {
+                Directory.CreateDirectory(hStrDownloadPath);
+            }
+            return hStrDownloadPath;
+        }
+
+        /// <summary>
+        /// Callers use this to clean up, so a missing file or a failed delete is not reported.
+        /// </summary>
+        public static void deleteThisFile(string f_hStrFileName)
+        {
+            try
+            {
+                if (!string.IsNullOrEmpty(f_hStrFileName) && File.Exists(f_hStrFileName))
+                {
+                    File.Delete(f_hStrFileName);
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Missing parts count as 0, so "2.1" gives 2.1.0.0. Text that is no version, such as the
+        /// no-new-version marker "-", gives null.
+        /// </summary>
+        public static Version convertToVersion(string f_hStrVersion)
+        {
+            Version hVersion = null;
+
+            if (!string.IsNullOrEmpty(f_hStrVersion))
+            {
+                string hStrVersion = f_hStrVersion.Trim();
+                for (int nParts = hStrVersion.Split('.').Length; nParts < 4; ++nParts)
+                {
+                    hStrVersion = hStrVersion + ".0";
+                }
+                Version.TryParse(hStrVersion, out hVersion);
+            }
+            return hVersion;
+        }
+
+        /// <summary>
+        /// Reads the elements after the Model element of a FWInfo.xml up to the end of their
+        /// parent, and returns the versions of the given components. A component's firmware file
+        /// (its tag with FWFile in place of Version, or the plain FWFile tag for the first
+        /// component) and the release note go to f_hVersionInfo when one is given.
+        /// </summary>
+        public static Dictionary<string, string> readNewVersionInfo(XmlTextReader f_hReader, IFWUVersionInfo f_hVersionInfo, params string[] f_hStrComponents)
+        {
+            Dictionary<string, string> hlstVersionInfo = new Dictionary<string, string>();
+            int nDepth = f_hReader.Depth;
+
+            while (f_hReader.Read() && !((XmlNodeType.EndElement == f_hReader.NodeType) && (f_hReader.Depth < nDepth)))
+            {
+                if (XmlNodeType.Element != f_hReader.NodeType)
+                {
+                    continue;
+                }
+                string hStrTag = f_hReader.Name;
+                string hStrValue = f_hReader.ReadString().Trim();
+
+                foreach (string hStrComponent in f_hStrComponents)
+                {
+                    if (hStrTag == hStrComponent)
+                    {
+                        hlstVersionInfo[hStrComponent] = hStrValue;
+                    }
+                    else if ((null != f_hVersionInfo)
+                        && ((hStrTag == hStrComponent.Replace(CFWUpdateStrings.FWU_VERSION_INFORMATION, CFWUpdateStrings.FWU_VERSION_INFO_FW_FILE))
+                            || ((hStrTag == CFWUpdateStrings.FWU_VERSION_INFO_FW_FILE) && (hStrComponent == f_hStrComponents[0]))))
+                    {
+                        f_hVersionInfo.setFWFileName(hStrComponent, hStrValue);
+                    }
+                }
+                if ((null != f_hVersionInfo) && (hStrTag == CFWUpdateStrings.FWU_VERSION_INFO_RELEASE_NOTE))
+                {
+                    f_hVersionInfo.setReleaseNoteURL(hStrValue);
+                }
+            }
+            return hlstVersionInfo;
+        }
     }
 }

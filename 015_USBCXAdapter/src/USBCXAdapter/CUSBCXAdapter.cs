@@ -449,11 +449,11 @@ namespace USBCXAdapter
                     try
                     {
 
-                        var hFileName = System.Runtime.InteropServices.Marshal.StringToHGlobalAuto(m_hStrUpdateFile);
+                        var hFileName = System.Runtime.InteropServices.Marshal.StringToHGlobalUni(m_hStrUpdateFile); // wide, as wcscpy_s reads (Auto is ANSI under Mono)
                         var hTmpFileName = hFileName;
                         hGlobal = hFileName;
                         // Copies at most 300 wide chars into m_chPatchFileName, which must hold
-                        // that many; the HGlobal from StringToHGlobalAuto is not freed in this
+                        // that many; the HGlobal from StringToHGlobalUni is not freed in this
                         // method.
                         NativeMethods.wcscpy_s(m_chPatchFileName,
                                                                                 (uint)300, (char*)hGlobal.ToPointer());
@@ -469,7 +469,7 @@ namespace USBCXAdapter
                     writeToLog("USBCXAdapter::CUSBCXAdapter::verifyUpdate", "File exists and is valid. Proceed further");
                     try
                     {
-                        var hFileName = System.Runtime.InteropServices.Marshal.StringToHGlobalAuto(m_hStrUpdateFile);
+                        var hFileName = System.Runtime.InteropServices.Marshal.StringToHGlobalUni(m_hStrUpdateFile);
                         var hTmpFileName = hFileName;
                         hGlobal = hFileName;
                         NativeMethods.wcscpy_s(m_chPatchFileName,

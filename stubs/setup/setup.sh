@@ -1,0 +1,23 @@
+#!/bin/sh
+# Stand-in for the installer's setup step: writes the values the programs read from
+# HKLM\SOFTWARE\Fenlanix Communications\{Fenlanix Updater,HeadSetup}\Configs into Mono's
+# file-backed registry ($MONO_REGISTRY_PATH, default /etc/mono/registry; key folders are lower case).
+# It also places the product configs as the installer does. Usage: setup.sh [port of stubs/server/serve.sh, default 8765] [install folder, default ../../bin/]
+port="${1:-8765}"
+dest="${2:-$(cd "$(dirname "$0")/../.." && pwd)/bin/}"
+url="http://127.0.0.1:$port/"
+base="${MONO_REGISTRY_PATH:-/etc/mono/registry}/LocalMachine/software/fenlanix communications"
+writekey() {
+    k="$1"; shift
+    mkdir -p "$k" || exit 1
+    { echo "<values>"
+      while [ $# -gt 1 ]; do echo "<value name=\"$1\" type=\"string\">$2</value>"; shift 2; done
+      echo "</values>"; } > "$k/values.xml.tmp" && mv "$k/values.xml.tmp" "$k/values.xml"
+}
+writekey "$base/fenlanix updater/configs" UpdateURL "$url" AppUpdateURL "${url}App/" HSUUpdateURL "$url" CurrentVersion 1.0.0.0 \
+    InstallnData "1033 01 00 01 01" DestinationDir "$dest" SDFUUpdateStatus 00
+writekey "$base/headsetup/configs" HSUUpdateURL "$url" InstallnData "1033 01 00 01 01" DestinationDir "$dest"
+# the product configs the installer places (013_BelmeTro/data/ProductConfigs -> PDS\ProductConfigs in LocalApplicationData)
+cfg="${XDG_DATA_HOME:-$HOME/.local/share}/Fenlanix/Fenlanix Updater/PDS/ProductConfigs"
+mkdir -p "$cfg" && cp "$(dirname "$0")/../../013_BelmeTro/data/ProductConfigs/"*.dat "$cfg/" || exit 1
+echo "registry set: $url, DestinationDir $dest; product configs in $cfg"
