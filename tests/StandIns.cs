@@ -1,0 +1,67 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Threading;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Starts what the programs need from stubs/ for the tests: the installer's registry values
+    /// (in a temporary Mono registry), the update server on a loopback port, and a copy of the
+    /// device file.
+    /// </summary>
+    public class StandIns : IDisposable
+    {
+        public static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ".."));
+        public static readonly int Port = 18000 + Process.GetCurrentProcess().Id % 1000;
+        public static readonly string Url = "http://127.0.0.1:" + Port + "/";
+        public readonly string DeviceFile;
+        private readonly Process m_hServer;
+
+        public StandIns()
+        {
+            string strTemp = Path.Combine(Path.GetTempPath(), "sdfu-tests-" + Process.GetCurrentProcess().Id);
+            Directory.CreateDirectory(strTemp);
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(strTemp, "registry"));
+            DeviceFile = Path.Combine(strTemp, "devices.xml");
+            File.Copy(Path.Combine(Root, "stubs", "devices", "devices.xml"), DeviceFile, true);
+            Environment.SetEnvironmentVariable("SDFU_DEVICE_FILE", DeviceFile);
+            run("sh", "\"" + Path.Combine(Root, "stubs", "setup", "setup.sh") + "\" " + Port).WaitForExit();
+            m_hServer = run("sh", "\"" + Path.Combine(Root, "stubs", "server", "serve.sh") + "\" " + Port);
+            for (int nTry = 0; nTry < 100; nTry++)
+            {
+                try
+                {
+                    new WebClient().DownloadString(Url + "HeadSetupVersionInfo.xml");
+                    break;
+                }
+                catch (WebException)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+        }
+
+        private static Process run(string f_hStrFile, string f_hStrArgs)
+        {
+            ProcessStartInfo hInfo = new ProcessStartInfo(f_hStrFile, f_hStrArgs) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            return Process.Start(hInfo);
+        }
+
+        public void Dispose()
+        {
+            if (!m_hServer.HasExited)
+            {
+                // serve.sh execs python3, so the process is the server itself.
+                m_hServer.Kill();
+            }
+        }
+    }
+
+    [CollectionDefinition("stand-ins")]
+    public class StandInsCollection : ICollectionFixture<StandIns>
+    {
+    }
+}
