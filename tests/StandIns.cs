@@ -25,6 +25,7 @@ namespace Tests
             string strTemp = Path.Combine(Path.GetTempPath(), "sdfu-tests-" + Process.GetCurrentProcess().Id);
             Directory.CreateDirectory(strTemp);
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(strTemp, "registry"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(strTemp, "data"));
             DeviceFile = Path.Combine(strTemp, "devices.xml");
             File.Copy(Path.Combine(Root, "stubs", "devices", "devices.xml"), DeviceFile, true);
             Environment.SetEnvironmentVariable("SDFU_DEVICE_FILE", DeviceFile);

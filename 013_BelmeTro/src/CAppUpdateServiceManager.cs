@@ -9,6 +9,9 @@ using System.Runtime.InteropServices;
 
 using RalteRia;
 
+// Mono's ServiceController cannot query or control a service: the stand-in SCM (stubs/scm) does.
+using ServiceController = ScmStandIn.CServiceController;
+
 #endregion Using Directives /////////////////////////////////////////////////
 //******************************************************
 
@@ -69,6 +72,29 @@ internal class CAppUpdateServiceManager : IDisposable
     private string m_hServiceEventLogName;
 
     #endregion Member Variables /////////////////////////////////////////////
+
+    //
+    // Custom commands of the update service (its ELorneDexeCommands)
+    //
+
+    public static class ServiceCommand
+    {
+        public const int SERVICE_COMMAND_UPDATE_DOWNLOAD_SUCCESSFUL = 141;
+        public const int SERVICE_COMMAND_CHECK_AND_INSTALL_MSVC = 144;
+        // no ELorneDexeCommands member: the service logs it and does nothing
+        public const int SERVICE_COMMAND_STOP_OTHER_SDFU = 150;
+    }
+
+    //
+    // Constructor.
+    //
+
+    public CAppUpdateServiceManager(string f_hStrServiceName, CLogManager f_hLogManager)
+    {
+        m_hLogManager = f_hLogManager;
+        m_hStrServiceName = f_hStrServiceName;
+        m_hServiceController = new ServiceController(m_hStrServiceName);
+    }
 
     #region Member Functions
 

@@ -102,6 +102,12 @@ namespace MonitorSDFU
             {
                 hContainer.Dispose();
             }
+            // Mono's NotifyIcon does not join the container it is created with, so it is disposed
+            // here itself; otherwise it stays in the tray and its finalizer fails at exit.
+            if (m_hnotifyIconSysTray != null)
+            {
+                m_hnotifyIconSysTray.Dispose();
+            }
         }
 
         /// <summary>

@@ -70,7 +70,18 @@ namespace SDFUUpdateService
         public void startUpdateThread()
         {
             ms_hWaitForSetup = new Thread(waitForCommand);
+            ms_hWaitForSetup.IsBackground = true;
             ms_hWaitForSetup.Start();
+        }
+
+        /// <summary>
+        /// Handle start event
+        /// </summary>
+        protected override void OnStart(string[] args)
+        {
+            // full path: Mono's CommonProgramFiles is "" and Mono starts no program from a path that begins with '\'
+            m_hStrCommonProgramFiles = Path.GetFullPath(Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles) + @"\");
+            startUpdateThread();
         }
 
         /// <summary>
@@ -153,7 +164,7 @@ namespace SDFUUpdateService
                 }
                 else if ((int)ELorneDexeCommands.SDFU_CMD_INSTALL_VCREDIST == f_nCommand)
                 {
-                    writeToLog("Custom command: SDFU_CMD_SERVICE_STOP_REQUIRED");
+                    writeToLog("Custom command: SDFU_CMD_INSTALL_VCREDIST");
                     startInstallVCRedistThread();
                 }
                 else if ((int)ELorneDexeCommands.SDFU_CMD_UPDATE_DELETE_DIRECTORY_ON_EXIT == f_nCommand)
@@ -256,7 +267,7 @@ namespace SDFUUpdateService
                     hpProcess = new Process();
                     try
                     {
-                        hStrSystem32Path = TortaDex.CPeltezaStrings.WINDOWS_FOLDER + TortaDex.CPeltezaStrings.SYSTEM32_FOLDER;
+                        hStrSystem32Path = Environment.GetFolderPath(Environment.SpecialFolder.System);
                         hpProcess.StartInfo.WorkingDirectory = hStrSystem32Path;
 
                         hpProcess.StartInfo.FileName = hStrSetupFilePath;
@@ -269,6 +280,7 @@ namespace SDFUUpdateService
                         writeToLog("performUpdate Waiting For Exit");
                         
                         writeToLog("Resetting registry - Start");
+                        hpRegKey.Close();
                         hpRegKey = null;
                         hpRegKey = hpParentKey.OpenSubKey(CAppUpdateStrings.SDFU_CONFIGS_REGISTRY_KEY_PATH, true);
 
@@ -339,7 +351,7 @@ namespace SDFUUpdateService
             hStrFullPath = string.Empty;            
 
             getValueFromRegistry(CAppUpdateStrings.SDFU_CONFIGS_REGISTRY_KEY_PATH, CAppUpdateStrings.HSU_REGNAME_DESTINATION_INFORMATION, ref hStrFullPath);
-            hpProcess.StartInfo.FileName = "\"" + hStrFullPath + @"Product firmware\DWOffice\FwuApi.exe" + "\"";
+            hpProcess.StartInfo.FileName = hStrFullPath + @"Product firmware\DWOffice\FwuApi.exe";
             hpProcess.StartInfo.Arguments = " /RegServer";
 
             writeToLog("FWAPI Command : " + hpProcess.StartInfo.FileName + hpProcess.StartInfo.Arguments);
@@ -642,6 +654,11 @@ namespace SDFUUpdateService
             return false;
         }
 
+        private static Boolean getValueFromRegistry(String f_hStrKeyPath, String f_hStrValueName, ref String f_hStrValue)
+        {
+            return MonitorLANVIVO.CHSManager.getValueFromRegistry(f_hStrKeyPath, f_hStrValueName, ref f_hStrValue);
+        }
+
         private Boolean isMSIRunning()
         {
             int i;
@@ -653,7 +670,7 @@ namespace SDFUUpdateService
             {
                 do
                 {
-                    if (processlist[i].ProcessName.Contains(TortaDex.CPeltezaStrings.MSI_INSTALLER_PROCESS_NAME))
+                    if (getProcessName(processlist[i]).Contains(TortaDex.CPeltezaStrings.MSI_INSTALLER_PROCESS_NAME))
                     {
                         boMSIRunnin = true;
                         break;
@@ -666,6 +683,21 @@ namespace SDFUUpdateService
             return boMSIRunnin;
 
         }
+        /// <summary>
+        /// Mono reads a listed process's name only when asked: it throws for a process that has exited since
+        /// </summary>
+        private static String getProcessName(Process f_hProcess)
+        {
+            try
+            {
+                return f_hProcess.ProcessName;
+            }
+            catch (InvalidOperationException)
+            {
+                return String.Empty;
+            }
+        }
+
         private void replaceFiles()
         {
             
