@@ -17,20 +17,23 @@ namespace Tests
         public static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ".."));
         public static readonly int Port = 18000 + Process.GetCurrentProcess().Id % 1000;
         public static readonly string Url = "http://127.0.0.1:" + Port + "/";
-        public readonly string DeviceFile;
-        private readonly Process m_hServer;
+        public static readonly string DeviceFile = Path.Combine(Path.GetTempPath(), "sdfu-tests-" + Process.GetCurrentProcess().Id, "devices.xml");
+        private static Process ms_hServer;
 
         public StandIns()
         {
+            if (null != ms_hServer)
+            {
+                return;
+            }
             string strTemp = Path.Combine(Path.GetTempPath(), "sdfu-tests-" + Process.GetCurrentProcess().Id);
             Directory.CreateDirectory(strTemp);
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(strTemp, "registry"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(strTemp, "data"));
-            DeviceFile = Path.Combine(strTemp, "devices.xml");
             File.Copy(Path.Combine(Root, "stubs", "devices", "devices.xml"), DeviceFile, true);
             Environment.SetEnvironmentVariable("SDFU_DEVICE_FILE", DeviceFile);
             run("sh", "\"" + Path.Combine(Root, "stubs", "setup", "setup.sh") + "\" " + Port).WaitForExit();
-            m_hServer = run("sh", "\"" + Path.Combine(Root, "stubs", "server", "serve.sh") + "\" " + Port);
+            ms_hServer = run("sh", "\"" + Path.Combine(Root, "stubs", "server", "serve.sh") + "\" " + Port);
             for (int nTry = 0; nTry < 100; nTry++)
             {
                 try
@@ -53,10 +56,10 @@ namespace Tests
 
         public void Dispose()
         {
-            if (!m_hServer.HasExited)
+            if (!ms_hServer.HasExited)
             {
                 // serve.sh execs python3, so the process is the server itself.
-                m_hServer.Kill();
+                ms_hServer.Kill();
             }
         }
     }

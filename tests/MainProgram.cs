@@ -1,0 +1,96 @@
+using System;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using BelmeTro;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The main updater window as its Main starts it (LorneDex.exe, -noSplash), on a UI thread of
+    /// its own, with the stand-ins of StandIns; one per test run, since the core is a singleton.
+    /// </summary>
+    public class MainProgram : StandIns
+    {
+        public readonly CSDFUCore Core;
+        public readonly Form MainForm;
+
+        public MainProgram()
+        {
+            MethodInfo hMain = Assembly.Load("LorneDex").GetType("LorneDex.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
+            Thread hThread = new Thread(() => hMain.Invoke(null, new object[] { new[] { "-noSplash" } })) { IsBackground = true };
+            hThread.SetApartmentState(ApartmentState.STA);
+            hThread.Start();
+            for (int nTry = 0; nTry < 600 && null == MainForm; nTry++)
+            {
+                Thread.Sleep(100);
+                foreach (Form hForm in Application.OpenForms)
+                {
+                    if (hForm is FrmBelmeTroApp && hForm.IsHandleCreated && hForm.Visible)
+                    {
+                        MainForm = hForm;
+                    }
+                }
+            }
+            Assert.NotNull(MainForm);
+            Core = CSDFUCore.getInstance(true, false, false, false);
+        }
+
+        /// <summary>Runs f_hFunc on the main window's thread.</summary>
+        public T ui<T>(Func<T> f_hFunc)
+        {
+            return (T)MainForm.Invoke(f_hFunc);
+        }
+
+        /// <summary>
+        /// The simple-mode rows shown in the main window: component name, current version, new
+        /// version, each read from the row's labels.
+        /// </summary>
+        public string[][] rows()
+        {
+            return ui(() =>
+            {
+                System.Collections.Generic.List<string[]> lstRows = new System.Collections.Generic.List<string[]>();
+                collectRows(MainForm, lstRows);
+                return lstRows.ToArray();
+            });
+        }
+
+        private static void collectRows(Control f_hParent, System.Collections.Generic.List<string[]> f_hlstRows)
+        {
+            foreach (Control hControl in f_hParent.Controls)
+            {
+                if (hControl is FrmLorneDexeComponents)
+                {
+                    f_hlstRows.Add(new[] { label(hControl, "m_hlblCompName") + label(hControl, "m_hlblCompNameContd"), label(hControl, "m_hlblCurrentVersion"), label(hControl, "m_hlblNewVersion") });
+                }
+                collectRows(hControl, f_hlstRows);
+            }
+        }
+
+        public static string label(Control f_hControl, string f_hStrField)
+        {
+            return ((Control)f_hControl.GetType().GetField(f_hStrField, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(f_hControl)).Text;
+        }
+
+        /// <summary>Waits up to f_nSeconds for f_hCondition (checked on the UI thread).</summary>
+        public bool waitFor(Func<bool> f_hCondition, int f_nSeconds)
+        {
+            for (int nTry = 0; nTry < f_nSeconds * 10; nTry++)
+            {
+                if (ui(f_hCondition))
+                {
+                    return true;
+                }
+                Thread.Sleep(100);
+            }
+            return false;
+        }
+    }
+
+    [CollectionDefinition("main program")]
+    public class MainProgramCollection : ICollectionFixture<MainProgram>
+    {
+    }
+}
