@@ -1,7 +1,8 @@
 #!/bin/sh
 # Starts one of the suite's programs under Mono with what it needs from stubs/: the installer's
 # registry values (stubs/setup), the update server (stubs/server, when not already running), the
-# device file ($SDFU_DEVICE_FILE, else a copy of stubs/devices/devices.xml in ~/.sdfu) and an X display (Xvfb when none is set).
+# device file ($SDFU_DEVICE_FILE, else a copy of stubs/devices/devices.xml in ~/.sdfu) and an X display
+# (Xvfb when none is set; for the tray monitor a system tray, trayer, when installed).
 # Usage: stubs/run.sh LorneDex|monitorSDFU|NotiFu [arguments]   (port: $SDFU_PORT, default 8765)
 prog="$1"; shift
 root="$(cd "$(dirname "$0")/.." && pwd)"
@@ -22,6 +23,10 @@ fi
 ln -f "$(readlink -f "$(command -v mono)")" "$root/bin/$prog" 2>/dev/null || cp "$(readlink -f "$(command -v mono)")" "$root/bin/$prog"
 cd "$root/bin" || exit 1
 if [ -z "$DISPLAY" ]; then
-    exec xvfb-run -a -s "-screen 0 1280x1024x24" "./$prog" "$prog.exe" "$@"
+    exec xvfb-run -a -s "-screen 0 1280x1024x24" sh "$root/stubs/run.sh" "$prog" "$@"
+fi
+# The tray monitor's icon needs a system tray on the display.
+if [ "$prog" = monitorSDFU ] && command -v trayer >/dev/null; then
+    trayer --edge top --align right >/dev/null 2>&1 &
 fi
 exec "./$prog" "$prog.exe" "$@"

@@ -260,6 +260,12 @@ namespace DWAdapterImpl
             {
                 checkAndUpdateHeadsetConnectedStatus(m_hCurrentDevicePath);
             }
+
+            // The versions of a device that arrives are read (after readVersionAfterThisDuration).
+            if (m_boFWVersionLocked)
+            {
+                m_hFWVersionLock.Release();
+            }
         }
 
         //! Input report from the device. No request this adapter sends is answered by report.

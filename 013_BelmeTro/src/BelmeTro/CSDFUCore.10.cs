@@ -536,6 +536,7 @@ namespace BelmeTro
             {
                 CCommonUtilities.updateFirmwareAdapter(l_hHeadset);
                 addHeadsetToList(l_hHeadset);
+                addFWUConfig(l_hHeadset);
             }
             m_boWaitForBTHs = CCommonUtilities.isHeadsetOfThisAdapterPresent(m_hlstHSList, (int)FWUAdapter.CAPRICORN);
             writeToLog("BelmeTro::CSDFUCore::initializeHSSettings", "Headsets: " + m_hlstHSList.Count);
