@@ -369,6 +369,10 @@ namespace BelmeTro
 
         public void showUpdates(CAppVersionInfo f_hVersionInfo, List<CHeadsetInfo> f_hlstHeadsets, CFWUCollection f_hFirmwareInformation)
         {
+            if (runOnUIThread(() => showUpdates(f_hVersionInfo, f_hlstHeadsets, f_hFirmwareInformation)))
+            {
+                return;
+            }
             writeToLog("BelmeTro::CSDFUUIMgr::showUpdates", "");
             if (null != m_hSimpleModeUI)
             {
@@ -384,6 +388,10 @@ namespace BelmeTro
         public void refreshHeadsetVersions(CAppVersionInfo f_hVersionInfo, List<CHeadsetInfo> f_hlstConnectedHS, CFWUCollection f_hFirmwareInformation)
         {
             bool boTrue = true;
+            if (runOnUIThread(() => refreshHeadsetVersions(f_hVersionInfo, f_hlstConnectedHS, f_hFirmwareInformation)))
+            {
+                return;
+            }
             writeToLog("CSDFUUIMgr::refreshHeadsetVersions()", "");
             if ((object)f_hVersionInfo == null)
             {
@@ -415,11 +423,29 @@ namespace BelmeTro
         /// </summary>
         public void setDisconnectedHSPath(string f_hStrUSBPathOfDisConnectedHS)
         {
+            if (runOnUIThread(() => setDisconnectedHSPath(f_hStrUSBPathOfDisConnectedHS)))
+            {
+                return;
+            }
             if (0 == string.Compare(m_hStrReleaseNotesComponentPath, f_hStrUSBPathOfDisConnectedHS, ignoreCase: true))
             {
                 m_hStrReleaseNotesComponentPath = null;
                 releaseNoteWndClosed();
             }
+        }
+
+        /// <summary>
+        /// The core calls in from device, adapter and download threads: such a call is handed to
+        /// the main window's thread (queued, so a thread the window waits for is not blocked).
+        /// </summary>
+        private bool runOnUIThread(Action f_hAction)
+        {
+            if ((null == m_hMainForm) || !m_hMainForm.IsHandleCreated || !m_hMainForm.InvokeRequired)
+            {
+                return false;
+            }
+            m_hMainForm.BeginInvoke(f_hAction);
+            return true;
         }
 
         public void manageRunningProgBarInFWUDisp([MarshalAs(UnmanagedType.U1)] bool f_boDispRunningProgBar)
