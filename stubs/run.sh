@@ -19,8 +19,11 @@ if ! python3 -c "import socket,sys; socket.create_connection(('127.0.0.1', $port
     sh "$root/stubs/server/serve.sh" "$port" >/dev/null 2>&1 &
     sleep 1
 fi
-# A process is found by its program's name (isProcessRunning) only when mono runs under that name.
-ln -f "$(readlink -f "$(command -v mono)")" "$root/bin/$prog" 2>/dev/null || cp "$(readlink -f "$(command -v mono)")" "$root/bin/$prog"
+# A process is found by its program's name (isProcessRunning) only when mono runs under that name;
+# the programs start each other through these links too (stubs/process).
+for p in LorneDex monitorSDFU NotiFu; do
+    ln -f "$(readlink -f "$(command -v mono)")" "$root/bin/$p" 2>/dev/null || cp "$(readlink -f "$(command -v mono)")" "$root/bin/$p"
+done
 cd "$root/bin" || exit 1
 if [ -z "$DISPLAY" ]; then
     exec xvfb-run -a -s "-screen 0 1280x1024x24" sh "$root/stubs/run.sh" "$prog" "$@"

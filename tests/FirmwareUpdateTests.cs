@@ -93,6 +93,17 @@ namespace Tests
             return null;
         }
 
+        /// <summary>
+        /// The new-version info of this model in the core's collection, once the core has read it
+        /// from the server's version file (its row then shows the server's version, 2.x).
+        /// </summary>
+        private IFWUVersionInfo versionInfo(string f_hStrModel)
+        {
+            Assert.True(m_hProgram.waitFor(() => m_hProgram.rows().Any(r => r[0] == f_hStrModel && r[2].StartsWith("2")), 60), "no new version of " + f_hStrModel + " in " + string.Join("; ", m_hProgram.rows().Select(r => string.Join("|", r))));
+            CFWUCollection hCollection = (CFWUCollection)typeof(CSDFUCore).GetField("m_hFWUCollection", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(m_hProgram.Core);
+            return hCollection.getThisHSModelInfo(f_hStrModel);
+        }
+
         private static string fileName(string f_hStrPath)
         {
             return f_hStrPath.Substring(f_hStrPath.LastIndexOfAny(new[] { '\\', '/' }) + 1);
@@ -108,9 +119,7 @@ namespace Tests
         {
             CStandInDevice hDevice = CDeviceFile.load().First(d => d.Model == f_hStrModel);
             CFWUManager hManager = CFWUManager.getInstance(null);
-            // The core fills its collection from the server's version files after its start.
-            Assert.True(m_hProgram.waitFor(() => null != CFWUCollection.getInstance(null).getThisHSModelInfo(f_hStrModel), 60));
-            IFWUVersionInfo hInfo = CFWUCollection.getInstance(null).getThisHSModelInfo(f_hStrModel);
+            IFWUVersionInfo hInfo = versionInfo(f_hStrModel);
             IDictionary<string, string> hlstDownloads = new Dictionary<string, string>();
             hInfo.getDownloadFileDetails(ref hlstDownloads, false, FWUDownloadPart.ALL);
             Assert.NotEmpty(hlstDownloads);
@@ -142,6 +151,7 @@ namespace Tests
             return hRecorder.Events;
         }
 
+        // The versions an update writes: DW headset/base, USB-CX headset, else the dongle.
         private static string version(CStandInDevice f_hDevice)
         {
             return f_hDevice.Adapter == "DW" ? f_hDevice.HeadsetVersion + "/" + f_hDevice.BaseVersion
@@ -149,10 +159,12 @@ namespace Tests
         }
 
         // One stand-in headset of each adapter kind is updated: progress, then success, then the
-        // device holds the server's version. The device file is put back afterwards.
+        // device holds the server's version. The device file is put back afterwards and the
+        // version read again, so the main window shows it as before.
         private void updateSucceeds(string f_hStrModel, string f_hStrNewVersion)
         {
             List<CStandInDevice> hlstOriginal = CDeviceFile.load();
+            CStandInDevice hDevice = hlstOriginal.First(d => d.Model == f_hStrModel);
             try
             {
                 List<FWUEvents> hlstEvents = update(f_hStrModel, null);
@@ -163,6 +175,10 @@ namespace Tests
             finally
             {
                 CDeviceFile.save(hlstOriginal);
+                CFWUManager hManager = CFWUManager.getInstance(null);
+                int nAdapter = (int)hManager.getConfigSettings(FWUConfigType.SERVER, f_hStrModel).m_eAdapter;
+                m_hProgram.ui(() => hManager.initiateReadFWVersion(new List<string> { hDevice.Path }, new List<int> { nAdapter }));
+                Assert.True(m_hProgram.waitFor(() => m_hProgram.rows().Any(r => r[0] == f_hStrModel && r[1] == version(hDevice).Split('/')[0]), 30));
             }
         }
 
@@ -200,6 +216,56 @@ namespace Tests
                 Assert.Equal(FWUEvents.FIRMWARE_UPGRADE_FAILED, update(strModel, f => File.WriteAllText(f, "corrupt data")).Last());
                 Assert.Equal(FWUEvents.FIRMWARE_UPGRADE_FAILED, update(strModel, f => File.Delete(f)).Last());
                 Assert.Equal(strBefore, version(CDeviceFile.load().First(d => d.Model == strModel)));
+            }
+        }
+
+        // The version info the core read from the server (new version 2.1.0, 2.1.0.0 for USB-CX)
+        // allows an update only from an older version, and never to a device in DFU mode.
+        [Fact]
+        public void UpdateIsPossibleOnlyFromAnOlderVersionOutsideDFUMode()
+        {
+            string strDFUPath = "\\\\?\\hid#vid_1395&pid_ffff#6&1a2b3c4d&0&0000#{4d1e55b2-f16f-11cf-88cb-001111000030}";
+            foreach (string strModel in new[] { "DW Office", "SC 660 USB", "MB Pro 2", "BTD 800 USB" })
+            {
+                CStandInDevice hDevice = CDeviceFile.load().First(d => d.Model == strModel);
+                IFWUVersionInfo hInfo = versionInfo(hDevice.Model);
+                string strPart = hDevice.Adapter == "DW" || hDevice.Adapter == "BOSTON" ? CFWUpdateStrings.FWU_HEADSETVERSION : CFWUpdateStrings.FWU_DONGLEVERSION;
+                string strSuffix = hDevice.Adapter == "BOSTON" ? ".0" : "";
+                System.Func<string, Dictionary<string, string>> current = v => new Dictionary<string, string> { { strPart, v + strSuffix } };
+                Assert.True(hInfo.isUpdatePossible(current("1.0.0"), hDevice.Path), hDevice.Model);
+                Assert.False(hInfo.isUpdatePossible(current("1.0.0"), strDFUPath), hDevice.Model);
+                Assert.False(hInfo.isUpdatePossible(current("2.1.0"), hDevice.Path), hDevice.Model);
+                Assert.False(hInfo.isUpdatePossible(current("3.0.0"), hDevice.Path), hDevice.Model);
+            }
+        }
+
+        // An older firmware file is taken only while CFWUManager allows a downgrade (the Capricorn
+        // adapter checks the file against the dongle's version); one of the same version never is.
+        [Fact]
+        public void OlderFirmwareFileOnlyWhenDowngradeIsAllowed()
+        {
+            CFWUManager hManager = CFWUManager.getInstance(null);
+            CapricornAdapter.CCapricornAdapter hAdapter = CapricornAdapter.CCapricornAdapter.getInstance(null);
+            string strVersion = CDeviceFile.load().First(d => d.Model == "MB Pro 2").DongleVersion;
+            string strFolder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(strFolder);
+            Dictionary<string, string> hlstElements = new Dictionary<string, string> { { CFWUpdateStrings.FWU_DIRECTORY, strFolder }, { CFWUpdateStrings.FWU_DONGLE_PREFIX, "MBPro2" } };
+            // MB Pro 2 is the only Capricorn device, so it is the one the adapter read last.
+            Assert.True(m_hProgram.waitFor(() => strVersion == hManager.getFWVersion(FWUAdapter.FWU_ADAPTER_CAPRICORN)?[CFWUpdateStrings.FWU_DONGLEVERSION], 30));
+            try
+            {
+                File.WriteAllText(Path.Combine(strFolder, "MBPro2_v" + strVersion + ".dfu"), "VERSION=" + strVersion);
+                Assert.Equal(FWUUpdateErrors.FWUERROR_CURRENT_FIRMWARE_VERSION, hAdapter.isValidUpgradeFileAvailable(hlstElements));
+                File.Move(Path.Combine(strFolder, "MBPro2_v" + strVersion + ".dfu"), Path.Combine(strFolder, "MBPro2_v0.0.1.dfu"));
+                hManager.setCanDowngrade(false);
+                Assert.Equal(FWUUpdateErrors.FWUERROR_DOWNGRADE_NOT_APPLICABLE, hAdapter.isValidUpgradeFileAvailable(hlstElements));
+                hManager.setCanDowngrade(true);
+                Assert.Equal(FWUUpdateErrors.FWUERROR_NONE, hAdapter.isValidUpgradeFileAvailable(hlstElements));
+            }
+            finally
+            {
+                // as the core set it at its start
+                hManager.setCanDowngrade(CDataManager.getInstance().m_hPDSData.m_boAllowTechnicalDowngrade);
             }
         }
     }

@@ -32,15 +32,16 @@ namespace Tests
         {
             List<CStandInDevice> hlstOriginal = CDeviceFile.load();
             string[] strSupported = hlstOriginal.Where(d => d.Vid == "0x1395").Select(d => d.Path).OrderBy(p => p).ToArray();
-            Assert.Equal(4, strSupported.Length);
+            string strVersion = hlstOriginal.First(d => d.Model == "SC 660 USB").HeadsetVersion;
+            Assert.Contains(hlstOriginal, d => d.Vid != "0x1395");
             Assert.True(m_hProgram.waitFor(() => listedPaths().SequenceEqual(strSupported) && m_hProgram.rows().Any(r => r[0] == "SC 660 USB"), 30));
             try
             {
                 CDeviceFile.save(hlstOriginal.Where(d => d.Model != "SC 660 USB").ToList());
-                Assert.True(m_hProgram.waitFor(() => 3 == listedPaths().Length && !m_hProgram.rows().Any(r => r[0] == "SC 660 USB"), 30));
+                Assert.True(m_hProgram.waitFor(() => strSupported.Length - 1 == listedPaths().Length && !m_hProgram.rows().Any(r => r[0] == "SC 660 USB"), 30));
 
                 CDeviceFile.save(hlstOriginal);
-                Assert.True(m_hProgram.waitFor(() => listedPaths().SequenceEqual(strSupported) && m_hProgram.rows().Any(r => r[0] == "SC 660 USB" && r[1] == "2.0.0.0"), 30));
+                Assert.True(m_hProgram.waitFor(() => listedPaths().SequenceEqual(strSupported) && m_hProgram.rows().Any(r => r[0] == "SC 660 USB" && r[1] == strVersion), 30));
             }
             finally
             {

@@ -61,6 +61,7 @@ namespace Tests
                 // serve.sh execs python3, so the process is the server itself.
                 ms_hServer.Kill();
             }
+            ms_hServer = null;
         }
     }
 

@@ -141,7 +141,7 @@ namespace DeviceStandIn
             return null;
         }
 
-        // part: Headset | Base | Dongle
+        // part: Headset | Base | Dongle; the device leaves DFU mode
         public static bool setVersion(string f_hStrPath, string f_hStrPart, string f_hStrVersion)
         {
             lock (m_hLock)
@@ -165,6 +165,8 @@ namespace DeviceStandIn
                     {
                         l_hDev.HeadsetVersion = f_hStrVersion;
                     }
+                    // A device left in DFU mode starts normally again with the new firmware.
+                    l_hDev.DfuMode = false;
                     save(l_hList);
                     return true;
                 }

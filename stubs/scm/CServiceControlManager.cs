@@ -106,12 +106,14 @@ namespace ScmStandIn
         }
 
         /// <summary>
-        /// Starts the service program of the program folder under mono-service; does not wait.
+        /// Starts the service program of the program folder under mono-service, its lock file
+        /// beside the service file; does not wait.
         /// </summary>
         public void Start()
         {
             string l_hStrFolder = AppDomain.CurrentDomain.BaseDirectory;
-            Process.Start("mono-service", string.Format("\"-d:{0}\" \"{0}{1}.exe\"", l_hStrFolder, m_hStrServiceName));
+            Process.Start("mono-service", string.Format("\"-d:{0}\" \"-l:{1}\" \"{2}\"", l_hStrFolder,
+                Path.ChangeExtension(CServiceControlManager.getServiceFile(m_hStrServiceName), ".lock"), Path.Combine(l_hStrFolder, m_hStrServiceName + ".exe")));
         }
 
         /// <summary>

@@ -2,7 +2,9 @@
 # Stand-in for the installer's setup step: writes the values the programs read from
 # HKLM\SOFTWARE\Fenlanix Communications\{Fenlanix Updater,HeadSetup}\Configs into Mono's
 # file-backed registry ($MONO_REGISTRY_PATH, default /etc/mono/registry; key folders are lower case).
-# It also places the product configs as the installer does. Usage: setup.sh [port of stubs/server/serve.sh, default 8765] [install folder, default ../../bin/]
+# It also places what the installer places: the product configs, and the runtime installer
+# <CommonProgramFiles>\Fenlanix\CapricornUpdate\vcredist_2005.exe (CommonProgramFiles is "" on Mono; the file
+# is the installer stand-in bin/InstallerStandIn.exe). Usage: setup.sh [port of stubs/server/serve.sh, default 8765] [install folder, default ../../bin/]
 port="${1:-8765}"
 dest="${2:-$(cd "$(dirname "$0")/../.." && pwd)/bin/}"
 url="http://127.0.0.1:$port/"
@@ -20,4 +22,8 @@ writekey "$base/headsetup/configs" HSUUpdateURL "$url" InstallnData "1033 01 00 
 # the product configs the installer places (013_BelmeTro/data/ProductConfigs -> PDS\ProductConfigs in LocalApplicationData)
 cfg="${XDG_DATA_HOME:-$HOME/.local/share}/Fenlanix/Fenlanix Updater/PDS/ProductConfigs"
 mkdir -p "$cfg" && cp "$(dirname "$0")/../../013_BelmeTro/data/ProductConfigs/"*.dat "$cfg/" || exit 1
+# the forced upgrade options the installer places (011_NotiFu/data -> LocalApplicationData); kept once there
+fu="$cfg/../../sdfu_fu_options.xml"
+[ -f "$fu" ] || cp "$(dirname "$0")/../../011_NotiFu/data/sdfu_fu_options.xml" "$fu" || exit 1
+mkdir -p /Fenlanix/CapricornUpdate && cp "${dest}InstallerStandIn.exe" /Fenlanix/CapricornUpdate/vcredist_2005.exe || exit 1
 echo "registry set: $url, DestinationDir $dest; product configs in $cfg"

@@ -82,8 +82,9 @@ namespace BelmeTro
 
 			hStrSDFUApplicationPath = string.Empty;
 
-			hStrSDFUApplicationPath = Application.ExecutablePath;
-			int nLastIndexOf = hStrSDFUApplicationPath.LastIndexOf('\\');
+			// A file in the program's folder (also under a test runner); Mono gives it with '/' separators.
+			hStrSDFUApplicationPath = typeof(CCommonUtilities).Assembly.Location;
+			int nLastIndexOf = hStrSDFUApplicationPath.LastIndexOf(Path.DirectorySeparatorChar);
 			hStrSDFUApplicationPath = hStrSDFUApplicationPath.Substring(0, nLastIndexOf + 1);
 			return hStrSDFUApplicationPath;
 		}
@@ -1082,7 +1083,8 @@ namespace BelmeTro
 		}
 
 		/// <summary>
-		/// Adds the models whose product config names the Capricorn adapter.
+		/// Adds the models whose product config names the Capricorn adapter (not the config of a
+		/// device in DFU mode, whose model is picked from this list).
 		/// </summary>
 		public static void getListOfCapricornDevices(ref List<string> f_hlstDevices)
 		{
@@ -1090,7 +1092,7 @@ namespace BelmeTro
 			updateProductAdapterData(hProductAdapterData);
 			foreach (KeyValuePair<string, int> hEntry in hProductAdapterData)
 			{
-				if ((int)FWUAdapter.FWU_ADAPTER_CAPRICORN == hEntry.Value)
+				if (((int)FWUAdapter.FWU_ADAPTER_CAPRICORN == hEntry.Value) && (CPeltezaStrings.PELTEZA_DEVICE_IN_DFU_MODE_STRING != hEntry.Key))
 				{
 					f_hlstDevices.Add(hEntry.Key);
 				}

@@ -49,6 +49,8 @@ namespace BelmeTro
                 CCommonUtilities.updateFirmwareAdapter(l_hHeadset);
                 manageHeadsetInList(l_hHeadset);
                 showCurrentVersionOfDownloadedConfig();
+                // its versions are read as those of the headsets present at the start
+                m_hFWUManager.pingHeadsetForFirmwareVersion(new List<string> { l_hHeadset.m_hStrUSBHSPath }, l_hHeadset.getFirmwareAdapter(), new List<int> { l_hHeadset.getFirmwareAdapter() });
             }
             else
             {
@@ -158,7 +160,8 @@ namespace BelmeTro
             {
                 return;
             }
-            setHeadsetFWVersion(l_hHeadset.m_hStrModel, f_hHeadsetVersion);
+            // shown also on the technical mode's version labels
+            getUIManager().showFirmwareVersion(setHeadsetFWVersion(l_hHeadset.m_hStrModel, f_hHeadsetVersion));
             l_hHeadset.setCurrentVersion(f_hHeadsetVersion);
             if (FWUAdapter.FWU_ADAPTER_DWO == f_eAdapter)
             {
@@ -535,8 +538,8 @@ namespace BelmeTro
             foreach (CHeadsetInfo l_hHeadset in l_hlstHeadsets)
             {
                 CCommonUtilities.updateFirmwareAdapter(l_hHeadset);
-                addHeadsetToList(l_hHeadset);
-                addFWUConfig(l_hHeadset);
+                // as for a headset plugged in: listed, its product config read, the config decided
+                manageHeadsetInList(l_hHeadset);
             }
             m_boWaitForBTHs = CCommonUtilities.isHeadsetOfThisAdapterPresent(m_hlstHSList, (int)FWUAdapter.CAPRICORN);
             writeToLog("BelmeTro::CSDFUCore::initializeHSSettings", "Headsets: " + m_hlstHSList.Count);

@@ -1074,6 +1074,18 @@ namespace BelmeTro
                     getUIManager().enableOrDisableUpdateSelectedButton(m_hDictOfHeadsetsMarkedForUpgrade.ContainsValue(true));
                     return false;
                 }
+
+                // Only one DECT (DW) headset may be marked at a time: ticking a second one tells
+                // the user and leaves it unmarked.
+                if ((nAdapter == (int)FWUAdapter.FWU_ADAPTER_DWO)
+                    && (1 < getNoOfMarkedHeadsetsWithThisAdapter(nAdapter))
+                    && (true == f_bochkBoxval))
+                {
+                    m_hDictOfHeadsetsMarkedForUpgrade[f_hStrComponentPath.ToLower()] = false;
+                    getUIManager().showMessageBox(AppMessages.APPMSG_MORE_THAN_ONE_DECT_DEVICE_SELECTED, MessageBoxType.MSGBOX_INFO, MessageBoxButton.MSGBOX_OK);
+                    getUIManager().enableOrDisableUpdateSelectedButton(m_hDictOfHeadsetsMarkedForUpgrade.ContainsValue(true));
+                    return false;
+                }
             }
 
             getUIManager().enableOrDisableUpdateSelectedButton(m_hDictOfHeadsetsMarkedForUpgrade.ContainsValue(true));

@@ -97,6 +97,9 @@ namespace BelmeTro
 			if (cHeadsetInfo == null)
 			{
 				this.m_boIsUpgreadeHappeningForMakrdHeadsets = false;
+				// The model picked for a device in DFU mode (moved last in the batch) applies to
+				// the firmware information only until the batch ends.
+				this.changeHeadsetName(false, string.Empty);
 				// The end message and the cloud report appear only when at least one device
 				// succeeded or failed. A batch where nothing ran finishes without them.
 				if (this.m_hlstOfDevicesWithFailedUpgrade != null && this.m_hlstOfDevicesWithSuccessefulUpgrade != null && (this.m_hlstOfDevicesWithSuccessefulUpgrade.Count > 0 || this.m_hlstOfDevicesWithFailedUpgrade.Count > 0))

@@ -253,7 +253,9 @@ namespace BelmeTro
                    
                 }                    
                    
-                else if (NorreTro.DownloadFileType.APP_CONFIG_FILE == l_hnFileType)
+                // The check's own file (type 1, also reported so for an invalid URL) failing
+                // means the check failed as well.
+                else if ((NorreTro.DownloadFileType.APP_CONFIG_FILE == l_hnFileType) || (NorreTro.DownloadFileType.DNLD_FILE_HSU_CONFIG == l_hnFileType))
                 {
                     if (m_boConnectedToLocalServer)
                     {

@@ -524,6 +524,7 @@ namespace BelmeTro
                     }
                     break;
                 case NorreTro.FWUAdapter.FWU_ADAPTER_CAPRICORN:
+                case NorreTro.FWUAdapter.FWU_ADAPTER_BTROM: // the Capricorn dongles in ROM mode, same DFU engine
                     l_nFuTimout = m_hPDSData.m_nTimeOut_FWUpgrade_Capricorn;
                     if (l_nFuTimout < 30)
                     {
@@ -567,6 +568,7 @@ namespace BelmeTro
                         l_nFuTimout = 10;
                     break;
                 case NorreTro.FWUAdapter.FWU_ADAPTER_CAPRICORN:
+                case NorreTro.FWUAdapter.FWU_ADAPTER_BTROM:
                     l_nFuTimout = m_hPDSData.m_nTimeout_FWBinDownload_Capricorn;
                     if (l_nFuTimout < 10)
                         l_nFuTimout = 10;

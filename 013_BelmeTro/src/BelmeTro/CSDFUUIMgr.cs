@@ -103,6 +103,11 @@ namespace BelmeTro
         private frmRecoverDFUDevice m_hfrmRecoverDFUDevice;
 
         /// <summary>
+        /// Set by the recovery form's Yes button through recoverDFUModeDevice.
+        /// </summary>
+        private bool m_boRecoverDFUDevice;
+
+        /// <summary>
         /// One instance per process. The listener passed to the first call is kept, and the
         /// listener passed to any later call is ignored.
         /// </summary>
@@ -539,7 +544,9 @@ namespace BelmeTro
             }
             m_hfrmWaitForHSUMessage.Close();
             var hfrmWaitForHSUMessage = m_hfrmWaitForHSUMessage;
-            if (((object)hfrmWaitForHSUMessage) != null)
+            // A box still in its ShowDialog is disposed when that returns (Mono ends the next
+            // modal box, e.g. the check's result, at once when it is disposed inside its loop).
+            if (((object)hfrmWaitForHSUMessage) != null && !hfrmWaitForHSUMessage.Modal)
             {
                 hfrmWaitForHSUMessage.Dispose();
             }
@@ -853,6 +860,10 @@ namespace BelmeTro
             {
                 m_hListenerObj.setPathOfBluetoothHeadsetBeingUpgraded(f_hStrHSPath);
                 m_hListenerObj.setPairedHsUpgrade(b_PairedHSUpgradeInitiated: true);
+                // Back on the second form shows the first one again.
+                do
+                {
+                m_boBackBtnOnFrmCapricornInstn = false;
                 m_boOkBtnOnFrmCapricornInstn = false;
                 m_boNextBtnOnFrmCapricornInstn = false;
                 // The first instruction form is skipped only for these three names. "Fenlanix
@@ -906,9 +917,9 @@ namespace BelmeTro
                     // Stays true while the second form is up. setVariableOfOkBtn and
                     // setCancelbtnVariable clear it, and getInstructionFormOpenStatus reports it.
                     m_boInstructionFormOpen = true;
-                    // Same re-show loop as above. It only ends when the form's OK or Cancel
-                    // callback sets its flag.
-                    while (!m_boCancelBtnOnFrmCapricornInstn && !m_boOkBtnOnFrmCapricornInstn)
+                    // Same re-show loop as above. It only ends when the form's OK, Cancel or
+                    // Back callback sets its flag.
+                    while (!m_boCancelBtnOnFrmCapricornInstn && !m_boOkBtnOnFrmCapricornInstn && !m_boBackBtnOnFrmCapricornInstn)
                     {
                         m_hfrmCapricornInstructions2.ShowDialog();
                     }
@@ -919,6 +930,7 @@ namespace BelmeTro
                     }
                     m_hfrmCapricornInstructions2 = null;
                 }
+                } while (m_boBackBtnOnFrmCapricornInstn);
                 // A cancel on the second form is handled the same way as on the first, and its
                 // flag is reset for the next headset.
                 if (boTrue == m_boCancelBtnOnFrmCapricornInstn)
@@ -1341,7 +1353,9 @@ namespace BelmeTro
             }
             m_hfrmWaitForHSUMessage = new frmWaitForHSUMessage(this, m_hStrCurrentLanguage, m_hListenerObj.getSDFUUpgradeTimeout(), m_hLogManager);
             m_hfrmWaitForHSUMessage.StartPosition = FormStartPosition.CenterScreen;
+            frmWaitForHSUMessage hfrmWaitForHSUMessage = m_hfrmWaitForHSUMessage;
             m_hfrmWaitForHSUMessage.ShowDialog();
+            hfrmWaitForHSUMessage.Dispose();
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1443,9 +1457,15 @@ namespace BelmeTro
             return hStrModelName;
         }
 
+        /// <summary>
+        /// Called from the recovery form's Yes button. The engine closes and disposes that form and
+        /// then opens its own dialogs; under Mono a dialog opened while a disposed form's dialog is
+        /// still running returns at once, so showDFUDeviceRecoverMessage calls the engine once the
+        /// recovery form's dialog has returned.
+        /// </summary>
         public virtual void recoverDFUModeDevice()
         {
-            m_hListenerObj.recoverDFUModeDevice();
+            m_boRecoverDFUDevice = true;
         }
 
         /// <summary>
@@ -1477,6 +1497,11 @@ namespace BelmeTro
                 m_hfrmRecoverDFUDevice = new frmRecoverDFUDevice(this, m_hStrCurrentLanguage, f_boShowOkButton: false);
                 m_hfrmRecoverDFUDevice.TopMost = true;
                 m_hfrmRecoverDFUDevice.ShowDialog();
+                if (m_boRecoverDFUDevice)
+                {
+                    m_boRecoverDFUDevice = false;
+                    m_hListenerObj.recoverDFUModeDevice();
+                }
             }
         }
 

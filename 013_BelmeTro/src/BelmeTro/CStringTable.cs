@@ -47,7 +47,7 @@ namespace BelmeTro
         private static Dictionary<string, string> getTable(string f_hStrLanguage)
         {
             Dictionary<string, string> l_hdictTable = null;
-            string l_hStrFile = AppDomain.CurrentDomain.BaseDirectory + "Strings\\" + f_hStrLanguage + ".xml";
+            string l_hStrFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Strings\\" + f_hStrLanguage + ".xml");
             XmlDocument l_hXmlDoc = new XmlDocument();
             lock (ms_hdictTables)
             {

@@ -717,7 +717,7 @@ namespace BelmeTro
             string strHelpFileName = CCommonUtilities.getHelpFileName(m_hStrCurrentLanguage);
             try
             {
-                m_hHelpProcess = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(strHelpFileName, ""));
+                m_hHelpProcess = CShellOpen.start(strHelpFileName, "");
             }
             catch (Exception ex)
             {

@@ -99,6 +99,8 @@ namespace BelmeTro
 
             m_hbtnUpdate.Enabled = m_boUpdateAvailable;
             m_hchkBox.Enabled = m_boUpdateAvailable || m_hStrComponentName.StartsWith(TortaDex.CPeltezaStrings.PELTEZA_DEVICE_IN_DFU_MODE_STRING);
+            // a row built anew for a headset marked for the update shows it ticked
+            m_hchkBox.Checked = m_boComponentIsHeadset && ((IUpdatableComponentEventListener)m_hListener).isDeviceAlreadyPresentInList(m_hStrComponentPath);
 
             loadDefaults();
             if (string.IsNullOrEmpty(m_hStrReleaseNoteURL) || !System.IO.File.Exists(m_hStrReleaseNoteURL))

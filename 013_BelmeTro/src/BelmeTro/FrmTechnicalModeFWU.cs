@@ -459,7 +459,7 @@ namespace BelmeTro
         /// </summary>
         public void showFirmwareVersion(Dictionary<string, string> f_hVersionInfo)
         {
-            Label[] hlblVersions = { this.m_hlblShowHeadsetVer, this.m_hlblShowBaseStationVer, this.m_hlblShowInterfaceBoardVer, this.m_hlblShowDongleVer };
+            Label[] hlblVersions = { this.m_hlblHeadsetVer, this.m_hlblBaseStationVer, this.m_hlblInterfaceBoardVer, this.m_hlblDongleVer };
             string[] hStrKeys = { NorreTro.CFWUpdateStrings.FWU_HEADSETVERSION, NorreTro.CFWUpdateStrings.FWU_BASESTATIONVERSION, NorreTro.CFWUpdateStrings.FWU_INTERFACEBOARDVERSION, NorreTro.CFWUpdateStrings.FWU_DONGLEVERSION };
             this.writeToLog("BelmeTro::FrmTechnicalModeFWU::showFirmwareVersion", "Start");
             for (int iLoop = 0; iLoop < hStrKeys.Length; ++iLoop)

@@ -149,6 +149,12 @@ namespace BelmeTro{
 
 		private void Form_Closed(object f_hObjSender, FormClosedEventArgs f_hEvntArgs)
 		{
+			// Mono closes the dialog as soon as OK (DialogResult.OK) is clicked, before the OK
+			// handler runs: the checked row is taken here, before the rows are released.
+			if (DialogResult.OK == DialogResult)
+			{
+				m_hbtOK_Click(f_hObjSender, f_hEvntArgs);
+			}
 			releaseList();
 		}
 

@@ -87,7 +87,8 @@ namespace CapricornAdapter
                 return false;
             }
 
-            m_hStrCurrentDevicePath = f_hStrDevicePath.ToLower();
+            // A paired Bluetooth headset is reached through its dongle, whose path follows the prefix.
+            m_hStrCurrentDevicePath = f_hStrDevicePath.Replace(CFWUpdateStrings.BLUETOOTH_DEVICE_PATH_PREFIX, String.Empty).ToLower();
             m_hStrUpdateFile = null;
             if ((f_hlstFWFiles.TryGetValue(CFWUpdateStrings.FWU_DONGLE_PREFIX, out l_hStrFile) && !String.IsNullOrEmpty(l_hStrFile))
                 || (f_hlstFWFiles.TryGetValue(CFWUpdateStrings.FWU_HEADSET_PREFIX, out l_hStrFile) && !String.IsNullOrEmpty(l_hStrFile)))

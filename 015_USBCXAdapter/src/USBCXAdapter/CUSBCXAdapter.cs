@@ -257,6 +257,8 @@ namespace USBCXAdapter
                 case eComFWUpdateWindowMessages.CODE_CXADAPTER_UPDATE_SUCCESSFUL:
                     {
                         informSDFUCore(FWUEvents.FW_UPDATE_SUCCESSFUL, (int)0, Convert.ToUInt32(0));
+                        // The headset restarted with the new firmware: its version is read again.
+                        initiateReadFWVersion(null);
                     }
                     break;
                 case eComFWUpdateWindowMessages.CODE_CXADAPTER_UPDATE_FAILED:

@@ -1,0 +1,286 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Windows.Forms;
+using BelmeTro;
+using DeviceStandIn;
+using Microsoft.WindowsAzure.Storage;
+using Microsoft.WindowsAzure.Storage.Table;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("main program")]
+    public class AppUpdateAndForcedTests
+    {
+        private const string MODEL = "SC 660 USB";
+        private static string ms_hStrDataFolder
+        {
+            get { return Path.Combine(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), "Fenlanix", "Fenlanix Updater"); }
+        }
+        private readonly MainProgram m_hProgram;
+
+        public AppUpdateAndForcedTests(MainProgram f_hProgram)
+        {
+            m_hProgram = f_hProgram;
+        }
+
+        /// <summary>The application's row of the main window.</summary>
+        private Control appRow()
+        {
+            return m_hProgram.ui(() => find(m_hProgram.MainForm));
+        }
+
+        private static Control find(Control f_hParent)
+        {
+            foreach (Control hControl in f_hParent.Controls)
+            {
+                Control hRow = (hControl is FrmLorneDexeComponents && "Fenlanix Updater" == MainProgram.label(hControl, "m_hlblCompName")) ? hControl : find(hControl);
+                if (null != hRow)
+                {
+                    return hRow;
+                }
+            }
+            return null;
+        }
+
+        private static Button updateButton(Control f_hRow)
+        {
+            return (Button)typeof(FrmLorneDexeComponents).GetField("m_hbtnUpdate", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f_hRow);
+        }
+
+        /// <summary>
+        /// Options / Check for updates, once no check runs (a check asked for while one runs is
+        /// dropped).
+        /// </summary>
+        private void checkForUpdates()
+        {
+            FieldInfo hState = typeof(CSDFUCore).GetField("m_eAUState", BindingFlags.Instance | BindingFlags.NonPublic);
+            Assert.True(m_hProgram.waitFor(() => SylaZo.AUState.IDLE.Equals(hState.GetValue(m_hProgram.Core)), 60), "a check for updates does not end");
+            m_hProgram.MainForm.BeginInvoke((Action)m_hProgram.Core.getUIManager().manuallyCheckForUpdates);
+        }
+
+        // Job 13 and its rule. The server's version equal to the installed one is not offered;
+        // a newer one is: its Update downloads the setup in frmSDFUDownloadStatus (size, progress,
+        // completion) and hands it to the update service, which runs it; the setup installs the
+        // new version.
+        [Fact]
+        public void NewerAppVersionIsOfferedDownloadedAndInstalledByTheService()
+        {
+            string strVersionFile = Path.Combine(Path.GetTempPath(), "sdfu-server-" + StandIns.Port, "App", "FenlanixUpdaterVersionInfo.xml");
+            string strServed = File.ReadAllText(strVersionFile);
+            string strSetup = UpdateService.CommonAppData + "Fenlanix_Updater.exe";
+            int nRuns = UpdateService.installerRuns().Length;
+            Assert.True(m_hProgram.waitFor(() => null != find(m_hProgram.MainForm), 60), "no application row");
+            try
+            {
+                File.WriteAllText(strVersionFile, strServed.Replace("1.1.0.0", "1.0.0.0"));
+                checkForUpdates();
+                Assert.True(m_hProgram.waitFor(() => "1.0.0.0" == MainProgram.label(find(m_hProgram.MainForm), "m_hlblNewVersion") || "-" == MainProgram.label(find(m_hProgram.MainForm), "m_hlblNewVersion"), 60), "the check did not read the server's version");
+                Assert.False(m_hProgram.ui(() => updateButton(find(m_hProgram.MainForm)).Enabled), "the installed version is offered");
+
+                File.WriteAllText(strVersionFile, strServed);
+                checkForUpdates();
+                Assert.True(m_hProgram.waitFor(() => "1.1.0.0" == MainProgram.label(find(m_hProgram.MainForm), "m_hlblNewVersion") && updateButton(find(m_hProgram.MainForm)).Enabled, 60), "the newer version is not offered: " + string.Join(" ", m_hProgram.rows().First(r => "Fenlanix Updater" == r[0])));
+
+                using (new UpdateService())
+                {
+                    // the click opens the modal download window
+                    Control hRow = appRow();
+                    hRow.BeginInvoke((Action)(() => updateButton(hRow).PerformClick()));
+                    Assert.True(UpdateService.waitFor(() => "1.1.0.0" == UpdateService.registryValue("CurrentVersion") && "00" == UpdateService.registryValue("SDFUUpdateStatus"), 60), "the service did not install the setup");
+                    Assert.Equal(new FileInfo(Path.Combine(StandIns.Root, "bin", "InstallerStandIn.exe")).Length, new FileInfo(strSetup).Length);
+                    Assert.Contains(UpdateService.installerRuns().Skip(nRuns), r => r.StartsWith("Fenlanix_Updater.exe /s /L1033"));
+                    Assert.True(m_hProgram.waitFor(() => !Application.OpenForms.OfType<frmSDFUDownloadStatus>().Any(), 10), "the download window stays open");
+                }
+            }
+            finally
+            {
+                File.WriteAllText(strVersionFile, strServed);
+                UpdateService.setRegistryValue("CurrentVersion", "1.0.0.0");
+                // the installed setup restarts the program: the shared one goes back to its state after a start
+                typeof(CSDFUCore).GetField("m_eAUState", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(m_hProgram.Core, SylaZo.AUState.IDLE);
+                typeof(CSDFUCore).GetField("m_boApplnUpdating", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(m_hProgram.Core, false);
+            }
+        }
+
+        /// <summary>
+        /// A second main program started as the forced-upgrade pop-up starts it (LorneDex.exe
+        /// -callFromNotifyApp, under its own name as stubs/run.sh runs it) with the tests'
+        /// stand-ins and the forced-upgrade options of MODEL; ended with what it started (the
+        /// pop-up) on Dispose.
+        /// </summary>
+        private sealed class SecondProgram : IDisposable
+        {
+            private readonly Process m_hProcess;
+
+            public SecondProgram(string f_hStrStorage)
+            {
+                File.WriteAllText(Path.Combine(ms_hStrDataFolder, "sdfu_fu_options.xml"), "<PelteZaAppFUOptions><ForcedUpgrade>true</ForcedUpgrade><ForcedUpgradeDevicesInfo><Device><Model>"
+                    + MODEL + "</Model><FUDone>false</FUDone></Device></ForcedUpgradeDevicesInfo></PelteZaAppFUOptions>");
+                File.Delete(Path.Combine(ms_hStrDataFolder, "fu_required_models.xml"));
+                string strBin = Path.Combine(StandIns.Root, "bin");
+                Process.Start("ln", "-f \"" + Process.GetCurrentProcess().MainModule.FileName + "\" \"" + Path.Combine(strBin, "LorneDex") + "\"").WaitForExit();
+                ProcessStartInfo hInfo = new ProcessStartInfo(Path.Combine(strBin, "LorneDex"), "LorneDex.exe -callFromNotifyApp") { WorkingDirectory = strBin, UseShellExecute = false };
+                if (null != f_hStrStorage)
+                {
+                    hInfo.EnvironmentVariables["SDFU_STORAGE_CONNECTION_STRING"] = f_hStrStorage;
+                }
+                m_hProcess = Process.Start(hInfo);
+            }
+
+            /// <summary>
+            /// Ends the process and the ones it started, and the ones these started (the pop-up may
+            /// start yet another main program).
+            /// </summary>
+            private static void kill(int f_nPid)
+            {
+                try
+                {
+                    foreach (string strTask in Directory.GetDirectories("/proc/" + f_nPid + "/task"))
+                    {
+                        foreach (string strPid in File.ReadAllText(strTask + "/children").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                        {
+                            kill(int.Parse(strPid));
+                        }
+                    }
+                    Process.GetProcessById(f_nPid).Kill();
+                }
+                catch (Exception hException) when (hException is IOException || hException is ArgumentException || hException is InvalidOperationException)
+                {
+                    // ended meanwhile
+                }
+            }
+
+            /// <summary>
+            /// Once the program lists MODEL in fu_required_models.xml (for the pop-up), sends the
+            /// pop-up's StartForcedUpgrade broadcast until the device has the new version.
+            /// </summary>
+            public bool forcedUpgrade(string f_hStrNewVersion)
+            {
+                int nStartFU = 0;
+                string strList = Path.Combine(ms_hStrDataFolder, "fu_required_models.xml");
+                Assert.True(UpdateService.waitFor(() => File.Exists(strList) && File.ReadAllText(strList).Contains("<Model>" + MODEL + "</Model>"), 90), MODEL + " is not listed for the forced upgrade");
+                CWindowMessages.registerWindowsMessage("StartForcedUpgrade", ref nStartFU);
+                for (int nTry = 0; nTry < 12; nTry++)
+                {
+                    Module1.SendNotifyMessageW(0xffff, (uint)nStartFU, 0, 0);
+                    if (UpdateService.waitFor(() => f_hStrNewVersion == CDeviceFile.load().First(d => d.Model == MODEL).HeadsetVersion, 10))
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
+
+            public void Dispose()
+            {
+                kill(m_hProcess.Id);
+                m_hProcess.WaitForExit();
+                File.Delete(Path.Combine(ms_hStrDataFolder, "sdfu_fu_options.xml"));
+                File.Delete(Path.Combine(ms_hStrDataFolder, "fu_required_models.xml"));
+            }
+        }
+
+        /// <summary>
+        /// Puts the device file back as it was (the shared program never read the version the
+        /// second program wrote).
+        /// </summary>
+        private static void restoreDevices(List<CStandInDevice> f_hlstDevices)
+        {
+            CDeviceFile.save(f_hlstDevices);
+        }
+
+        // Job 14. The program started by the pop-up (-callFromNotifyApp) lists the device of
+        // sdfu_fu_options.xml in fu_required_models.xml; the pop-up's StartForcedUpgrade message
+        // updates it.
+        [Fact]
+        public void StartForcedUpgradeUpdatesTheListedDevice()
+        {
+            List<CStandInDevice> hlstDevices = CDeviceFile.load();
+            try
+            {
+                using (new UpdateService())
+                using (SecondProgram hProgram = new SecondProgram(null))
+                {
+                    Assert.True(hProgram.forcedUpgrade("2.1.0.0"), MODEL + " was not updated");
+                }
+            }
+            finally
+            {
+                restoreDevices(hlstDevices);
+            }
+        }
+
+        // Rule of job 14: a list naming no connected device marks and updates nothing.
+        [Fact]
+        public void ForcedUpgradeListWithoutConnectedDeviceDoesNothing()
+        {
+            string strDevices = File.ReadAllText(StandIns.DeviceFile);
+            string strOptions = Path.Combine(ms_hStrDataFolder, "sdfu_fu_options.xml");
+            File.WriteAllText(strOptions, "<PelteZaAppFUOptions><ForcedUpgrade>true</ForcedUpgrade><ForcedUpgradeDevicesInfo><Device><Model>SC 630 USB</Model><FUDone>false</FUDone></Device></ForcedUpgradeDevicesInfo></PelteZaAppFUOptions>");
+            try
+            {
+                // what the main window does on the StartForcedUpgrade message
+                m_hProgram.MainForm.BeginInvoke((Action)m_hProgram.Core.getUIManager().updateDevicesInForcedUpgradeList);
+                System.Threading.Thread.Sleep(3000);
+                Assert.False(m_hProgram.ui(() => Application.OpenForms.OfType<frmFWUpdateStatusWindow>().Any() || Application.OpenForms.OfType<frmUpdateStausOfHS>().Any()), "an update started");
+                Assert.Equal(strDevices, File.ReadAllText(StandIns.DeviceFile));
+            }
+            finally
+            {
+                File.Delete(strOptions);
+            }
+        }
+
+        // Job 15. With LogReportsInCloud on, the result of an upgrade is written to the
+        // DeviceUpgradeJSONReport table (Azurite on a loopback port; the connection string from
+        // the setting SDFU_STORAGE_CONNECTION_STRING).
+        [Fact]
+        public void UpgradeResultIsWrittenToTheCloudTable()
+        {
+            string strAzurite = (Environment.GetEnvironmentVariable("PATH") ?? "").Split(':').Select(p => Path.Combine(p, "azurite-table")).FirstOrDefault(File.Exists);
+            if (null == strAzurite)
+            {
+                // azurite (npm) is not installed: nothing to report to (.ci/run installs it)
+                return;
+            }
+            TcpListener hFree = new TcpListener(IPAddress.Loopback, 0);
+            hFree.Start();
+            int nPort = ((IPEndPoint)hFree.LocalEndpoint).Port;
+            hFree.Stop();
+            string strFolder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            string strStorage = "DefaultEndpointsProtocol=http;AccountName=devstoreaccount1;AccountKey=Eby8vdM02xNOcqFlqUwJPLlmEtlCDXJ1OUzFT50uSRZ6IFsuFq2UVErCz4I6tq/K1SZFPTOtr/KBHBeksoGMGw==;TableEndpoint=http://127.0.0.1:" + nPort + "/devstoreaccount1;";
+            CloudTable hTable = CloudStorageAccount.Parse(strStorage).CreateCloudTableClient().GetTableReference(SylaZo.CAppStrings.DEVICE_UPGRADE_JSON_REPORT_TABLE_NAME);
+            List<CStandInDevice> hlstDevices = CDeviceFile.load();
+            Process hAzurite = Process.Start(new ProcessStartInfo(strAzurite, "--tableHost 127.0.0.1 --tablePort " + nPort + " --location \"" + strFolder + "\" --skipApiVersionCheck --silent") { UseShellExecute = false });
+            try
+            {
+                CDataManager.getInstance().write(SylaZo.CPDSDataStrings.XMLTAG_LOG_REPORTS_IN_CLOUD, "yes");
+                using (new UpdateService())
+                using (SecondProgram hProgram = new SecondProgram(strStorage))
+                {
+                    Assert.True(hProgram.forcedUpgrade("2.1.0.0"), MODEL + " was not updated");
+                    List<DynamicTableEntity> hlstRows = null;
+                    Assert.True(UpdateService.waitFor(() =>
+                    {
+                        hlstRows = hTable.Exists() ? hTable.ExecuteQuery(new TableQuery<DynamicTableEntity>()).ToList() : new List<DynamicTableEntity>();
+                        return 0 < hlstRows.Count;
+                    }, 30), "no row in the cloud table");
+                    Assert.Contains(hlstRows, r => "DeviceUpgradeData" == r.PartitionKey && r.Properties["UpgradeStatus"].StringValue.Contains("\"" + MODEL + "\""));
+                }
+            }
+            finally
+            {
+                hAzurite.Kill();
+                CDataManager.getInstance().write(SylaZo.CPDSDataStrings.XMLTAG_LOG_REPORTS_IN_CLOUD, SylaZo.CPDSDataStrings.DEFAULT_VALUE_LOG_REPORTS_IN_CLOUD);
+                restoreDevices(hlstDevices);
+            }
+        }
+    }
+}

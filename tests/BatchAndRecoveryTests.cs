@@ -1,0 +1,301 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BelmeTro;
+using DeviceStandIn;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The main window's jobs around several headsets as a user clicks them: marked headsets
+    /// updated in turn with the summary, Cancel / Cancel all and the retry dialog, a device left in
+    /// DFU mode recovered, the update from the technical mode; and the rules they rest on.
+    /// </summary>
+    [Collection("main program")]
+    public class BatchAndRecoveryTests
+    {
+        private const string DW = "DW Office";
+        private const string SC660 = "SC 660 USB";
+        private const string DFU = "Fenlanix device upgrade mode";
+        private readonly MainProgram m_hProgram;
+
+        public BatchAndRecoveryTests(MainProgram f_hProgram)
+        {
+            m_hProgram = f_hProgram;
+        }
+
+        private static T field<T>(object f_hObject, string f_hStrName)
+        {
+            return (T)f_hObject.GetType().GetField(f_hStrName, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(f_hObject);
+        }
+
+        private static Control find(Control f_hParent, Func<Control, bool> f_hMatch)
+        {
+            foreach (Control hChild in f_hParent.Controls)
+            {
+                Control hFound = f_hMatch(hChild) ? hChild : find(hChild, f_hMatch);
+                if (null != hFound)
+                {
+                    return hFound;
+                }
+            }
+            return null;
+        }
+
+        // The row of the component named so or at this path (call on the UI thread).
+        private Control row(string f_hStrNameOrPath)
+        {
+            return find(m_hProgram.MainForm, c => c is FrmLorneDexeComponents && (MainProgram.label(c, "m_hlblCompName") == f_hStrNameOrPath || field<string>(c, "m_hStrComponentPath") == f_hStrNameOrPath));
+        }
+
+        private string name(string f_hStrPath)
+        {
+            Control hRow = row(f_hStrPath);
+            return (null == hRow) ? null : MainProgram.label(hRow, "m_hlblCompName");
+        }
+
+        private bool offered(string f_hStrNameOrPath)
+        {
+            Control hRow = row(f_hStrNameOrPath);
+            return (null != hRow) && field<CheckBox>(hRow, "m_hchkBox").Enabled;
+        }
+
+        // Ticks the row's check box as a user's click does (not awaited: it may show a message).
+        private void mark(string f_hStrNameOrPath)
+        {
+            m_hProgram.MainForm.BeginInvoke((Action)(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(field<CheckBox>(row(f_hStrNameOrPath), "m_hchkBox"), new object[] { EventArgs.Empty })));
+        }
+
+        private static void click(Control f_hForm, string f_hStrButton)
+        {
+            Button hButton = field<Button>(f_hForm, f_hStrButton);
+            f_hForm.BeginInvoke((Action)(() => hButton.PerformClick()));
+        }
+
+        private T openForm<T>() where T : Form
+        {
+            T hForm = null;
+            Assert.True(m_hProgram.waitFor(() => null != (hForm = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible)), 60), typeof(T).Name + " not shown");
+            return hForm;
+        }
+
+        // The message box on screen: its text, closed with the button of this result.
+        private string answerMessage(DialogResult f_eAnswer)
+        {
+            Form hBox = null;
+            Assert.True(m_hProgram.waitFor(() => null != (hBox = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm")), 30), "no message box");
+            string strText = m_hProgram.ui(() => string.Join("\n", hBox.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(hBox))));
+            hBox.BeginInvoke((Action)(() => hBox.Controls.OfType<Button>().First(b => b.DialogResult == f_eAnswer).PerformClick()));
+            Assert.True(m_hProgram.waitFor(() => !hBox.Visible, 10));
+            return strText;
+        }
+
+        // Update selected, then OK on the list of the marked headsets, which it returns.
+        private List<string> updateSelected()
+        {
+            click(m_hProgram.MainForm, "m_hBtnUpdateSelected");
+            frmSelectedHSForUpgradeList hList = openForm<frmSelectedHSForUpgradeList>();
+            List<string> hlstNames = m_hProgram.ui(() => new List<string>(field<List<string>>(hList, "m_hlstDevicesToUpgrade")));
+            click(hList, "m_hbtnDevsUpgradeOK");
+            return hlstNames;
+        }
+
+        // The summary after the last device: updated and failed headsets; closed with OK.
+        private string[] summary()
+        {
+            frmUpdateStausOfHS hSummary = openForm<frmUpdateStausOfHS>();
+            string[] astrResult = m_hProgram.ui(() => new[] { string.Join(";", field<List<string>>(hSummary, "m_hlstSuccessfulDevices")), string.Join(";", field<List<string>>(hSummary, "m_hlstFailedDevices")) });
+            click(hSummary, "m_hbtnOK");
+            Assert.True(m_hProgram.waitFor(() => !Application.OpenForms.OfType<frmUpdateStausOfHS>().Any(), 30));
+            Assert.True(m_hProgram.waitFor(() => !Application.OpenForms.OfType<frmFWUpdateStatusWindow>().Any(), 30));
+            return astrResult;
+        }
+
+        // The device file as given, the named headsets unplugged and plugged in again so that the
+        // program reads their versions anew (and offers their update).
+        private void replug(List<CStandInDevice> f_hlstDevices, params string[] f_astrNames)
+        {
+            CDeviceFile.save(f_hlstDevices.Where(d => !f_astrNames.Contains(d.Name)).ToList());
+            Assert.True(m_hProgram.waitFor(() => f_astrNames.All(n => null == row(n)), 30), "still listed");
+            CDeviceFile.save(f_hlstDevices);
+            Assert.True(m_hProgram.waitFor(() => f_astrNames.All(n => offered(n)), 60), "not offered again");
+        }
+
+        private static CStandInDevice device(string f_hStrName)
+        {
+            return CDeviceFile.load().First(d => d.Name == f_hStrName);
+        }
+
+        // Job 5: marked headsets, Update selected lists them, each is updated in turn, and the
+        // summary names them as updated.
+        [Fact]
+        public void MarkedHeadsetsAreUpdatedInTurnAndSummarised()
+        {
+            List<CStandInDevice> hlstOriginal = CDeviceFile.load();
+            replug(hlstOriginal, DW, SC660);
+            try
+            {
+                mark(DW);
+                mark(SC660);
+                Assert.True(m_hProgram.waitFor(() => field<Button>(m_hProgram.MainForm, "m_hBtnUpdateSelected").Enabled, 10));
+                Assert.Equal(new[] { DW, SC660 }, updateSelected());
+                Assert.Equal(new[] { DW + ";" + SC660, "" }, summary());
+                Assert.Equal("2.1.0/2.1.0", device(DW).HeadsetVersion + "/" + device(DW).BaseVersion);
+                Assert.Equal("2.1.0.0", device(SC660).HeadsetVersion);
+                Assert.False(m_hProgram.ui(() => field<Button>(m_hProgram.MainForm, "m_hBtnUpdateSelected").Enabled));
+            }
+            finally
+            {
+                replug(hlstOriginal, DW, SC660);
+            }
+        }
+
+        // Job 6: Cancel all in the progress window asks first; then the headset being updated and
+        // the ones still waiting end as not updated.
+        [Fact]
+        public void CancelAllEndsTheBatchWithEveryHeadsetNotUpdated()
+        {
+            List<CStandInDevice> hlstOriginal = CDeviceFile.load();
+            replug(hlstOriginal, DW, SC660);
+            try
+            {
+                mark(DW);
+                mark(SC660);
+                updateSelected();
+                frmFWUpdateStatusWindow hStatus = openForm<frmFWUpdateStatusWindow>();
+                Assert.True(m_hProgram.ui(() => field<Button>(hStatus, "m_hbtnCancelAll").Visible));
+                // once the update of the first headset runs
+                Assert.True(m_hProgram.waitFor(() => 0 < field<ProgressBar>(hStatus, "m_hprogBarFWUStatus").Value && NorreTro.FWUEvents.FIRMWARE_DOWNLOAD_SUCCESSFUL != field<NorreTro.FWUEvents>(hStatus, "m_eCurrentFWUEvent"), 30));
+                click(hStatus, "m_hbtnCancelAll");
+                Assert.Contains("cancel", answerMessage(DialogResult.Yes));
+                Assert.Equal(new[] { "", DW + ";" + SC660 }, summary());
+                Assert.Equal("2.0.0.0", device(SC660).HeadsetVersion);
+            }
+            finally
+            {
+                replug(hlstOriginal, DW, SC660);
+            }
+        }
+
+        // The rule Cancel rests on: a cancelled update ends the headset in the failed list; while
+        // its firmware is still being fetched the retry dialog asks, and No cancels.
+        [Fact]
+        public void CancelledUpdateEndsTheHeadsetInTheFailedList()
+        {
+            List<CStandInDevice> hlstOriginal = CDeviceFile.load();
+            replug(hlstOriginal, SC660);
+            try
+            {
+                mark(SC660);
+                updateSelected();
+                click(openForm<frmFWUpdateStatusWindow>(), "m_hbtnCancel");
+                click(openForm<frmRetryCancelledOngoingUpgrade>(), "m_hbuttonNo");
+                Assert.Equal(new[] { "", SC660 }, summary());
+                Assert.Equal("2.0.0.0", device(SC660).HeadsetVersion);
+                Assert.True(m_hProgram.waitFor(() => offered(SC660), 30));
+            }
+            finally
+            {
+                replug(hlstOriginal, SC660);
+            }
+        }
+
+        // The rule marking rests on: only one DECT (DW) device is updated at a time; a second one
+        // ticked is refused with the message.
+        [Fact]
+        public void OnlyOneDectDeviceCanBeMarked()
+        {
+            List<CStandInDevice> hlstOriginal = CDeviceFile.load();
+            CStandInDevice hSecond = device(DW);
+            hSecond.Path = hSecond.Path.Replace("1a2b3c4d", "1a2b3c4e");
+            replug(hlstOriginal, DW);
+            CDeviceFile.save(hlstOriginal.Concat(new[] { hSecond }).ToList());
+            try
+            {
+                Assert.True(m_hProgram.waitFor(() => offered(hSecond.Path), 60), "second not offered");
+                mark(hlstOriginal.First(d => d.Name == DW).Path);
+                Assert.True(m_hProgram.waitFor(() => 1 == m_hProgram.Core.getNoOfMarkedDevices(), 10), "first not marked");
+                mark(hSecond.Path);
+                Assert.Contains("Only one DECT device", answerMessage(DialogResult.OK));
+                Assert.Equal(1, m_hProgram.Core.getNoOfMarkedDevices());
+                Assert.False(m_hProgram.ui(() => field<CheckBox>(row(hSecond.Path), "m_hchkBox").Checked));
+            }
+            finally
+            {
+                if (0 < m_hProgram.Core.getNoOfMarkedDevices())
+                {
+                    mark(hlstOriginal.First(d => d.Name == DW).Path);
+                }
+                CDeviceFile.save(hlstOriginal);
+                Assert.True(m_hProgram.waitFor(() => null == row(hSecond.Path) && 0 == m_hProgram.Core.getNoOfMarkedDevices(), 30), "not restored " + m_hProgram.Core.getNoOfMarkedDevices());
+            }
+        }
+
+        // Job 7: a device left in DFU mode: the recovery message, the pick of its model, the
+        // update with that model's firmware; it then starts as that model again.
+        [Fact]
+        public void DeviceLeftInDFUModeIsRecoveredAsThePickedModel()
+        {
+            List<CStandInDevice> hlstOriginal = CDeviceFile.load();
+            CStandInDevice hDfu = new CStandInDevice { Path = @"\\?\hid#vid_1395&pid_ffff#6&7a8b9c0d&0&0000#{4d1e55b2-f16f-11cf-88cb-001111000030}", Vid = "0x1395", Pid = "0xFFFF", Model = "MB Pro 2", Name = "MB Pro 2", Adapter = "CAPRICORN", DongleVersion = "1.0.0", DfuMode = true };
+            CDeviceFile.save(hlstOriginal.Concat(new[] { hDfu }).ToList());
+            try
+            {
+                Assert.True(m_hProgram.waitFor(() => DFU == name(hDfu.Path), 60));
+                // as at the start of the program with such a device connected
+                m_hProgram.MainForm.BeginInvoke((Action)(() => m_hProgram.Core.getUIManager().showDFUDeviceRecoverMessage()));
+                click(openForm<frmRecoverDFUDevice>(), "m_hYesButton");
+                frmCapricornDevList hModels = openForm<frmCapricornDevList>();
+                frmDeviceComponent hModel = m_hProgram.ui(() => field<List<frmDeviceComponent>>(hModels, "m_hlstDevicesList").Single());
+                Assert.Equal("MB Pro 2", hModel.m_hStrHeadsetName);
+                m_hProgram.ui(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(hModel.m_hrdbtnCapricornDevice, new object[] { EventArgs.Empty }));
+                click(hModels, "m_hbtOK");
+                Assert.Equal(new[] { DFU, "" }, summary());
+                Assert.Equal("2.1.0", CDeviceFile.find(hDfu.Path).DongleVersion);
+                Assert.True(m_hProgram.waitFor(() => "MB Pro 2" == name(hDfu.Path), 30));
+            }
+            finally
+            {
+                CDeviceFile.save(hlstOriginal);
+                Assert.True(m_hProgram.waitFor(() => null == row(hDfu.Path), 30));
+            }
+        }
+
+        // Job 9: technical mode with one headset connected shows its model and versions; the
+        // firmware folder given and Start update run the update, and the new versions show.
+        [Fact]
+        public void TechnicalModeUpdatesFromTheGivenFirmwareFolder()
+        {
+            List<CStandInDevice> hlstOriginal = CDeviceFile.load();
+            FrmTechnicalModeFWU hTech = m_hProgram.ui(() => Application.OpenForms.OfType<FrmTechnicalModeFWU>().Single());
+            CDeviceFile.save(new List<CStandInDevice>());
+            Assert.True(m_hProgram.waitFor(() => null == row(DW), 30));
+            CDeviceFile.save(hlstOriginal.Where(d => d.Name == DW).ToList());
+            Assert.True(m_hProgram.waitFor(() => offered(DW), 60));
+            try
+            {
+                m_hProgram.ui(() => m_hProgram.MainForm.GetType().GetMethod("m_hMnuStrpItemTechnicalMode_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_hProgram.MainForm, new object[] { null, null }));
+                Assert.True(m_hProgram.waitFor(() => hTech.Visible && DW == MainProgram.label(hTech, "m_hlblConnectedHSModel") && "2.0.0" == MainProgram.label(hTech, "m_hlblHeadsetVer") && "2.0.0" == MainProgram.label(hTech, "m_hlblBaseStationVer"), 30));
+                m_hProgram.ui(() => field<TextBox>(hTech, "m_htxtBoxFWDirectory").Text = Path.Combine(StandIns.Root, "stubs", "server", "DWOffice"));
+                click(hTech, "m_hbtnStartUpgrade");
+                frmFWUpdateStatusWindow hStatus = openForm<frmFWUpdateStatusWindow>();
+                Assert.True(m_hProgram.waitFor(() => field<Button>(hStatus, "m_hbtnOk").Enabled, 60));
+                Assert.Equal(NorreTro.FWUEvents.FIRMWARE_UPGRADE_SUCCESSFUL, m_hProgram.ui(() => field<NorreTro.FWUEvents>(hStatus, "m_eCurrentFWUEvent")));
+                click(hStatus, "m_hbtnOk");
+                Assert.True(m_hProgram.waitFor(() => !Application.OpenForms.OfType<frmFWUpdateStatusWindow>().Any(), 30));
+                Assert.Equal("2.1.0/2.1.0", device(DW).HeadsetVersion + "/" + device(DW).BaseVersion);
+                Assert.True(m_hProgram.waitFor(() => "2.1.0" == MainProgram.label(hTech, "m_hlblHeadsetVer") && "2.1.0" == MainProgram.label(hTech, "m_hlblBaseStationVer"), 30));
+            }
+            finally
+            {
+                m_hProgram.ui(() => m_hProgram.MainForm.GetType().GetMethod("m_hMnuStrpItemSimpleMode_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_hProgram.MainForm, new object[] { null, null }));
+                replug(hlstOriginal, DW);
+                Assert.True(m_hProgram.waitFor(() => hlstOriginal.Where(d => d.Vid == "0x1395").All(d => null != row(d.Name)), 60));
+            }
+        }
+    }
+}

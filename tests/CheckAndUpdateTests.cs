@@ -1,0 +1,282 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BelmeTro;
+using DeviceStandIn;
+using NorreTro;
+using SylaZo;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The main window's jobs as a user clicks them: headsets plugged in and out, check for
+    /// updates, the update of one headset from its row, its release notes.
+    /// </summary>
+    [Collection("main program")]
+    public class CheckAndUpdateTests
+    {
+        private const string DW = "DW Office";
+        private const string SC660 = "SC 660 USB";
+        private readonly MainProgram m_hProgram;
+
+        public CheckAndUpdateTests(MainProgram f_hProgram)
+        {
+            m_hProgram = f_hProgram;
+        }
+
+        private static T field<T>(object f_hObject, string f_hStrName)
+        {
+            return (T)f_hObject.GetType().GetField(f_hStrName, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(f_hObject);
+        }
+
+        private static Control find(Control f_hParent, Func<Control, bool> f_hMatch)
+        {
+            foreach (Control hChild in f_hParent.Controls)
+            {
+                Control hFound = f_hMatch(hChild) ? hChild : find(hChild, f_hMatch);
+                if (null != hFound)
+                {
+                    return hFound;
+                }
+            }
+            return null;
+        }
+
+        // The main window's row of the component at this path, or named so (call on the UI thread).
+        private Control row(string f_hStrNameOrPath)
+        {
+            return find(m_hProgram.MainForm, c => c is FrmLorneDexeComponents && (MainProgram.label(c, "m_hlblCompName") == f_hStrNameOrPath || field<string>(c, "m_hStrComponentPath") == f_hStrNameOrPath));
+        }
+
+        private string[] rowOf(string f_hStrName)
+        {
+            return m_hProgram.rows().FirstOrDefault(r => r[0] == f_hStrName);
+        }
+
+        private bool offered(string f_hStrName)
+        {
+            Control hRow = row(f_hStrName);
+            return (null != hRow) && field<Button>(hRow, "m_hbtnUpdate").Enabled && field<CheckBox>(hRow, "m_hchkBox").Enabled;
+        }
+
+        // A button click of the user (also one that opens a modal dialog, so it is not awaited).
+        private static void click(Control f_hForm, string f_hStrButton)
+        {
+            Button hButton = field<Button>(f_hForm, f_hStrButton);
+            f_hForm.BeginInvoke((Action)(() => hButton.PerformClick()));
+        }
+
+        private T openForm<T>() where T : Form
+        {
+            T hForm = null;
+            m_hProgram.waitFor(() => null != (hForm = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible)), 30);
+            return hForm;
+        }
+
+        // A file of the stand-in server (served from a copy for the tests' port).
+        private static string served(string f_hStrFile)
+        {
+            return Path.Combine(Path.GetTempPath(), "sdfu-server-" + StandIns.Port, f_hStrFile);
+        }
+
+        // The device file with the headset of this model at another version.
+        private static List<CStandInDevice> withVersion(string f_hStrModel, string f_hStrVersion)
+        {
+            List<CStandInDevice> hlstDevices = CDeviceFile.load();
+            CStandInDevice hDevice = hlstDevices.First(d => d.Model == f_hStrModel);
+            hDevice.HeadsetVersion = f_hStrVersion;
+            hDevice.BaseVersion = ("DW" == hDevice.Adapter) ? f_hStrVersion : hDevice.BaseVersion;
+            return hlstDevices;
+        }
+
+        // Unplugs the headset of this model and plugs it in again as the device file had it.
+        private void replug(List<CStandInDevice> f_hlstDevices, string f_hStrModel, string f_hStrShownVersion)
+        {
+            CDeviceFile.save(f_hlstDevices.Where(d => d.Model != f_hStrModel).ToList());
+            Assert.True(m_hProgram.waitFor(() => null == rowOf(f_hStrModel), 30), f_hStrModel + " still listed");
+            CDeviceFile.save(f_hlstDevices);
+            Assert.True(m_hProgram.waitFor(() => f_hStrShownVersion == rowOf(f_hStrModel)?[1], 40), f_hStrModel + " not listed with " + f_hStrShownVersion);
+        }
+
+        // Job 2: an unplugged headset leaves the list; plugged in (here after an update made
+        // elsewhere) it comes back with the version read from it.
+        [Fact]
+        public void UnpluggedHeadsetLeavesTheListAndPluggedInComesBackWithItsVersion()
+        {
+            List<CStandInDevice> hlstOriginal = CDeviceFile.load();
+            Assert.True(m_hProgram.waitFor(() => "2.0.0" == rowOf(DW)?[1], 60));
+            try
+            {
+                replug(withVersion(DW, "2.1.0"), DW, "2.1.0");
+            }
+            finally
+            {
+                replug(hlstOriginal, DW, "2.0.0");
+            }
+        }
+
+        // The rule the offers rest on: a headset already on the server's version gets no Update
+        // button, cannot be marked and is not among the headsets with updates.
+        [Fact]
+        public void HeadsetAlreadyOnTheNewestVersionIsNotOffered()
+        {
+            List<CStandInDevice> hlstOriginal = CDeviceFile.load();
+            Assert.True(m_hProgram.waitFor(() => offered(SC660) && "2.1.0.0" == rowOf(SC660)[2], 60));
+            try
+            {
+                replug(withVersion(SC660, "2.1.0.0"), SC660, "2.1.0.0");
+                Assert.False(m_hProgram.ui(() => offered(SC660)));
+                Assert.DoesNotContain(SC660, m_hProgram.Core.getListOfUpdateAvailableHeadsets());
+                Assert.Contains(DW, m_hProgram.Core.getListOfUpdateAvailableHeadsets());
+            }
+            finally
+            {
+                replug(hlstOriginal, SC660, "2.0.0.0");
+            }
+            Assert.True(m_hProgram.ui(() => offered(SC660)));
+        }
+
+        // Job 3: Check for updates (menu) shows the wait box, then the rows carry the version the
+        // server now offers; the CheckForUpdates message of another program does the same.
+        [Fact]
+        public void CheckForUpdatesMarksTheRowsWithTheServersNewVersion()
+        {
+            string strInfo = served("SC660USB/SC660USBFWInfo.xml");
+            string strText = File.ReadAllText(strInfo);
+            Assert.True(m_hProgram.waitFor(() => "2.1.0.0" == rowOf(SC660)?[2], 60));
+            try
+            {
+                File.WriteAllText(strInfo, strText.Replace("<HeadsetVersion>2.1.0.0<", "<HeadsetVersion>2.2.0.0<"));
+                ToolStripMenuItem hCheck = field<ToolStripMenuItem>(m_hProgram.MainForm, "m_hMnuStrpItemChkForUpdates");
+                m_hProgram.MainForm.BeginInvoke((Action)(() => hCheck.PerformClick()));
+                Assert.NotNull(openForm<frmWaitForHSUMessage>());
+                Assert.True(m_hProgram.waitFor(() => "2.2.0.0" == rowOf(SC660)[2] && !Application.OpenForms.OfType<frmWaitForHSUMessage>().Any(), 60));
+
+                File.WriteAllText(strInfo, strText);
+                int nCheckForUpdates = 0;
+                CWindowMessages.registerWindowsMessage("CheckForUpdates", ref nCheckForUpdates);
+                Module1.PostMessageW(m_hProgram.ui(() => m_hProgram.MainForm.Handle), (uint)nCheckForUpdates, 0, 0);
+                Assert.True(m_hProgram.waitFor(() => "2.1.0.0" == rowOf(SC660)[2], 60));
+            }
+            finally
+            {
+                File.WriteAllText(strInfo, strText);
+            }
+        }
+
+        // Clicks Update on the row, waits for the end in the progress window and closes it with
+        // OK; gives the event the window ended with.
+        private FWUEvents updateFromRow(string f_hStrNameOrPath)
+        {
+            Assert.True(m_hProgram.waitFor(() => offered(f_hStrNameOrPath), 60));
+            click(m_hProgram.ui(() => row(f_hStrNameOrPath)), "m_hbtnUpdate");
+            return endOfUpdate();
+        }
+
+        private FWUEvents endOfUpdate()
+        {
+            frmFWUpdateStatusWindow hStatus = openForm<frmFWUpdateStatusWindow>();
+            Assert.NotNull(hStatus);
+            Assert.True(m_hProgram.waitFor(() => field<Button>(hStatus, "m_hbtnOk").Enabled, 60));
+            FWUEvents eEnd = m_hProgram.ui(() => field<FWUEvents>(hStatus, "m_eCurrentFWUEvent"));
+            Assert.Equal(100, m_hProgram.ui(() => field<ProgressBar>(hStatus, "m_hprogBarFWUStatus").Value));
+            Assert.Equal(string.Format(CFWUUILabelTextTranslator.getLabelText(FWUEvents.FIRMWARE_UPGRADE_SUCCESSFUL == eEnd ? "SDFU_STATUS_UPGRADE_SUCCESSFUL_STR" : "SDFU_STATUS_UPGRADE_FAILED_STR", "en"), 1, 1),
+                         m_hProgram.ui(() => MainProgram.label(hStatus, "m_hlblUpdateStatusText")));
+            click(hStatus, "m_hbtnOk");
+            Assert.True(m_hProgram.waitFor(() => !Application.OpenForms.OfType<frmFWUpdateStatusWindow>().Any(), 30));
+            return eEnd;
+        }
+
+        // Job 4: Update on a headset's row downloads its firmware, the adapter writes it while the
+        // progress window shows it, and the row then shows the new version (no longer offered).
+        [Fact]
+        public void UpdateFromTheRowEndsWithTheNewVersionInTheRowAndTheHeadset()
+        {
+            List<CStandInDevice> hlstOriginal = CDeviceFile.load();
+            try
+            {
+                Assert.Equal(FWUEvents.FIRMWARE_UPGRADE_SUCCESSFUL, updateFromRow(DW));
+                Assert.True(m_hProgram.waitFor(() => "2.1.0" == rowOf(DW)[1] && !offered(DW), 40));
+                CStandInDevice hDevice = CDeviceFile.load().First(d => d.Model == DW);
+                Assert.Equal("2.1.0/2.1.0", hDevice.HeadsetVersion + "/" + hDevice.BaseVersion);
+            }
+            finally
+            {
+                replug(hlstOriginal, DW, "2.0.0");
+            }
+        }
+
+        // A firmware file that fails the headset's check ends in the failure shown in the progress
+        // window; the headset and its row keep their version and stay offered.
+        [Fact]
+        public void UpdateWithACorruptFirmwareFileShowsTheFailure()
+        {
+            string strFirmware = served("DWOffice/DWOHS_v2.1.0.fwu");
+            byte[] abyFirmware = File.ReadAllBytes(strFirmware);
+            try
+            {
+                File.WriteAllText(strFirmware, "corrupt data");
+                Assert.Equal(FWUEvents.FIRMWARE_UPGRADE_FAILED, updateFromRow(DW));
+                Assert.True(m_hProgram.waitFor(() => "2.0.0" == rowOf(DW)[1] && offered(DW), 30));
+                Assert.Equal("2.0.0", CDeviceFile.load().First(d => d.Model == DW).HeadsetVersion);
+            }
+            finally
+            {
+                File.WriteAllBytes(strFirmware, abyFirmware);
+            }
+        }
+
+        // Job 4 for a Bluetooth headset (behind its dongle): the pairing instructions come first,
+        // Back on the second form returns to the first, OK on the second starts the update.
+        [Fact]
+        public void BluetoothHeadsetIsUpdatedThroughThePairingInstructions()
+        {
+            string strDongle = CDeviceFile.load().First(d => d.Model == "MB Pro 2").Path;
+            string strPath = CFWUpdateStrings.BLUETOOTH_DEVICE_PATH_PREFIX + strDongle;
+            List<CStandInDevice> hlstOriginal = CDeviceFile.load();
+            m_hProgram.Core.addThisBluetoothHeadsetInList(FWUAdapter.CAPRICORN, "MB Pro 2", strDongle, new Dictionary<string, string> { { CFWUpdateStrings.FWU_DONGLEVERSION, "2.0.0" } });
+            try
+            {
+                Assert.True(m_hProgram.waitFor(() => offered(strPath), 60));
+                click(m_hProgram.ui(() => row(strPath)), "m_hbtnUpdate");
+                click(openForm<frmCapricornInstructions>(), "m_hbtnNext");
+                click(openForm<frmCapricornInstructions2>(), "m_hbtnBack");
+                click(openForm<frmCapricornInstructions>(), "m_hbtnNext");
+                click(openForm<frmCapricornInstructions2>(), "m_hbtnOk");
+                Assert.Equal(FWUEvents.FIRMWARE_UPGRADE_SUCCESSFUL, endOfUpdate());
+                Assert.Equal("2.1.0", CDeviceFile.find(strDongle).HeadsetVersion);
+                // then the user is asked to reconnect the headset
+                Form hReconnect = null;
+                Assert.True(m_hProgram.waitFor(() => null != (hReconnect = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm")), 30));
+                hReconnect.BeginInvoke((Action)(() => hReconnect.Close()));
+                Assert.True(m_hProgram.waitFor(() => !hReconnect.Visible, 10));
+            }
+            finally
+            {
+                m_hProgram.Core.removeThisBluetoothHeadsetFromList(strDongle);
+                CDeviceFile.save(hlstOriginal);
+            }
+        }
+
+        // Job 8: the release-notes link of a row shows the notes downloaded from the server.
+        [Fact]
+        public void ReleaseNotesLinkShowsTheDownloadedNotes()
+        {
+            Assert.True(m_hProgram.waitFor(() => null != row(SC660), 60));
+            m_hProgram.MainForm.BeginInvoke((Action)(() =>
+            {
+                Control hRow = row(SC660);
+                hRow.GetType().GetMethod("m_hlinkLblReleaseNote_LinkClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(hRow, new object[] { null, null });
+            }));
+            frmDisplayReleaseNote hNotes = openForm<frmDisplayReleaseNote>();
+            Assert.NotNull(hNotes);
+            Assert.Equal(File.ReadAllText(served("SC660USB/SC660USBReleaseNote.txt")).Trim(), m_hProgram.ui(() => field<RichTextBox>(hNotes, "m_hrichTextBoxFileContents").Text.Trim()));
+            click(hNotes, "m_hbtnClose");
+            Assert.True(m_hProgram.waitFor(() => !Application.OpenForms.OfType<frmDisplayReleaseNote>().Any(f => f.Visible), 10));
+        }
+    }
+}
