@@ -90,7 +90,7 @@ namespace Tests
             Assert.True(m_hProgram.waitFor(() => null != (hBox = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm")), 30), "no message box");
             string strText = m_hProgram.ui(() => string.Join("\n", hBox.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(hBox))));
             hBox.BeginInvoke((Action)(() => hBox.Controls.OfType<Button>().First(b => b.DialogResult == f_eAnswer).PerformClick()));
-            Assert.True(m_hProgram.waitFor(() => !hBox.Visible, 10), "message box not closed");
+            Assert.True(m_hProgram.waitFor(() => !hBox.Visible, 10));
             return strText;
         }
 

@@ -11,18 +11,17 @@ namespace Tests
     /// The main updater window as its Main starts it (LorneDex.exe, -noSplash), on a UI thread of
     /// its own, with the stand-ins of StandIns; one per test run, since the core is a singleton.
     /// </summary>
-    public class MainProgram : StandIns, IDisposable
+    public class MainProgram : StandIns
     {
         public readonly CSDFUCore Core;
         public readonly Form MainForm;
-        private readonly Thread m_hMainThread;
 
         public MainProgram()
         {
             MethodInfo hMain = Assembly.Load("LorneDex").GetType("LorneDex.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
-            m_hMainThread = new Thread(() => hMain.Invoke(null, new object[] { new[] { "-noSplash" } })) { IsBackground = true };
-            m_hMainThread.SetApartmentState(ApartmentState.STA);
-            m_hMainThread.Start();
+            Thread hThread = new Thread(() => hMain.Invoke(null, new object[] { new[] { "-noSplash" } })) { IsBackground = true };
+            hThread.SetApartmentState(ApartmentState.STA);
+            hThread.Start();
             for (int nTry = 0; nTry < 600 && null == MainForm; nTry++)
             {
                 Thread.Sleep(100);
@@ -36,16 +35,6 @@ namespace Tests
             }
             Assert.NotNull(MainForm);
             Core = CSDFUCore.getInstance(true, false, false, false);
-        }
-
-        /// <summary>
-        /// Ends the main window's message loop, so Main returns before the test domain is unloaded.
-        /// </summary>
-        public new void Dispose()
-        {
-            MainForm.BeginInvoke(new MethodInvoker(() => Application.ExitThread()));
-            m_hMainThread.Join(30000);
-            base.Dispose();
         }
 
         /// <summary>Runs f_hFunc on the main window's thread.</summary>
