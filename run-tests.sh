@@ -12,5 +12,7 @@ OUT="$(mktemp)"
 set +e
 xvfb-run -a mono "$RUNNER" bin/Tests.dll -noshadow -parallel none 2>&1 | tee "$OUT"
 RC=${PIPESTATUS[0]}
+# The update service the main program started under mono-service (its lock file holds its pid).
+for LOCK in "$TMPDIR"/*.lock; do [ -f "$LOCK" ] && kill "$(cat "$LOCK")" 2>/dev/null; done
 awk -F'[ ,:]+' '/Total: /{for(i=1;i<=NF;i++){if($i=="Total")t=$(i+1);if($i=="Failed")f=$(i+1);if($i=="Errors")e=$(i+1)}} END{print t-f-e " passed, " f+e " failed"}' "$OUT"
 exit $RC

@@ -70,6 +70,21 @@ namespace Tests
             m_hProgram.MainForm.BeginInvoke((Action)(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(field<CheckBox>(row(f_hStrNameOrPath), "m_hchkBox"), new object[] { EventArgs.Empty })));
         }
 
+        // The open forms (forms of other threads may come and go meanwhile).
+        private static Form[] openForms()
+        {
+            while (true)
+            {
+                try
+                {
+                    return Application.OpenForms.Cast<Form>().ToArray();
+                }
+                catch (InvalidOperationException)
+                {
+                }
+            }
+        }
+
         private static void click(Control f_hForm, string f_hStrButton)
         {
             Button hButton = field<Button>(f_hForm, f_hStrButton);
@@ -79,18 +94,18 @@ namespace Tests
         private T openForm<T>() where T : Form
         {
             T hForm = null;
-            Assert.True(m_hProgram.waitFor(() => null != (hForm = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible)), 60), typeof(T).Name + " not shown");
+            Assert.True(m_hProgram.waitFor(() => null != (hForm = openForms().OfType<T>().FirstOrDefault(f => f.Visible)), 60), typeof(T).Name + " not shown");
             return hForm;
         }
 
-        // The message box on screen: its text, closed with the button of this result.
+        // The message box on screen: its text; answered with this result.
         private string answerMessage(DialogResult f_eAnswer)
         {
             Form hBox = null;
-            Assert.True(m_hProgram.waitFor(() => null != (hBox = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm")), 30), "no message box");
+            Assert.True(m_hProgram.waitFor(() => null != (hBox = openForms().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm")), 30), "no message box");
             string strText = m_hProgram.ui(() => string.Join("\n", hBox.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(hBox))));
-            hBox.BeginInvoke((Action)(() => hBox.Controls.OfType<Button>().First(b => b.DialogResult == f_eAnswer).PerformClick()));
-            Assert.True(m_hProgram.waitFor(() => !hBox.Visible, 10));
+            hBox.BeginInvoke((Action)(() => hBox.DialogResult = f_eAnswer));
+            Assert.True(m_hProgram.waitFor(() => !hBox.Visible, 10), "message box not closed");
             return strText;
         }
 
@@ -110,8 +125,8 @@ namespace Tests
             frmUpdateStausOfHS hSummary = openForm<frmUpdateStausOfHS>();
             string[] astrResult = m_hProgram.ui(() => new[] { string.Join(";", field<List<string>>(hSummary, "m_hlstSuccessfulDevices")), string.Join(";", field<List<string>>(hSummary, "m_hlstFailedDevices")) });
             click(hSummary, "m_hbtnOK");
-            Assert.True(m_hProgram.waitFor(() => !Application.OpenForms.OfType<frmUpdateStausOfHS>().Any(), 30));
-            Assert.True(m_hProgram.waitFor(() => !Application.OpenForms.OfType<frmFWUpdateStatusWindow>().Any(), 30));
+            Assert.True(m_hProgram.waitFor(() => !openForms().OfType<frmUpdateStausOfHS>().Any(), 30));
+            Assert.True(m_hProgram.waitFor(() => !openForms().OfType<frmFWUpdateStatusWindow>().Any(), 30));
             return astrResult;
         }
 
@@ -123,6 +138,13 @@ namespace Tests
             Assert.True(m_hProgram.waitFor(() => f_astrNames.All(n => null == row(n)), 30), "still listed");
             CDeviceFile.save(f_hlstDevices);
             Assert.True(m_hProgram.waitFor(() => f_astrNames.All(n => offered(n)), 60), "not offered again");
+        }
+
+        // The main window alone on screen, with the server's versions known (a headset offered).
+        private void idle()
+        {
+            Assert.True(m_hProgram.waitFor(() => openForms().All(f => f is FrmBelmeTroApp || f is FrmSimpleModeFWU || f is FrmTechnicalModeFWU)
+                && null != find(m_hProgram.MainForm, c => c is FrmLorneDexeComponents && field<CheckBox>(c, "m_hchkBox").Enabled), 60), "main window not idle");
         }
 
         private static CStandInDevice device(string f_hStrName)
@@ -241,11 +263,15 @@ namespace Tests
         public void DeviceLeftInDFUModeIsRecoveredAsThePickedModel()
         {
             List<CStandInDevice> hlstOriginal = CDeviceFile.load();
+            idle();
             CStandInDevice hDfu = new CStandInDevice { Path = @"\\?\hid#vid_1395&pid_ffff#6&7a8b9c0d&0&0000#{4d1e55b2-f16f-11cf-88cb-001111000030}", Vid = "0x1395", Pid = "0xFFFF", Model = "MB Pro 2", Name = "MB Pro 2", Adapter = "CAPRICORN", DongleVersion = "1.0.0", DfuMode = true };
             CDeviceFile.save(hlstOriginal.Concat(new[] { hDfu }).ToList());
             try
             {
                 Assert.True(m_hProgram.waitFor(() => DFU == name(hDfu.Path), 60));
+                // the downloads its arrival starts (its firmware mirrored locally) are over
+                System.Threading.Thread.Sleep(3000);
+                idle();
                 // as at the start of the program with such a device connected
                 m_hProgram.MainForm.BeginInvoke((Action)(() => m_hProgram.Core.getUIManager().showDFUDeviceRecoverMessage()));
                 click(openForm<frmRecoverDFUDevice>(), "m_hYesButton");
@@ -271,7 +297,7 @@ namespace Tests
         public void TechnicalModeUpdatesFromTheGivenFirmwareFolder()
         {
             List<CStandInDevice> hlstOriginal = CDeviceFile.load();
-            FrmTechnicalModeFWU hTech = m_hProgram.ui(() => Application.OpenForms.OfType<FrmTechnicalModeFWU>().Single());
+            FrmTechnicalModeFWU hTech = m_hProgram.ui(() => openForms().OfType<FrmTechnicalModeFWU>().Single());
             CDeviceFile.save(new List<CStandInDevice>());
             Assert.True(m_hProgram.waitFor(() => null == row(DW), 30));
             CDeviceFile.save(hlstOriginal.Where(d => d.Name == DW).ToList());
@@ -286,7 +312,7 @@ namespace Tests
                 Assert.True(m_hProgram.waitFor(() => field<Button>(hStatus, "m_hbtnOk").Enabled, 60));
                 Assert.Equal(NorreTro.FWUEvents.FIRMWARE_UPGRADE_SUCCESSFUL, m_hProgram.ui(() => field<NorreTro.FWUEvents>(hStatus, "m_eCurrentFWUEvent")));
                 click(hStatus, "m_hbtnOk");
-                Assert.True(m_hProgram.waitFor(() => !Application.OpenForms.OfType<frmFWUpdateStatusWindow>().Any(), 30));
+                Assert.True(m_hProgram.waitFor(() => !openForms().OfType<frmFWUpdateStatusWindow>().Any(), 30));
                 Assert.Equal("2.1.0/2.1.0", device(DW).HeadsetVersion + "/" + device(DW).BaseVersion);
                 Assert.True(m_hProgram.waitFor(() => "2.1.0" == MainProgram.label(hTech, "m_hlblHeadsetVer") && "2.1.0" == MainProgram.label(hTech, "m_hlblBaseStationVer"), 30));
             }

@@ -2,8 +2,16 @@ using System;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using System.Collections.Generic;
+using System.Linq;
 using BelmeTro;
 using Xunit;
+using Xunit.Abstractions;
+
+// xunit's default order of collections depends on the folder the tests are built in: the order
+// is fixed here, by name ("main program", then "stand-ins", whose download tests take over the
+// main program's download manager once its tests are over).
+[assembly: TestCollectionOrderer("Tests.ByName", "Tests")]
 
 namespace Tests
 {
@@ -92,5 +100,16 @@ namespace Tests
     [CollectionDefinition("main program")]
     public class MainProgramCollection : ICollectionFixture<MainProgram>
     {
+    }
+}
+
+namespace Tests
+{
+    public class ByName : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> f_hCollections)
+        {
+            return f_hCollections.OrderBy(c => c.DisplayName, System.StringComparer.OrdinalIgnoreCase);
+        }
     }
 }

@@ -21,16 +21,15 @@ namespace Tests
 
         public NotiFuTests(MainProgram f_hProgram)
         {
-            ForcedUpgradeFiles.ui(f_hProgram, () => 0);
-            ForcedUpgradeFiles.keep();
-            ForcedUpgradeFiles.waitUntilUpdaterIdle();
+            TrayAndPopUp.use(f_hProgram);
+            TrayAndPopUp.waitUntilUpdaterIdle();
         }
 
         public void Dispose()
         {
-            ForcedUpgradeFiles.killStarted();
-            ForcedUpgradeFiles.ui(() => { m_lstForms.ForEach(f => f.Dispose()); return 0; });
-            ForcedUpgradeFiles.restore();
+            TrayAndPopUp.killStarted();
+            TrayAndPopUp.ui(() => { m_lstForms.ForEach(f => f.Dispose()); return 0; });
+            TrayAndPopUp.restore();
         }
 
         /// <summary>
@@ -39,10 +38,10 @@ namespace Tests
         /// </summary>
         private frmNotification open(bool f_boShow = false)
         {
-            frmNotification hPopUp = ForcedUpgradeFiles.ui(() =>
+            frmNotification hPopUp = TrayAndPopUp.ui(() =>
             {
                 frmNotification hNew = new frmNotification();
-                ((Timer)ForcedUpgradeFiles.field(hNew, "m_hForcedUpgradePopUpTimeoutTimer")).Stop();
+                ((Timer)TrayAndPopUp.field(hNew, "m_hForcedUpgradePopUpTimeoutTimer")).Stop();
                 if (f_boShow)
                 {
                     hNew.Show();
@@ -55,7 +54,7 @@ namespace Tests
 
         private static Control control(frmNotification f_hPopUp, string f_hStrName)
         {
-            return (Control)ForcedUpgradeFiles.field(f_hPopUp, f_hStrName);
+            return (Control)TrayAndPopUp.field(f_hPopUp, f_hStrName);
         }
 
         /// <summary>
@@ -64,24 +63,24 @@ namespace Tests
         /// </summary>
         private static void tick(frmNotification f_hPopUp, int f_nTicks)
         {
-            ForcedUpgradeFiles.ui(() => { f_hPopUp.GetType().GetField("m_nForcedUpgradePopUpTimeoutTimerTickCount", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(f_hPopUp, f_nTicks); return 0; });
-            ForcedUpgradeFiles.call(f_hPopUp, "ForcedUpgradePopUpTimeout_Tick", null, EventArgs.Empty);
+            TrayAndPopUp.ui(() => { f_hPopUp.GetType().GetField("m_nForcedUpgradePopUpTimeoutTimerTickCount", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(f_hPopUp, f_nTicks); return 0; });
+            TrayAndPopUp.call(f_hPopUp, "ForcedUpgradePopUpTimeout_Tick", null, EventArgs.Empty);
         }
 
         private static string option(string f_hStrTag)
         {
-            return CHSManager.getValueForThisKey(ForcedUpgradeFiles.OptionsFile, f_hStrTag);
+            return CHSManager.getValueForThisKey(TrayAndPopUp.OptionsFile, f_hStrTag);
         }
 
         [Fact]
         public void StartListsTheDevicesOrClosesWhenThereAreNone()
         {
-            ForcedUpgradeFiles.writeOptions(0, 5, "MB Pro 2", "false");
-            ForcedUpgradeFiles.writeRequiredModels("MB Pro 2", "SC 660 USB");
+            TrayAndPopUp.writeOptions(0, 5, "MB Pro 2", "false");
+            TrayAndPopUp.writeRequiredModels("MB Pro 2", "SC 660 USB");
             frmNotification hPopUp = open();
-            Assert.Equal(new object[] { "MB Pro 2", "SC 660 USB" }, ForcedUpgradeFiles.ui(() => new List<object>(((ListBox)control(hPopUp, "m_hlstSelectedHeadsetList")).Items.Cast<object>())));
+            Assert.Equal(new object[] { "MB Pro 2", "SC 660 USB" }, TrayAndPopUp.ui(() => new List<object>(((ListBox)control(hPopUp, "m_hlstSelectedHeadsetList")).Items.Cast<object>())));
 
-            ForcedUpgradeFiles.deleteRequiredModels();
+            TrayAndPopUp.deleteRequiredModels();
             using (ExitGuard hExit = new ExitGuard())
             {
                 Assert.True(open().IsDisposed, "the pop-up without devices did not close");
@@ -92,31 +91,31 @@ namespace Tests
         [Fact]
         public void ContinueStartsTheMainWindowOrMessagesTheRunningOne()
         {
-            ForcedUpgradeFiles.writeOptions(1, 5, "MB Pro 2", "false");
-            ForcedUpgradeFiles.writeRequiredModels("MB Pro 2");
+            TrayAndPopUp.writeOptions(1, 5, "MB Pro 2", "false");
+            TrayAndPopUp.writeRequiredModels("MB Pro 2");
             using (ExitGuard hExit = new ExitGuard())
             {
                 frmNotification hPopUp = open();
-                ForcedUpgradeFiles.call(hPopUp, "m_hbtnContinue_Click", null, EventArgs.Empty);
-                Assert.Contains("LorneDex.exe -callFromNotifyApp", ForcedUpgradeFiles.waitForStarted("LorneDex.exe", 10));
+                TrayAndPopUp.call(hPopUp, "m_hbtnContinue_Click", null, EventArgs.Empty);
+                Assert.Contains("LorneDex.exe -callFromNotifyApp", TrayAndPopUp.waitForStarted("LorneDex.exe", 10));
                 Assert.Equal(new[] { "0", "3" }, new[] { option("ElapsedTime"), option("DenyCount") });
                 Assert.True(hExit.Requested, "the pop-up's program did not exit");
             }
 
-            MessageReceiver hReceiver = ForcedUpgradeFiles.ui(() => { MessageReceiver hNew = new MessageReceiver(); hNew.Show(); return hNew; });
+            MessageReceiver hReceiver = TrayAndPopUp.ui(() => { MessageReceiver hNew = new MessageReceiver(); hNew.Show(); return hNew; });
             m_lstForms.Add(hReceiver);
-            Process hUpdater = ForcedUpgradeFiles.startNamed("LorneDex");
+            Process hUpdater = TrayAndPopUp.startNamed("LorneDex");
             try
             {
                 using (new ExitGuard())
                 {
                     frmNotification hPopUp = open();
-                    ForcedUpgradeFiles.call(hPopUp, "m_hbtnContinue_Click", null, EventArgs.Empty);
+                    TrayAndPopUp.call(hPopUp, "m_hbtnContinue_Click", null, EventArgs.Empty);
                 }
                 int nStartFU = 0;
                 CWindowMessages.registerWindowsMessage("StartForcedUpgrade", ref nStartFU);
-                Assert.True(ForcedUpgradeFiles.waitFor(() => hReceiver.Received(nStartFU), 10), "the running main window got no StartForcedUpgrade");
-                Assert.Null(ForcedUpgradeFiles.waitForStarted("LorneDex.exe", 1));
+                Assert.True(TrayAndPopUp.waitFor(() => hReceiver.Received(nStartFU), 10), "the running main window got no StartForcedUpgrade");
+                Assert.Null(TrayAndPopUp.waitForStarted("LorneDex.exe", 1));
             }
             finally
             {
@@ -129,22 +128,22 @@ namespace Tests
         [Fact]
         public void OkPostponesByTheChosenIntervalAndCountsTheDenialUpToTheMaximum()
         {
-            ForcedUpgradeFiles.writeOptions(2, 5, "MB Pro 2", "false");
-            ForcedUpgradeFiles.writeRequiredModels("MB Pro 2");
+            TrayAndPopUp.writeOptions(2, 5, "MB Pro 2", "false");
+            TrayAndPopUp.writeRequiredModels("MB Pro 2");
             frmNotification hPopUp = open();
-            ForcedUpgradeFiles.ui(() =>
+            TrayAndPopUp.ui(() =>
             {
                 ((CheckBox)control(hPopUp, "m_hChkBox")).Checked = true;
-                ForcedUpgradeFiles.call(hPopUp, "m_hChkBox_Click", null, EventArgs.Empty);
+                TrayAndPopUp.call(hPopUp, "m_hChkBox_Click", null, EventArgs.Empty);
                 ((ComboBox)control(hPopUp, "m_hCmbBox_Reminder")).SelectedIndex = 2;
-                ForcedUpgradeFiles.call(hPopUp, "m_hbtnOk_Click", null, EventArgs.Empty);
+                TrayAndPopUp.call(hPopUp, "m_hbtnOk_Click", null, EventArgs.Empty);
                 return 0;
             });
             Assert.True(hPopUp.IsDisposed, "OK did not close the pop-up");
             Assert.Equal(new[] { "3", "30", "0" }, new[] { option("DenyCount"), option("SelectedDenyInterval"), option("ElapsedTime") });
 
             hPopUp = open(true);
-            Assert.Equal(new[] { false, false, true }, ForcedUpgradeFiles.ui(() => new[] { control(hPopUp, "m_hbtnOk").Visible, control(hPopUp, "m_hChkBox").Visible, control(hPopUp, "m_hbtnContinue").Visible }));
+            Assert.Equal(new[] { false, false, true }, TrayAndPopUp.ui(() => new[] { control(hPopUp, "m_hbtnOk").Visible, control(hPopUp, "m_hChkBox").Visible, control(hPopUp, "m_hbtnContinue").Visible }));
         }
 
         // Every third tick the list is read again when the updater has changed it; an empty list
@@ -152,25 +151,25 @@ namespace Tests
         [Fact]
         public void TickRereadsTheListAndClosesWhenItIsEmpty()
         {
-            ForcedUpgradeFiles.writeOptions(0, 5, "MB Pro 2", "false");
-            ForcedUpgradeFiles.writeRequiredModels("MB Pro 2");
+            TrayAndPopUp.writeOptions(0, 5, "MB Pro 2", "false");
+            TrayAndPopUp.writeRequiredModels("MB Pro 2");
             using (ExitGuard hExit = new ExitGuard())
             {
                 frmNotification hPopUp = open();
                 ListBox hList = (ListBox)control(hPopUp, "m_hlstSelectedHeadsetList");
                 // Written after the pop-up read it (the file times may be whole seconds).
-                ForcedUpgradeFiles.writeRequiredModels("MB Pro 2", "BTD 800 USB");
-                File.SetLastWriteTime(ForcedUpgradeFiles.RequiredModelsFile, DateTime.Now.AddSeconds(2));
+                TrayAndPopUp.writeRequiredModels("MB Pro 2", "BTD 800 USB");
+                File.SetLastWriteTime(TrayAndPopUp.RequiredModelsFile, DateTime.Now.AddSeconds(2));
                 tick(hPopUp, 1);
-                Assert.Equal(1, ForcedUpgradeFiles.ui(() => hList.Items.Count));
-                ForcedUpgradeFiles.waitUntilUpdaterIdle();
+                Assert.Equal(1, TrayAndPopUp.ui(() => hList.Items.Count));
+                TrayAndPopUp.waitUntilUpdaterIdle();
                 tick(hPopUp, 2);
-                Assert.Equal(2, ForcedUpgradeFiles.ui(() => hList.Items.Count));
+                Assert.Equal(2, TrayAndPopUp.ui(() => hList.Items.Count));
                 Assert.False(hExit.Requested);
 
-                ForcedUpgradeFiles.writeRequiredModels();
-                File.SetLastWriteTime(ForcedUpgradeFiles.RequiredModelsFile, DateTime.Now.AddSeconds(2));
-                ForcedUpgradeFiles.waitUntilUpdaterIdle();
+                TrayAndPopUp.writeRequiredModels();
+                File.SetLastWriteTime(TrayAndPopUp.RequiredModelsFile, DateTime.Now.AddSeconds(2));
+                TrayAndPopUp.waitUntilUpdaterIdle();
                 tick(hPopUp, 5);
                 Assert.True(hPopUp.IsDisposed, "the empty list did not close the pop-up");
                 Assert.True(hExit.Requested, "the pop-up's program did not exit");
@@ -181,22 +180,22 @@ namespace Tests
         [Fact]
         public void TickWhileTheUpdaterIsBusyPostponesByTheFirstInterval()
         {
-            ForcedUpgradeFiles.writeOptions(0, 5, "MB Pro 2", "false");
-            ForcedUpgradeFiles.writeRequiredModels("MB Pro 2");
+            TrayAndPopUp.writeOptions(0, 5, "MB Pro 2", "false");
+            TrayAndPopUp.writeRequiredModels("MB Pro 2");
             using (ExitGuard hExit = new ExitGuard())
             {
                 frmNotification hPopUp = open();
-                ForcedUpgradeFiles.waitUntilUpdaterIdle();
+                TrayAndPopUp.waitUntilUpdaterIdle();
                 tick(hPopUp, 2);
                 Assert.False(hExit.Requested, "the pop-up exited while the updater was not busy");
-                ForcedUpgradeFiles.setPDS("IsSDFUBusy", "true");
+                TrayAndPopUp.setPDS("IsSDFUBusy", "true");
                 try
                 {
                     tick(hPopUp, 2);
                 }
                 finally
                 {
-                    ForcedUpgradeFiles.setPDS("IsSDFUBusy", "false");
+                    TrayAndPopUp.setPDS("IsSDFUBusy", "false");
                 }
                 Assert.True(hExit.Requested, "the pop-up did not exit while the updater was busy");
                 Assert.Equal(new[] { "1", "5" }, new[] { option("DenyCount"), option("SelectedDenyInterval") });
@@ -206,16 +205,16 @@ namespace Tests
         [Fact]
         public void TimeUpStartsTheUpdate()
         {
-            ForcedUpgradeFiles.writeOptions(0, 1, "MB Pro 2", "false");
-            ForcedUpgradeFiles.writeRequiredModels("MB Pro 2");
+            TrayAndPopUp.writeOptions(0, 1, "MB Pro 2", "false");
+            TrayAndPopUp.writeRequiredModels("MB Pro 2");
             using (ExitGuard hExit = new ExitGuard())
             {
                 frmNotification hPopUp = open();
                 tick(hPopUp, 58);
-                Assert.Null(ForcedUpgradeFiles.waitForStarted("LorneDex.exe", 1));
-                ForcedUpgradeFiles.waitUntilUpdaterIdle();
+                Assert.Null(TrayAndPopUp.waitForStarted("LorneDex.exe", 1));
+                TrayAndPopUp.waitUntilUpdaterIdle();
                 tick(hPopUp, 59);
-                Assert.Contains("LorneDex.exe -callFromNotifyApp", ForcedUpgradeFiles.waitForStarted("LorneDex.exe", 10));
+                Assert.Contains("LorneDex.exe -callFromNotifyApp", TrayAndPopUp.waitForStarted("LorneDex.exe", 10));
                 Assert.True(hExit.Requested, "the pop-up's program did not exit");
             }
         }

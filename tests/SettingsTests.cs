@@ -187,7 +187,7 @@ namespace Tests
             string strBin = AppDomain.CurrentDomain.BaseDirectory;
             Process.Start("ln", "-f \"" + Process.GetCurrentProcess().MainModule.FileName + "\" \"" + Path.Combine(strBin, "monitorSDFU") + "\"").WaitForExit();
             Process hMonitor = Process.Start(new ProcessStartInfo(Path.Combine(strBin, "monitorSDFU"), "monitorSDFU.exe") { WorkingDirectory = strBin, UseShellExecute = false });
-            Process hNotifier = ForcedUpgradeFiles.startNamed("NotiFu");
+            Process hNotifier = TrayAndPopUp.startNamed("NotiFu");
             try
             {
                 using (ExitGuard hExit = new ExitGuard())

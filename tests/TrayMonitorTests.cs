@@ -32,38 +32,38 @@ namespace Tests
             // the stack is a singleton shared with the main program in this process, so both are
             // given back.
             CUsbHidImpl hStack = CUsbHidImpl.getInstance();
-            IHSEventListener hListener = (IHSEventListener)ForcedUpgradeFiles.field(hStack, "m_hEventListener");
-            List<string> lstVID = (List<string>)ForcedUpgradeFiles.field(hStack, "m_hlstStrSupportedVID");
-            ForcedUpgradeFiles.keep();
-            m_hTray = ForcedUpgradeFiles.ui(f_hProgram, () => new frmSystemTrayIcon());
-            ForcedUpgradeFiles.waitUntilUpdaterIdle();
+            IHSEventListener hListener = (IHSEventListener)TrayAndPopUp.field(hStack, "m_hEventListener");
+            List<string> lstVID = (List<string>)TrayAndPopUp.field(hStack, "m_hlstStrSupportedVID");
+            TrayAndPopUp.use(f_hProgram);
+            m_hTray = TrayAndPopUp.ui(() => new frmSystemTrayIcon());
             hStack.setEventListener(hListener);
             hStack.setSupportedHSVID(lstVID);
+            TrayAndPopUp.waitUntilUpdaterIdle();
         }
 
         public void Dispose()
         {
-            ForcedUpgradeFiles.killStarted();
-            ForcedUpgradeFiles.restore();
-            ForcedUpgradeFiles.ui(() => { m_hTray.Dispose(); return 0; });
+            TrayAndPopUp.killStarted();
+            TrayAndPopUp.restore();
+            TrayAndPopUp.ui(() => { m_hTray.Dispose(); return 0; });
         }
 
         private string[] menuTexts()
         {
-            ToolStripMenuItem hOpen = (ToolStripMenuItem)ForcedUpgradeFiles.field(m_hTray, "m_htlStrpMenuItmOpen");
-            ToolStripMenuItem hExit = (ToolStripMenuItem)ForcedUpgradeFiles.field(m_hTray, "m_htlStrpMenuItmExit");
+            ToolStripMenuItem hOpen = (ToolStripMenuItem)TrayAndPopUp.field(m_hTray, "m_htlStrpMenuItmOpen");
+            ToolStripMenuItem hExit = (ToolStripMenuItem)TrayAndPopUp.field(m_hTray, "m_htlStrpMenuItmExit");
             return new[] { hOpen.Text, hExit.Text, hExit.Enabled.ToString() };
         }
 
         private void clickIcon()
         {
-            ForcedUpgradeFiles.call(m_hTray, "m_hnotifyIconSysTray_MouseClick", null, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+            TrayAndPopUp.call(m_hTray, "m_hnotifyIconSysTray_MouseClick", null, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
         }
 
         [Fact]
         public void MenuIsInTheInstalledLanguage()
         {
-            string strLanguage = ForcedUpgradeFiles.setPDS("Language", "de");
+            string strLanguage = TrayAndPopUp.setPDS("Language", "de");
             try
             {
                 clickIcon();
@@ -71,15 +71,15 @@ namespace Tests
             }
             finally
             {
-                ForcedUpgradeFiles.setPDS("Language", strLanguage);
+                TrayAndPopUp.setPDS("Language", strLanguage);
             }
         }
 
         [Fact]
         public void OpenStartsTheMainWindow()
         {
-            ForcedUpgradeFiles.call(m_hTray, "m_htlStrpMenuItmOpen_Click", null, EventArgs.Empty);
-            string strCommand = ForcedUpgradeFiles.waitForStarted("LorneDex.exe", 10);
+            TrayAndPopUp.call(m_hTray, "m_htlStrpMenuItmOpen_Click", null, EventArgs.Empty);
+            string strCommand = TrayAndPopUp.waitForStarted("LorneDex.exe", 10);
             Assert.NotNull(strCommand);
             Assert.DoesNotContain("-calledFromBGApp", strCommand);
         }
@@ -88,19 +88,19 @@ namespace Tests
         [Fact]
         public void ExitIsDisabledWhileTheUpdaterIsBusy()
         {
-            Process hUpdater = ForcedUpgradeFiles.startNamed("LorneDex");
+            Process hUpdater = TrayAndPopUp.startNamed("LorneDex");
             try
             {
-                ForcedUpgradeFiles.setPDS("IsSDFUBusy", "true");
+                TrayAndPopUp.setPDS("IsSDFUBusy", "true");
                 clickIcon();
                 Assert.Equal("False", menuTexts()[2]);
-                ForcedUpgradeFiles.setPDS("IsSDFUBusy", "false");
+                TrayAndPopUp.setPDS("IsSDFUBusy", "false");
                 clickIcon();
                 Assert.Equal("True", menuTexts()[2]);
             }
             finally
             {
-                ForcedUpgradeFiles.setPDS("IsSDFUBusy", "false");
+                TrayAndPopUp.setPDS("IsSDFUBusy", "false");
                 hUpdater.Kill();
             }
         }
@@ -108,11 +108,11 @@ namespace Tests
         [Fact]
         public void ExitEndsTheMainWindowTheNotifierAndItself()
         {
-            Process hUpdater = ForcedUpgradeFiles.startNamed("LorneDex");
-            Process hNotifier = ForcedUpgradeFiles.startNamed("NotiFu");
+            Process hUpdater = TrayAndPopUp.startNamed("LorneDex");
+            Process hNotifier = TrayAndPopUp.startNamed("NotiFu");
             using (ExitGuard hExit = new ExitGuard())
             {
-                ForcedUpgradeFiles.call(m_hTray, "m_htlStrpMenuItmExit_Click", null, EventArgs.Empty);
+                TrayAndPopUp.call(m_hTray, "m_htlStrpMenuItmExit_Click", null, EventArgs.Empty);
                 Assert.True(hUpdater.WaitForExit(5000), "the main window was not ended");
                 Assert.True(hNotifier.WaitForExit(5000), "the pop-up was not ended");
                 Assert.True(hExit.Requested, "the tray monitor did not exit");
@@ -125,17 +125,17 @@ namespace Tests
         public void HeadsetNeedingAForcedUpgradeStartsTheMainWindowInTheBackground()
         {
             CHSManager hManager = CHSManager.getInstance();
-            ForcedUpgradeFiles.writeOptions(0, 5, "MB Pro 2", "true");
+            TrayAndPopUp.writeOptions(0, 5, "MB Pro 2", "true");
             hManager.actOnAlreadyConnectedDevices();
-            Assert.Null(ForcedUpgradeFiles.waitForStarted("LorneDex.exe", 2));
+            Assert.Null(TrayAndPopUp.waitForStarted("LorneDex.exe", 2));
 
-            ForcedUpgradeFiles.writeOptions(0, 5, "MB Pro 2", "false");
+            TrayAndPopUp.writeOptions(0, 5, "MB Pro 2", "false");
             hManager.actOnAlreadyConnectedDevices();
-            Assert.Contains("LorneDex.exe -calledFromBGApp -enableLog", ForcedUpgradeFiles.waitForStarted("LorneDex.exe", 10));
+            Assert.Contains("LorneDex.exe -calledFromBGApp -enableLog", TrayAndPopUp.waitForStarted("LorneDex.exe", 10));
 
             CHeadsetInfo hHeadset = new CHeadsetInfo { m_hStrModel = "MB Pro 2", m_hStrHSName = "MB Pro 2", m_hStrUSBHSPath = "test-path", m_boIsUsb = true };
             Assert.True(hManager.handleHSEvents(HSEvents.HS_DEVICE_ARRIVED, hHeadset));
-            Assert.Contains("LorneDex.exe -calledFromBGApp -enableLog", ForcedUpgradeFiles.waitForStarted("LorneDex.exe", 10));
+            Assert.Contains("LorneDex.exe -calledFromBGApp -enableLog", TrayAndPopUp.waitForStarted("LorneDex.exe", 10));
             hManager.handleHSEvents(HSEvents.HS_DEVICE_REMOVED, hHeadset);
         }
 
@@ -144,15 +144,15 @@ namespace Tests
         [Fact]
         public void FileWatchStartsThePopUpWhenThePostponementIsOver()
         {
-            ForcedUpgradeFiles.writeOptions(1, 5, "MB Pro 2", "false");
-            ForcedUpgradeFiles.setValue(ForcedUpgradeFiles.OptionsFile, "ElapsedTime", "13");
-            ForcedUpgradeFiles.writeRequiredModels("MB Pro 2");
-            ForcedUpgradeFiles.call(CHSManager.getInstance(), "watch_FrcUpgrdFile_Tick", null, EventArgs.Empty);
-            Assert.Equal("14", CHSManager.getValueForThisKey(ForcedUpgradeFiles.OptionsFile, "ElapsedTime"));
-            Assert.Null(ForcedUpgradeFiles.waitForStarted("NotiFu.exe", 2));
+            TrayAndPopUp.writeOptions(1, 5, "MB Pro 2", "false");
+            TrayAndPopUp.setValue(TrayAndPopUp.OptionsFile, "ElapsedTime", "13");
+            TrayAndPopUp.writeRequiredModels("MB Pro 2");
+            TrayAndPopUp.call(CHSManager.getInstance(), "watch_FrcUpgrdFile_Tick", null, EventArgs.Empty);
+            Assert.Equal("14", CHSManager.getValueForThisKey(TrayAndPopUp.OptionsFile, "ElapsedTime"));
+            Assert.Null(TrayAndPopUp.waitForStarted("NotiFu.exe", 2));
 
-            ForcedUpgradeFiles.call(CHSManager.getInstance(), "watch_FrcUpgrdFile_Tick", null, EventArgs.Empty);
-            Assert.NotNull(ForcedUpgradeFiles.waitForStarted("NotiFu.exe", 10));
+            TrayAndPopUp.call(CHSManager.getInstance(), "watch_FrcUpgrdFile_Tick", null, EventArgs.Empty);
+            Assert.NotNull(TrayAndPopUp.waitForStarted("NotiFu.exe", 10));
         }
 
         // resertFUPopTimer (from the pop-up's program) restarts the monitor's one-minute watch.
@@ -160,10 +160,10 @@ namespace Tests
         public void ResetMessageRestartsTheForcedUpgradeWatch()
         {
             CHSManager hManager = CHSManager.getInstance();
-            System.Windows.Forms.Timer hTimer = ForcedUpgradeFiles.ui(() =>
+            System.Windows.Forms.Timer hTimer = TrayAndPopUp.ui(() =>
             {
                 hManager.enableTimerToMonitorXMLFile();
-                System.Windows.Forms.Timer hNew = (System.Windows.Forms.Timer)ForcedUpgradeFiles.field(hManager, "m_hWatch_FrcUpgrdFile_Timer");
+                System.Windows.Forms.Timer hNew = (System.Windows.Forms.Timer)TrayAndPopUp.field(hManager, "m_hWatch_FrcUpgrdFile_Timer");
                 hNew.Stop();
                 return hNew;
             });
@@ -171,13 +171,13 @@ namespace Tests
             {
                 int nReset = 0;
                 CWindowMessages.registerWindowsMessage("resertFUPopTimer", ref nReset);
-                IntPtr hWnd = ForcedUpgradeFiles.ui(() => m_hTray.Handle);
+                IntPtr hWnd = TrayAndPopUp.ui(() => m_hTray.Handle);
                 Module1.PostMessageW(hWnd, (uint)nReset, 0, 0);
-                Assert.True(ForcedUpgradeFiles.waitFor(() => ForcedUpgradeFiles.ui(() => hTimer.Enabled), 10), "the watch was not restarted");
+                Assert.True(TrayAndPopUp.waitFor(() => TrayAndPopUp.ui(() => hTimer.Enabled), 10), "the watch was not restarted");
             }
             finally
             {
-                ForcedUpgradeFiles.ui(() => { hTimer.Stop(); return 0; });
+                TrayAndPopUp.ui(() => { hTimer.Stop(); return 0; });
             }
         }
     }
@@ -217,10 +217,10 @@ namespace Tests
     }
 
     /// <summary>
-    /// What the tray monitor and the pop-up share with the main program: the forced upgrade
-    /// files and the PDS file in its data folder, and the programs they start or end.
+    /// The tray monitor and the pop-up beside the main program of the tests: the forced upgrade
+    /// files and the PDS file they share in its data folder, and the programs they start or end.
     /// </summary>
-    internal static class ForcedUpgradeFiles
+    internal static class TrayAndPopUp
     {
         public static string Folder { get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Fenlanix", "Fenlanix Updater"); } }
         public static string OptionsFile { get { return Path.Combine(Folder, "sdfu_fu_options.xml"); } }
@@ -230,15 +230,19 @@ namespace Tests
         private static string ms_hStrOptions;
 
         /// <summary>
+        /// Starts a test with the main program of the tests; keeps the options file (the
+        /// installer's) for restore.
+        /// </summary>
+        public static void use(MainProgram f_hProgram)
+        {
+            ms_hProgram = f_hProgram;
+            ms_hStrOptions = File.Exists(OptionsFile) ? File.ReadAllText(OptionsFile) : null;
+        }
+
+        /// <summary>
         /// Runs f_hFunc on the main program's UI thread: the forms of the tray monitor and the
         /// pop-up live there, as one UI thread draws all forms (libgdiplus is not safe for two).
         /// </summary>
-        public static T ui<T>(MainProgram f_hProgram, Func<T> f_hFunc)
-        {
-            ms_hProgram = f_hProgram;
-            return ui(f_hFunc);
-        }
-
         public static T ui<T>(Func<T> f_hFunc)
         {
             return ms_hProgram.ui(f_hFunc);
@@ -281,12 +285,6 @@ namespace Tests
                 File.SetAttributes(RequiredModelsFile, FileAttributes.Normal);
                 File.Delete(RequiredModelsFile);
             }
-        }
-
-        /// <summary>Keeps the options file (the installer's) for restore.</summary>
-        public static void keep()
-        {
-            ms_hStrOptions = File.Exists(OptionsFile) ? File.ReadAllText(OptionsFile) : null;
         }
 
         public static void restore()
@@ -350,7 +348,7 @@ namespace Tests
         /// <summary>Calls a method of the object on the main program's UI thread, as its event would.</summary>
         public static object call(object f_hObject, string f_hStrMethod, params object[] f_hArgs)
         {
-            return ForcedUpgradeFiles.ui(() =>
+            return TrayAndPopUp.ui(() =>
             {
                 // The tray monitor sets the thread's UI culture to the language it reads.
                 System.Globalization.CultureInfo hCulture = Thread.CurrentThread.CurrentUICulture;

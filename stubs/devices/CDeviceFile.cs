@@ -119,7 +119,8 @@ namespace DeviceStandIn
                 XmlWriterSettings l_hSettings = new XmlWriterSettings();
                 l_hSettings.Indent = true;
                 l_hSettings.Encoding = new System.Text.UTF8Encoding(false);
-                string l_hStrTemp = getPath() + ".tmp";
+                // a temp file of its own: another program (or app domain) may save at the same time
+                string l_hStrTemp = getPath() + "." + Guid.NewGuid().ToString("N") + ".tmp";
                 using (XmlWriter l_hWriter = XmlWriter.Create(l_hStrTemp, l_hSettings))
                 {
                     l_hDoc.Save(l_hWriter);
