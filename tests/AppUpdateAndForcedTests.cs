@@ -118,15 +118,23 @@ namespace Tests
         private sealed class SecondProgram : IDisposable
         {
             private readonly Process m_hProcess;
+            // A data folder of its own: two main programs saving one settings file (BelmeTro.dat)
+            // at once can leave it empty.
+            private readonly string m_hStrDataHome = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            private string DataFolder { get { return Path.Combine(m_hStrDataHome, "Fenlanix", "Fenlanix Updater"); } }
 
             public SecondProgram(string f_hStrStorage)
             {
-                File.WriteAllText(Path.Combine(ms_hStrDataFolder, "sdfu_fu_options.xml"), "<PelteZaAppFUOptions><ForcedUpgrade>true</ForcedUpgrade><ForcedUpgradeDevicesInfo><Device><Model>"
+                // a copy of the shared program's (its settings and its mirror of the server)
+                Directory.CreateDirectory(Path.GetDirectoryName(DataFolder));
+                Process.Start("cp", "-r \"" + ms_hStrDataFolder + "\" \"" + DataFolder + "\"").WaitForExit();
+                File.Delete(Path.Combine(DataFolder, "fu_required_models.xml"));
+                File.WriteAllText(Path.Combine(DataFolder, "sdfu_fu_options.xml"), "<PelteZaAppFUOptions><ForcedUpgrade>true</ForcedUpgrade><ForcedUpgradeDevicesInfo><Device><Model>"
                     + MODEL + "</Model><FUDone>false</FUDone></Device></ForcedUpgradeDevicesInfo></PelteZaAppFUOptions>");
-                File.Delete(Path.Combine(ms_hStrDataFolder, "fu_required_models.xml"));
                 string strBin = Path.Combine(StandIns.Root, "bin");
                 Process.Start("ln", "-f \"" + Process.GetCurrentProcess().MainModule.FileName + "\" \"" + Path.Combine(strBin, "LorneDex") + "\"").WaitForExit();
                 ProcessStartInfo hInfo = new ProcessStartInfo(Path.Combine(strBin, "LorneDex"), "LorneDex.exe -callFromNotifyApp") { WorkingDirectory = strBin, UseShellExecute = false };
+                hInfo.EnvironmentVariables["XDG_DATA_HOME"] = m_hStrDataHome;
                 if (null != f_hStrStorage)
                 {
                     hInfo.EnvironmentVariables["SDFU_STORAGE_CONNECTION_STRING"] = f_hStrStorage;
@@ -164,7 +172,7 @@ namespace Tests
             public bool forcedUpgrade(string f_hStrNewVersion)
             {
                 int nStartFU = 0;
-                string strList = Path.Combine(ms_hStrDataFolder, "fu_required_models.xml");
+                string strList = Path.Combine(DataFolder, "fu_required_models.xml");
                 Assert.True(UpdateService.waitFor(() => File.Exists(strList) && File.ReadAllText(strList).Contains("<Model>" + MODEL + "</Model>"), 90), MODEL + " is not listed for the forced upgrade");
                 CWindowMessages.registerWindowsMessage("StartForcedUpgrade", ref nStartFU);
                 for (int nTry = 0; nTry < 12; nTry++)
@@ -182,8 +190,7 @@ namespace Tests
             {
                 kill(m_hProcess.Id);
                 m_hProcess.WaitForExit();
-                File.Delete(Path.Combine(ms_hStrDataFolder, "sdfu_fu_options.xml"));
-                File.Delete(Path.Combine(ms_hStrDataFolder, "fu_required_models.xml"));
+                Directory.Delete(m_hStrDataHome, true);
             }
         }
 
@@ -245,11 +252,7 @@ namespace Tests
         public void UpgradeResultIsWrittenToTheCloudTable()
         {
             string strAzurite = (Environment.GetEnvironmentVariable("PATH") ?? "").Split(':').Select(p => Path.Combine(p, "azurite-table")).FirstOrDefault(File.Exists);
-            if (null == strAzurite)
-            {
-                // azurite (npm) is not installed: nothing to report to (.ci/run installs it)
-                return;
-            }
+            Assert.True(null != strAzurite, "azurite-table (npm package azurite) is not installed; .ci/run installs it");
             TcpListener hFree = new TcpListener(IPAddress.Loopback, 0);
             hFree.Start();
             int nPort = ((IPEndPoint)hFree.LocalEndpoint).Port;
