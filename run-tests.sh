@@ -8,6 +8,8 @@ export MONO_IOMAP=all
 # The programs' window-message stand-in carries broadcasts to every program with a folder under
 # $TMPDIR: the tests get a folder of their own.
 export TMPDIR="$(mktemp -d)"
+# The event log of the update service that the main program starts (as the README's service command).
+export MONO_EVENTLOG_TYPE="local:$TMPDIR/eventlog"
 OUT="$(mktemp)"
 set +e
 xvfb-run -a mono "$RUNNER" bin/Tests.dll -noshadow -parallel none 2>&1 | tee "$OUT"

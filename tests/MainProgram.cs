@@ -9,8 +9,8 @@ using Xunit;
 using Xunit.Abstractions;
 
 // xunit's default order of collections depends on the folder the tests are built in: the order
-// is fixed here, by name ("main program", then "stand-ins", whose download tests take over the
-// main program's download manager once its tests are over).
+// is fixed here, by name ("main program", which ends the program when its tests are over, then
+// "stand-ins").
 [assembly: TestCollectionOrderer("Tests.ByName", "Tests")]
 
 namespace Tests
@@ -19,17 +19,18 @@ namespace Tests
     /// The main updater window as its Main starts it (LorneDex.exe, -noSplash), on a UI thread of
     /// its own, with the stand-ins of StandIns; one per test run, since the core is a singleton.
     /// </summary>
-    public class MainProgram : StandIns
+    public class MainProgram : StandIns, IDisposable
     {
         public readonly CSDFUCore Core;
         public readonly Form MainForm;
+        private readonly Thread m_hMainThread;
 
         public MainProgram()
         {
             MethodInfo hMain = Assembly.Load("LorneDex").GetType("LorneDex.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
-            Thread hThread = new Thread(() => hMain.Invoke(null, new object[] { new[] { "-noSplash" } })) { IsBackground = true };
-            hThread.SetApartmentState(ApartmentState.STA);
-            hThread.Start();
+            m_hMainThread = new Thread(() => hMain.Invoke(null, new object[] { new[] { "-noSplash" } })) { IsBackground = true };
+            m_hMainThread.SetApartmentState(ApartmentState.STA);
+            m_hMainThread.Start();
             for (int nTry = 0; nTry < 600 && null == MainForm; nTry++)
             {
                 Thread.Sleep(100);
@@ -43,6 +44,19 @@ namespace Tests
             }
             Assert.NotNull(MainForm);
             Core = CSDFUCore.getInstance(true, false, false, false);
+        }
+
+        /// <summary>
+        /// Ends the main window's message loop, so that Main returns and disposes its forms before
+        /// the test domain is unloaded (the finalizers of forms left to it can hang in X11).
+        /// </summary>
+        public new void Dispose()
+        {
+            MainForm.BeginInvoke(new MethodInvoker(() => Application.ExitThread()));
+            m_hMainThread.Join(30000);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            base.Dispose();
         }
 
         /// <summary>Runs f_hFunc on the main window's thread.</summary>

@@ -289,6 +289,11 @@ namespace BelmeTro
             {
                 m_boCancelOptionSelectedToStopUpgradeOfMarkedHeadsets = true;
             }
+            // an update that ended successfully while the user was asked is not undone
+            if (isThisNameAndAddressPresentInSuccessfulUpgrade(m_hStrModelNameOfHeadsetBeingUpgraded, m_hStrPathOfHeadsetBeingUpgraded))
+            {
+                return true;
+            }
             handleFWUEvents(FWUAdapter.NOT_SET, FWUEvents.FIRMWARE_UPGRADE_FAILED, m_nCurrentStepNum, 100);
             return true;
         }

@@ -838,10 +838,12 @@ namespace BelmeTro
                 return;
             }
             // A single update outside a marked-headset batch first resets the batch "completed"
-            // state to false, so the check further down does not return early.
+            // state to false, so the check further down does not return early, and the Cancel all
+            // of an earlier batch, so its downloaded firmware is not dropped.
             if (!m_hListenerObj.isUpgradeOfMarkedHeadsetsGoingOn())
             {
                 m_hListenerObj.markedHeadsetsUpgradeCompleted(f_boStatus: false);
+                m_hListenerObj.setUpgradeCancelButtonStatus(f_boStatus: false);
             }
             string modelOfThisHSName = getModelOfThisHSName(f_hStrHSName);
             m_hListenerObj.setNameAndAddressOfHeadsetBeingUpgraded(modelOfThisHSName, f_hStrHSPath);
