@@ -19,6 +19,7 @@ namespace Tests
     public class AppUpdateAndForcedTests
     {
         private const string MODEL = "SC 660 USB";
+        private const string APP = "Fenlanix Updater";
         private static string ms_hStrDataFolder
         {
             get { return Path.Combine(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), "Fenlanix", "Fenlanix Updater"); }
@@ -33,25 +34,12 @@ namespace Tests
         /// <summary>The application's row of the main window.</summary>
         private Control appRow()
         {
-            return m_hProgram.ui(() => find(m_hProgram.MainForm));
-        }
-
-        private static Control find(Control f_hParent)
-        {
-            foreach (Control hControl in f_hParent.Controls)
-            {
-                Control hRow = (hControl is FrmLorneDexeComponents && "Fenlanix Updater" == MainProgram.label(hControl, "m_hlblCompName")) ? hControl : find(hControl);
-                if (null != hRow)
-                {
-                    return hRow;
-                }
-            }
-            return null;
+            return m_hProgram.ui(() => m_hProgram.row(APP));
         }
 
         private static Button updateButton(Control f_hRow)
         {
-            return (Button)typeof(FrmLorneDexeComponents).GetField("m_hbtnUpdate", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f_hRow);
+            return MainProgram.field<Button>(f_hRow, "m_hbtnUpdate");
         }
 
         /// <summary>
@@ -76,17 +64,17 @@ namespace Tests
             string strServed = File.ReadAllText(strVersionFile);
             string strSetup = UpdateService.CommonAppData + "Fenlanix_Updater.exe";
             int nRuns = UpdateService.installerRuns().Length;
-            Assert.True(m_hProgram.waitFor(() => null != find(m_hProgram.MainForm), 60), "no application row");
+            Assert.True(m_hProgram.waitFor(() => null != m_hProgram.row(APP), 60), "no application row");
             try
             {
                 File.WriteAllText(strVersionFile, strServed.Replace("1.1.0.0", "1.0.0.0"));
                 checkForUpdates();
-                Assert.True(m_hProgram.waitFor(() => "1.0.0.0" == MainProgram.label(find(m_hProgram.MainForm), "m_hlblNewVersion") || "-" == MainProgram.label(find(m_hProgram.MainForm), "m_hlblNewVersion"), 60), "the check did not read the server's version");
-                Assert.False(m_hProgram.ui(() => updateButton(find(m_hProgram.MainForm)).Enabled), "the installed version is offered");
+                Assert.True(m_hProgram.waitFor(() => "1.0.0.0" == MainProgram.label(m_hProgram.row(APP), "m_hlblNewVersion") || "-" == MainProgram.label(m_hProgram.row(APP), "m_hlblNewVersion"), 60), "the check did not read the server's version");
+                Assert.False(m_hProgram.ui(() => updateButton(m_hProgram.row(APP)).Enabled), "the installed version is offered");
 
                 File.WriteAllText(strVersionFile, strServed);
                 checkForUpdates();
-                Assert.True(m_hProgram.waitFor(() => "1.1.0.0" == MainProgram.label(find(m_hProgram.MainForm), "m_hlblNewVersion") && updateButton(find(m_hProgram.MainForm)).Enabled, 60), "the newer version is not offered: " + string.Join(" ", m_hProgram.rows().First(r => "Fenlanix Updater" == r[0])));
+                Assert.True(m_hProgram.waitFor(() => "1.1.0.0" == MainProgram.label(m_hProgram.row(APP), "m_hlblNewVersion") && updateButton(m_hProgram.row(APP)).Enabled, 60), "the newer version is not offered: " + string.Join(" ", m_hProgram.rows().First(r => APP == r[0])));
 
                 using (new UpdateService())
                 {

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using BelmeTro;
 using DeviceStandIn;
 using Xunit;
+using static Tests.MainProgram;
 
 namespace Tests
 {
@@ -28,46 +29,22 @@ namespace Tests
             m_hProgram = f_hProgram;
         }
 
-        private static T field<T>(object f_hObject, string f_hStrName)
-        {
-            return (T)f_hObject.GetType().GetField(f_hStrName, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(f_hObject);
-        }
-
-        private static Control find(Control f_hParent, Func<Control, bool> f_hMatch)
-        {
-            foreach (Control hChild in f_hParent.Controls)
-            {
-                Control hFound = f_hMatch(hChild) ? hChild : find(hChild, f_hMatch);
-                if (null != hFound)
-                {
-                    return hFound;
-                }
-            }
-            return null;
-        }
-
-        // The row of the component named so or at this path (call on the UI thread).
-        private Control row(string f_hStrNameOrPath)
-        {
-            return find(m_hProgram.MainForm, c => c is FrmLorneDexeComponents && (MainProgram.label(c, "m_hlblCompName") == f_hStrNameOrPath || field<string>(c, "m_hStrComponentPath") == f_hStrNameOrPath));
-        }
-
         private string name(string f_hStrPath)
         {
-            Control hRow = row(f_hStrPath);
+            Control hRow = m_hProgram.row(f_hStrPath);
             return (null == hRow) ? null : MainProgram.label(hRow, "m_hlblCompName");
         }
 
         private bool offered(string f_hStrNameOrPath)
         {
-            Control hRow = row(f_hStrNameOrPath);
+            Control hRow = m_hProgram.row(f_hStrNameOrPath);
             return (null != hRow) && field<CheckBox>(hRow, "m_hchkBox").Enabled;
         }
 
         // Ticks the row's check box as a user's click does (not awaited: it may show a message).
         private void mark(string f_hStrNameOrPath)
         {
-            m_hProgram.MainForm.BeginInvoke((Action)(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(field<CheckBox>(row(f_hStrNameOrPath), "m_hchkBox"), new object[] { EventArgs.Empty })));
+            m_hProgram.MainForm.BeginInvoke((Action)(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(field<CheckBox>(m_hProgram.row(f_hStrNameOrPath), "m_hchkBox"), new object[] { EventArgs.Empty })));
         }
 
         // The open forms (forms of other threads may come and go meanwhile).
@@ -83,12 +60,6 @@ namespace Tests
                 {
                 }
             }
-        }
-
-        private static void click(Control f_hForm, string f_hStrButton)
-        {
-            Button hButton = field<Button>(f_hForm, f_hStrButton);
-            f_hForm.BeginInvoke((Action)(() => hButton.PerformClick()));
         }
 
         private T openForm<T>() where T : Form
@@ -135,7 +106,7 @@ namespace Tests
         private void replug(List<CStandInDevice> f_hlstDevices, params string[] f_astrNames)
         {
             CDeviceFile.save(f_hlstDevices.Where(d => !f_astrNames.Contains(d.Name)).ToList());
-            Assert.True(m_hProgram.waitFor(() => f_astrNames.All(n => null == row(n)), 30), "still listed");
+            Assert.True(m_hProgram.waitFor(() => f_astrNames.All(n => null == m_hProgram.row(n)), 30), "still listed");
             CDeviceFile.save(f_hlstDevices);
             Assert.True(m_hProgram.waitFor(() => f_astrNames.All(n => offered(n)), 60), "not offered again");
         }
@@ -244,7 +215,7 @@ namespace Tests
                 mark(hSecond.Path);
                 Assert.Contains("Only one DECT device", answerMessage(DialogResult.OK));
                 Assert.Equal(1, m_hProgram.Core.getNoOfMarkedDevices());
-                Assert.False(m_hProgram.ui(() => field<CheckBox>(row(hSecond.Path), "m_hchkBox").Checked));
+                Assert.False(m_hProgram.ui(() => field<CheckBox>(m_hProgram.row(hSecond.Path), "m_hchkBox").Checked));
             }
             finally
             {
@@ -253,7 +224,7 @@ namespace Tests
                     mark(hlstOriginal.First(d => d.Name == DW).Path);
                 }
                 CDeviceFile.save(hlstOriginal);
-                Assert.True(m_hProgram.waitFor(() => null == row(hSecond.Path) && 0 == m_hProgram.Core.getNoOfMarkedDevices(), 30), "not restored " + m_hProgram.Core.getNoOfMarkedDevices());
+                Assert.True(m_hProgram.waitFor(() => null == m_hProgram.row(hSecond.Path) && 0 == m_hProgram.Core.getNoOfMarkedDevices(), 30), "not restored " + m_hProgram.Core.getNoOfMarkedDevices());
             }
         }
 
@@ -287,7 +258,7 @@ namespace Tests
             finally
             {
                 CDeviceFile.save(hlstOriginal);
-                Assert.True(m_hProgram.waitFor(() => null == row(hDfu.Path), 30));
+                Assert.True(m_hProgram.waitFor(() => null == m_hProgram.row(hDfu.Path), 30));
             }
         }
 
@@ -299,7 +270,7 @@ namespace Tests
             List<CStandInDevice> hlstOriginal = CDeviceFile.load();
             FrmTechnicalModeFWU hTech = m_hProgram.ui(() => openForms().OfType<FrmTechnicalModeFWU>().Single());
             CDeviceFile.save(new List<CStandInDevice>());
-            Assert.True(m_hProgram.waitFor(() => null == row(DW), 30));
+            Assert.True(m_hProgram.waitFor(() => null == m_hProgram.row(DW), 30));
             CDeviceFile.save(hlstOriginal.Where(d => d.Name == DW).ToList());
             Assert.True(m_hProgram.waitFor(() => offered(DW), 60));
             try
@@ -320,7 +291,7 @@ namespace Tests
             {
                 m_hProgram.ui(() => m_hProgram.MainForm.GetType().GetMethod("m_hMnuStrpItemSimpleMode_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_hProgram.MainForm, new object[] { null, null }));
                 replug(hlstOriginal, DW);
-                Assert.True(m_hProgram.waitFor(() => hlstOriginal.Where(d => d.Vid == "0x1395").All(d => null != row(d.Name)), 60));
+                Assert.True(m_hProgram.waitFor(() => hlstOriginal.Where(d => d.Vid == "0x1395").All(d => null != m_hProgram.row(d.Name)), 60));
             }
         }
     }

@@ -9,6 +9,7 @@ using DeviceStandIn;
 using NorreTro;
 using SylaZo;
 using Xunit;
+using static Tests.MainProgram;
 
 namespace Tests
 {
@@ -28,30 +29,6 @@ namespace Tests
             m_hProgram = f_hProgram;
         }
 
-        private static T field<T>(object f_hObject, string f_hStrName)
-        {
-            return (T)f_hObject.GetType().GetField(f_hStrName, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(f_hObject);
-        }
-
-        private static Control find(Control f_hParent, Func<Control, bool> f_hMatch)
-        {
-            foreach (Control hChild in f_hParent.Controls)
-            {
-                Control hFound = f_hMatch(hChild) ? hChild : find(hChild, f_hMatch);
-                if (null != hFound)
-                {
-                    return hFound;
-                }
-            }
-            return null;
-        }
-
-        // The main window's row of the component at this path, or named so (call on the UI thread).
-        private Control row(string f_hStrNameOrPath)
-        {
-            return find(m_hProgram.MainForm, c => c is FrmLorneDexeComponents && (MainProgram.label(c, "m_hlblCompName") == f_hStrNameOrPath || field<string>(c, "m_hStrComponentPath") == f_hStrNameOrPath));
-        }
-
         private string[] rowOf(string f_hStrName)
         {
             return m_hProgram.rows().FirstOrDefault(r => r[0] == f_hStrName);
@@ -59,15 +36,8 @@ namespace Tests
 
         private bool offered(string f_hStrName)
         {
-            Control hRow = row(f_hStrName);
+            Control hRow = m_hProgram.row(f_hStrName);
             return (null != hRow) && field<Button>(hRow, "m_hbtnUpdate").Enabled && field<CheckBox>(hRow, "m_hchkBox").Enabled;
-        }
-
-        // A button click of the user (also one that opens a modal dialog, so it is not awaited).
-        private static void click(Control f_hForm, string f_hStrButton)
-        {
-            Button hButton = field<Button>(f_hForm, f_hStrButton);
-            f_hForm.BeginInvoke((Action)(() => hButton.PerformClick()));
         }
 
         private T openForm<T>() where T : Form
@@ -173,7 +143,7 @@ namespace Tests
         private FWUEvents updateFromRow(string f_hStrNameOrPath)
         {
             Assert.True(m_hProgram.waitFor(() => offered(f_hStrNameOrPath), 60));
-            click(m_hProgram.ui(() => row(f_hStrNameOrPath)), "m_hbtnUpdate");
+            click(m_hProgram.ui(() => m_hProgram.row(f_hStrNameOrPath)), "m_hbtnUpdate");
             return endOfUpdate();
         }
 
@@ -242,7 +212,7 @@ namespace Tests
             try
             {
                 Assert.True(m_hProgram.waitFor(() => offered(strPath), 60));
-                click(m_hProgram.ui(() => row(strPath)), "m_hbtnUpdate");
+                click(m_hProgram.ui(() => m_hProgram.row(strPath)), "m_hbtnUpdate");
                 click(openForm<frmCapricornInstructions>(), "m_hbtnNext");
                 click(openForm<frmCapricornInstructions2>(), "m_hbtnBack");
                 click(openForm<frmCapricornInstructions>(), "m_hbtnNext");
@@ -266,10 +236,10 @@ namespace Tests
         [Fact]
         public void ReleaseNotesLinkShowsTheDownloadedNotes()
         {
-            Assert.True(m_hProgram.waitFor(() => null != row(SC660), 60));
+            Assert.True(m_hProgram.waitFor(() => null != m_hProgram.row(SC660), 60));
             m_hProgram.MainForm.BeginInvoke((Action)(() =>
             {
-                Control hRow = row(SC660);
+                Control hRow = m_hProgram.row(SC660);
                 hRow.GetType().GetMethod("m_hlinkLblReleaseNote_LinkClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(hRow, new object[] { null, null });
             }));
             frmDisplayReleaseNote hNotes = openForm<frmDisplayReleaseNote>();

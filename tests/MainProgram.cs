@@ -91,6 +91,37 @@ namespace Tests
             }
         }
 
+        public static T field<T>(object f_hObject, string f_hStrName)
+        {
+            return (T)f_hObject.GetType().GetField(f_hStrName, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(f_hObject);
+        }
+
+        public static Control find(Control f_hParent, Func<Control, bool> f_hMatch)
+        {
+            foreach (Control hChild in f_hParent.Controls)
+            {
+                Control hFound = f_hMatch(hChild) ? hChild : find(hChild, f_hMatch);
+                if (null != hFound)
+                {
+                    return hFound;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>The main window's row of the component named so or at this path (call on the UI thread).</summary>
+        public Control row(string f_hStrNameOrPath)
+        {
+            return find(MainForm, c => c is FrmLorneDexeComponents && (label(c, "m_hlblCompName") == f_hStrNameOrPath || field<string>(c, "m_hStrComponentPath") == f_hStrNameOrPath));
+        }
+
+        /// <summary>A button click of the user (also one that opens a modal dialog, so it is not awaited).</summary>
+        public static void click(Control f_hForm, string f_hStrButton)
+        {
+            Button hButton = field<Button>(f_hForm, f_hStrButton);
+            f_hForm.BeginInvoke((Action)(() => hButton.PerformClick()));
+        }
+
         public static string label(Control f_hControl, string f_hStrField)
         {
             return ((Control)f_hControl.GetType().GetField(f_hStrField, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(f_hControl)).Text;
