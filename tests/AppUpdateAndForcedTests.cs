@@ -72,16 +72,18 @@ namespace Tests
                 Assert.True(m_hProgram.waitFor(() => "1.0.0.0" == MainProgram.label(m_hProgram.row(APP), "m_hlblNewVersion") || "-" == MainProgram.label(m_hProgram.row(APP), "m_hlblNewVersion"), 60), "the check did not read the server's version");
                 Assert.False(m_hProgram.ui(() => updateButton(m_hProgram.row(APP)).Enabled), "the installed version is offered");
 
-                File.WriteAllText(strVersionFile, strServed);
+                // a version other than the one the server started with: the setup installs the version offered
+                File.WriteAllText(strVersionFile, strServed.Replace("1.1.0.0", "1.2.0.0"));
+                File.Copy(Path.Combine(StandIns.Root, "bin", "InstallerStandIn.exe"), Path.Combine(Path.GetDirectoryName(strVersionFile), "Fenlanix_Updater_v1.2.0.0.exe"), true);
                 checkForUpdates();
-                Assert.True(m_hProgram.waitFor(() => "1.1.0.0" == MainProgram.label(m_hProgram.row(APP), "m_hlblNewVersion") && updateButton(m_hProgram.row(APP)).Enabled, 60), "the newer version is not offered: " + string.Join(" ", m_hProgram.rows().First(r => APP == r[0])));
+                Assert.True(m_hProgram.waitFor(() => "1.2.0.0" == MainProgram.label(m_hProgram.row(APP), "m_hlblNewVersion") && updateButton(m_hProgram.row(APP)).Enabled, 60), "the newer version is not offered: " + string.Join(" ", m_hProgram.rows().First(r => APP == r[0])));
 
                 using (new UpdateService())
                 {
                     // the click opens the modal download window
                     Control hRow = appRow();
                     hRow.BeginInvoke((Action)(() => updateButton(hRow).PerformClick()));
-                    Assert.True(UpdateService.waitFor(() => "1.1.0.0" == UpdateService.registryValue("CurrentVersion") && "00" == UpdateService.registryValue("SDFUUpdateStatus"), 60), "the service did not install the setup");
+                    Assert.True(UpdateService.waitFor(() => "1.2.0.0" == UpdateService.registryValue("CurrentVersion") && "00" == UpdateService.registryValue("SDFUUpdateStatus"), 60), "the service did not install the setup");
                     Assert.Equal(new FileInfo(Path.Combine(StandIns.Root, "bin", "InstallerStandIn.exe")).Length, new FileInfo(strSetup).Length);
                     Assert.Contains(UpdateService.installerRuns().Skip(nRuns), r => r.StartsWith("Fenlanix_Updater.exe /s /L1033"));
                     Assert.True(m_hProgram.waitFor(() => !Application.OpenForms.OfType<frmSDFUDownloadStatus>().Any(), 10), "the download window stays open");

@@ -116,11 +116,13 @@ namespace Tests
         }
 
         // The downloaded setup is run with the installed language; SDFUUpdateStatus is "10" while
-        // it runs and "00" after, and the setup installs the new version.
+        // it runs and "00" after, and the setup installs the version offered.
         [Fact]
         public void DownloadedSetupIsInstalled()
         {
             copy(m_hStrInstaller, UpdateService.CommonAppData + "Fenlanix_Updater.exe");
+            // the app version file downloaded beside it names the version it installs
+            File.WriteAllText(UpdateService.CommonAppData + "FenlanixUpdaterVersionInfo.xml", "<PelteZaApp><AppVersion>1.1.0.0</AppVersion></PelteZaApp>");
             int nRuns = UpdateService.installerRuns().Length;
             try
             {

@@ -1,3 +1,4 @@
+// Stand-in for the Windows USB HID headset stack: lists the headsets of the device file (stubs/devices) instead of the system's HID devices.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;

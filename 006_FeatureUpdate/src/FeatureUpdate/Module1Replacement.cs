@@ -1,3 +1,4 @@
+// Stand-in for the native module of the mixed (C++/CLI) assembly (Module1.cs, left out of the build): its called members, over stubs/.
 using System;
 using System.Runtime.InteropServices;
 

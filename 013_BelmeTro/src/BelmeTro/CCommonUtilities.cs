@@ -676,7 +676,7 @@ namespace BelmeTro
 			if (checkIfLanguageIsValid(f_hStrLanguage))
 				hStrValidLangSource = f_hStrLanguage;
 
-			hStrHelpFilePath = getApplicationExecutablePath() + CAppStrings.HELP_FILE_REL_PATH_STRING + "\\" + CStringTable.getString("HELP_FILE_NAME_STR", hStrValidLangSource);
+			hStrHelpFilePath = getApplicationExecutablePath() + CAppStrings.HELP_FILE_REL_PATH_STRING + "\\" + CResourceStrings.getLocalizedString("HELP_FILE_NAME_STR", hStrValidLangSource);
 
 			return hStrHelpFilePath;
 		}
