@@ -16,7 +16,9 @@ writekey() {
       while [ $# -gt 1 ]; do echo "<value name=\"$1\" type=\"string\">$2</value>"; shift 2; done
       echo "</values>"; } > "$k/values.xml.tmp" && mv "$k/values.xml.tmp" "$k/values.xml"
 }
-writekey "$base/fenlanix updater/configs" UpdateURL "$url" AppUpdateURL "${url}App/" HSUUpdateURL "$url" CurrentVersion 1.0.0.0 \
+# the installed version is kept once there (an application update installs another)
+version="$(tr -d '\n' 2>/dev/null < "$base/fenlanix updater/configs/values.xml" | sed -n 's|.*"CurrentVersion"[^>]*>\([^<]*\)<.*|\1|p')"
+writekey "$base/fenlanix updater/configs" UpdateURL "$url" AppUpdateURL "${url}App/" HSUUpdateURL "$url" CurrentVersion "${version:-1.0.0.0}" \
     InstallnData "1033 01 00 01 01" DestinationDir "$dest" SDFUUpdateStatus 00
 writekey "$base/headsetup/configs" HSUUpdateURL "$url" InstallnData "1033 01 00 01 01" DestinationDir "$dest"
 # the product configs the installer places (013_BelmeTro/data/ProductConfigs -> PDS\ProductConfigs in LocalApplicationData)
