@@ -110,6 +110,40 @@ namespace Tests
             Assert.True(m_hProgram.ui(() => offered(SC660)));
         }
 
+        // Options / Check for updates; the wait box shows.
+        private void checkForUpdates()
+        {
+            ToolStripMenuItem hCheck = field<ToolStripMenuItem>(m_hProgram.MainForm, "m_hMnuStrpItemChkForUpdates");
+            m_hProgram.MainForm.BeginInvoke((Action)(() => hCheck.PerformClick()));
+            Assert.NotNull(openForm<frmWaitForHSUMessage>());
+        }
+
+        // The message box on screen.
+        private Form messageBox()
+        {
+            Form hBox = null;
+            Assert.True(m_hProgram.waitFor(() => null != (hBox = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm")), 30));
+            return hBox;
+        }
+
+        // Job 3 with the server gone after a good check: the check falls back to the local folder,
+        // and its failed downloads end it at once with the unable-to-check (or no network) message.
+        [Fact]
+        public void CheckForUpdatesWithTheServerGoneEndsWithItsMessage()
+        {
+            Assert.True(m_hProgram.waitFor(() => "2.1.0.0" == rowOf(SC660)?[2], 60));
+            using (StandIns.serverStopped())
+            {
+                checkForUpdates();
+                Form hBox = messageBox();
+                Assert.False(m_hProgram.ui(() => Application.OpenForms.OfType<frmWaitForHSUMessage>().Any()));
+                hBox.BeginInvoke((Action)(() => hBox.Close()));
+            }
+            // a good check again, as the later tests expect
+            m_hProgram.MainForm.BeginInvoke((Action)m_hProgram.Core.getUIManager().manuallyCheckForUpdates);
+            Assert.True(m_hProgram.waitFor(() => "2.1.0.0" == rowOf(SC660)[2], 60));
+        }
+
         // Job 3: Check for updates (menu) shows the wait box, then the rows carry the version the
         // server now offers; the CheckForUpdates message of another program does the same.
         [Fact]
@@ -121,9 +155,7 @@ namespace Tests
             try
             {
                 File.WriteAllText(strInfo, strText.Replace("<HeadsetVersion>2.1.0.0<", "<HeadsetVersion>2.2.0.0<"));
-                ToolStripMenuItem hCheck = field<ToolStripMenuItem>(m_hProgram.MainForm, "m_hMnuStrpItemChkForUpdates");
-                m_hProgram.MainForm.BeginInvoke((Action)(() => hCheck.PerformClick()));
-                Assert.NotNull(openForm<frmWaitForHSUMessage>());
+                checkForUpdates();
                 Assert.True(m_hProgram.waitFor(() => "2.2.0.0" == rowOf(SC660)[2] && !Application.OpenForms.OfType<frmWaitForHSUMessage>().Any(), 60));
 
                 File.WriteAllText(strInfo, strText);
@@ -220,8 +252,7 @@ namespace Tests
                 Assert.Equal(FWUEvents.FIRMWARE_UPGRADE_SUCCESSFUL, endOfUpdate());
                 Assert.Equal("2.1.0", CDeviceFile.find(strDongle).HeadsetVersion);
                 // then the user is asked to reconnect the headset
-                Form hReconnect = null;
-                Assert.True(m_hProgram.waitFor(() => null != (hReconnect = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm")), 30));
+                Form hReconnect = messageBox();
                 hReconnect.BeginInvoke((Action)(() => hReconnect.Close()));
                 Assert.True(m_hProgram.waitFor(() => !hReconnect.Visible, 10));
             }

@@ -33,6 +33,11 @@ namespace Tests
             File.Copy(Path.Combine(Root, "stubs", "devices", "devices.xml"), DeviceFile, true);
             Environment.SetEnvironmentVariable("SDFU_DEVICE_FILE", DeviceFile);
             run("sh", "\"" + Path.Combine(Root, "stubs", "setup", "setup.sh") + "\" " + Port).WaitForExit();
+            startServer();
+        }
+
+        private static void startServer()
+        {
             ms_hServer = run("sh", "\"" + Path.Combine(Root, "stubs", "server", "serve.sh") + "\" " + Port);
             for (int nTry = 0; nTry < 100; nTry++)
             {
@@ -52,6 +57,22 @@ namespace Tests
         {
             ProcessStartInfo hInfo = new ProcessStartInfo(f_hStrFile, f_hStrArgs) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
             return Process.Start(hInfo);
+        }
+
+        /// <summary>Stops the update server; disposing the result starts it again.</summary>
+        public static IDisposable serverStopped()
+        {
+            ms_hServer.Kill();
+            ms_hServer.WaitForExit();
+            return new Restart();
+        }
+
+        private sealed class Restart : IDisposable
+        {
+            public void Dispose()
+            {
+                startServer();
+            }
         }
 
         public void Dispose()

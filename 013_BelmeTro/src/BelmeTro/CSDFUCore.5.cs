@@ -275,6 +275,13 @@ namespace BelmeTro
                         handleAppUpdateEvents(SylaZo.AUEvents.AUEVT_UNABLE_TO_CHECK_FOR_UPDATE);
                     }
                 }
+                // A manual check with headsets connected ends only through their product configs
+                // (SDFU_VERS_FILE below), at the local server too (see above): when they fail,
+                // nothing else would end it.
+                else if ((NorreTro.DownloadFileType.SDFU_VERS_FILE == l_hnFileType) && m_boManuallyCheckForUpdate)
+                {
+                    handleAppUpdateEvents(SylaZo.AUEvents.AUEVT_UNABLE_TO_CHECK_FOR_UPDATE);
+                }
 
                 l_hnFileType = NorreTro.DownloadFileType.UNKNOWN_FILE;
             }
