@@ -147,6 +147,31 @@ namespace Tests
             }
         }
 
+        // The check of a start by the launch-at-start-up entry (no DW headset) finding updates:
+        // the list of the headsets that have them, whose OK goes on to update them in turn.
+        [Fact]
+        public void StartUpCheckListsTheHeadsetsWithUpdatesAndOkUpdatesThem()
+        {
+            List<CStandInDevice> hlstOriginal = CDeviceFile.load();
+            idle();
+            CDeviceFile.save(hlstOriginal.Where(d => SC660 == d.Name).ToList());
+            try
+            {
+                Assert.True(m_hProgram.waitFor(() => null == m_hProgram.row(DW) && offered(SC660), 60));
+                // what that check calls once it has read the server's versions
+                m_hProgram.MainForm.BeginInvoke((Action)m_hProgram.Core.showListOFUpdatesAvailableHeadsets);
+                frmSelectedHeadsetList hList = openForm<frmSelectedHeadsetList>();
+                Assert.Equal(new object[] { SC660 }, m_hProgram.ui(() => field<ListBox>(hList, "m_hlstSelectedHeadsetList").Items.Cast<object>().ToArray()));
+                click(hList, "m_hbtnOK");
+                Assert.Equal(new[] { SC660, "" }, summary());
+                Assert.Equal("2.1.0.0", device(SC660).HeadsetVersion);
+            }
+            finally
+            {
+                replug(hlstOriginal, SC660);
+            }
+        }
+
         // Job 6: Cancel all in the progress window asks first; then the headset being updated and
         // the ones still waiting end as not updated.
         [Fact]

@@ -756,6 +756,19 @@ namespace BelmeTro
                 m_boCalledFromBGAppForCheckForUpdates = false;
                 
                 m_boManualStart = true;
+
+                // OK on that list goes on to update the headsets it named.
+                if (l_hUIMgr.getStatusOfOkBtn())
+                {
+                    foreach (CHeadsetInfo l_hHeadset in m_hlstHSList)
+                    {
+                        if (l_hListSelectedHeadsets.Contains(l_hHeadset.m_hStrModel))
+                        {
+                            markThisHeadsetForUpgrade(true, l_hHeadset.m_hStrHSName, l_hHeadset.m_hStrUSBHSPath);
+                        }
+                    }
+                    l_hUIMgr.updateMarkedHeadsets();
+                }
             }
             else
             {

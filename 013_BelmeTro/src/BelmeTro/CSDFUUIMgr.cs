@@ -1095,10 +1095,18 @@ namespace BelmeTro
         }
 
         /// <summary>
-        /// Blocks until the list form closes. The dialog result is not used.
+        /// Blocks until the list form closes. The dialog result is not used. With the flag (the
+        /// check of a start by the launch-at-start-up entry) it lists the headsets that have
+        /// updates, with OK only; else the marked headsets.
         /// </summary>
         public virtual void showSelectedHeadsetsList([MarshalAs(UnmanagedType.U1)] bool f_boCalledFromUpdateLocalServer)
         {
+            if (f_boCalledFromUpdateLocalServer)
+            {
+                m_hfrmSelectedHeadsetList = new frmSelectedHeadsetList(this, true);
+                m_hfrmSelectedHeadsetList.ShowDialog();
+                return;
+            }
             frmSelectedHSForUpgradeList hfrmSelectedHSForUpgradeList = new frmSelectedHSForUpgradeList(this, m_hStrCurrentLanguage);
             DialogResult dialogResult = hfrmSelectedHSForUpgradeList.ShowDialog();
         }
