@@ -2,8 +2,10 @@
 // opening, reading and patching a USB-CX headset); the patch-file check is cxaudio.c. It works on
 // the device file (stubs/devices), on its devices with Adapter="BOSTON": a patch download reports
 // the bytes written, one S37 data record at a time, through the callback, then writes the version
-// named in the patch's S0 header ("VERSION=<version>") as the headset version.
+// named in the patch's S0 header ("VERSION=<version>") as the headset version. Closing the device
+// during a download stops it: the headset keeps its version.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -13,6 +15,9 @@ namespace USBCXDefines
 {
     public static unsafe class CxAudioHidDev
     {
+        // The devices opened and not closed yet.
+        private static readonly HashSet<IntPtr> ms_hSetOfOpen = new HashSet<IntPtr>();
+
         // Finds the first USB-CX headset connected.
         public static _CXDEV_STATUS CxHidEnumerate(_HID_DEV_INFO* f_pInfo)
         {
@@ -32,11 +37,19 @@ namespace USBCXDefines
         {
             ICxAudioHidDev* l_pDev = (ICxAudioHidDev*)Marshal.AllocHGlobal(sizeof(ICxAudioHidDev));
             copy(new string(f_pInfo->DevicePath), l_pDev->DevicePath, 260);
+            lock (ms_hSetOfOpen)
+            {
+                ms_hSetOfOpen.Add((IntPtr)l_pDev);
+            }
             return l_pDev;
         }
 
         public static void CxHidClose(ICxAudioHidDev* f_pDev)
         {
+            lock (ms_hSetOfOpen)
+            {
+                ms_hSetOfOpen.Remove((IntPtr)f_pDev);
+            }
             Marshal.FreeHGlobal((IntPtr)f_pDev);
         }
 
@@ -47,7 +60,8 @@ namespace USBCXDefines
             return (null != l_hDev) ? _CXDEV_STATUS.CX_STATUS_OK : _CXDEV_STATUS.CX_STATUS_NO_DEVICE;
         }
 
-        // Writes the checked patch into the headset, calling back after each record.
+        // Writes the checked patch into the headset, calling back after each record; the patch
+        // takes a few seconds.
         public static _CXDEV_STATUS CxMemoryPatchDownload(ICxAudioHidDev* f_pDev, __S37_FILE* f_pS37File,
                                                           patchCallbackDelegate f_hCallback, void* f_pWindow)
         {
@@ -59,11 +73,14 @@ namespace USBCXDefines
             }
             for (uint l_nRecord = 1; l_nRecord <= f_pS37File->Records; l_nRecord++)
             {
-                if (null == CDeviceFile.find(l_hStrPath))
+                Thread.Sleep(CFirmwareImage.FLASH_TIME_MS / (int)f_pS37File->Records);
+                lock (ms_hSetOfOpen)
                 {
-                    return _CXDEV_STATUS.CX_STATUS_NO_DEVICE;
+                    if ((null == CDeviceFile.find(l_hStrPath)) || !ms_hSetOfOpen.Contains((IntPtr)f_pDev))
+                    {
+                        return _CXDEV_STATUS.CX_STATUS_NO_DEVICE;
+                    }
                 }
-                Thread.Sleep(50);
                 f_hCallback(f_pWindow, (uint)((ulong)f_pS37File->Bytes * l_nRecord / f_pS37File->Records), null);
             }
             return CDeviceFile.setVersion(l_hStrPath, "Headset", l_hStrVersion) ? _CXDEV_STATUS.CX_STATUS_OK : _CXDEV_STATUS.CX_STATUS_NO_DEVICE;

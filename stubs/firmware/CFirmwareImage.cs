@@ -1,7 +1,8 @@
 // Stand-in for the firmware images the vendors' update SDKs flash into a headset. The update
 // server's stand-in images (stubs/server) carry their version as text: line 1 of a .fwu/.dfu file
 // reads "VERSION=<version>", an .s37 patch holds the same text in its S0 header record. Flashing
-// reports check, write and verify progress and writes that version into the device file.
+// takes a few seconds, reports check, write and verify progress in steps and then writes that
+// version into the device file; a flash stopped on the way writes nothing.
 using System;
 using System.IO;
 using System.Threading;
@@ -11,6 +12,9 @@ namespace DeviceStandIn
     public static class CFirmwareImage
     {
         private const string VERSION_TAG = "VERSION=";
+
+        // How long a flash of one part takes, in milliseconds.
+        public const int FLASH_TIME_MS = 3000;
 
         // The version a "VERSION=<version>" text names, or null when it names none.
         public static string parseVersion(string f_hStrText)
@@ -38,19 +42,20 @@ namespace DeviceStandIn
         }
 
         // Writes the version into the device's part (Headset|Base|Dongle), reporting phase 0 check,
-        // 1 write, 2 verify with their percent; false when the device is gone meanwhile.
-        public static bool flash(string f_hStrPath, string f_hStrPart, string f_hStrVersion, Action<int, uint> f_hProgress)
+        // 1 write, 2 verify with their percent; false, writing nothing, when the device is gone
+        // meanwhile or f_hStopped tells that the flash was stopped.
+        public static bool flash(string f_hStrPath, string f_hStrPart, string f_hStrVersion, Action<int, uint> f_hProgress, Func<bool> f_hStopped)
         {
             for (int l_nPhase = 0; l_nPhase < 3; l_nPhase++)
             {
                 for (uint l_nPercent = 0; l_nPercent <= 100; l_nPercent += 25)
                 {
-                    if (null == CDeviceFile.find(f_hStrPath))
+                    if ((null == CDeviceFile.find(f_hStrPath)) || f_hStopped())
                     {
                         return false;
                     }
                     f_hProgress(l_nPhase, l_nPercent);
-                    Thread.Sleep(30);
+                    Thread.Sleep(FLASH_TIME_MS / 15);
                 }
             }
             return CDeviceFile.setVersion(f_hStrPath, f_hStrPart, f_hStrVersion);

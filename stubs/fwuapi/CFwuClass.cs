@@ -2,7 +2,8 @@
 // adapter (004) drives. It works on the device file (stubs/devices): Open binds a device path,
 // GetVersion reads the version of the base station (0) or headset (1), SetFile takes the firmware
 // file for a part, and Upgrade writes the files, base first, on a thread of its own, reporting
-// DCHECK/DWRITE/DVERIFY progress and a final status per part through its two events.
+// DCHECK/DWRITE/DVERIFY progress and a final status per part through its two events. Releasing
+// it (Dispose) stops a running upgrade: the part being written keeps its version.
 using System;
 using System.Threading;
 using DeviceStandIn;
@@ -29,6 +30,7 @@ namespace FwuApi
         private static readonly string[] PARTS = { "Base", "Headset" };
         private string m_hStrPath;
         private readonly string[] m_hVersions = new string[2];
+        private volatile bool m_boDisposed;
 
         public event UpgradeProgressEventHandler UpgradeProgress;
         public event UpgradeStatusEventHandler UpgradeStatus;
@@ -85,7 +87,7 @@ namespace FwuApi
                 raiseStatus(l_nDevice, DeviceStatusType.DCS_UPDATE_IN_PROGRESS);
                 uint l_nPart = l_nDevice;
                 bool l_boDone = CFirmwareImage.flash(m_hStrPath, PARTS[l_nDevice], m_hVersions[l_nDevice],
-                    (l_nPhase, l_nPercent) => raiseProgress(l_nPart, (DeviceProgressType)l_nPhase, l_nPercent));
+                    (l_nPhase, l_nPercent) => raiseProgress(l_nPart, (DeviceProgressType)l_nPhase, l_nPercent), () => m_boDisposed);
                 raiseStatus(l_nDevice, l_boDone ? DeviceStatusType.DCS_UPTODATE : DeviceStatusType.DCS_NO_DEVICE);
             }
         }
@@ -110,6 +112,7 @@ namespace FwuApi
 
         public void Dispose()
         {
+            m_boDisposed = true;
             UpgradeProgress = null;
             UpgradeStatus = null;
         }

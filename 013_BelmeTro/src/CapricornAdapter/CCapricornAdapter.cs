@@ -106,9 +106,11 @@ namespace CapricornAdapter
             return true;
         }
 
+        //! Aborts a running download; the listener has ended the update and hears no more of it.
         public virtual Boolean stop()
         {
             writeToLog("stop");
+            CDfuEngine.abort(m_hStrCurrentDevicePath);
             return true;
         }
 
@@ -285,7 +287,7 @@ namespace CapricornAdapter
                 readFWVersions(new List<String> { m_hStrCurrentDevicePath });
                 sendEvent(FWUEvents.FWU_COMPLETED, 1, 100);
             }
-            else
+            else if (CDfuEngine.DFU_ABORTED != l_nResult)
             {
                 sendEvent(FWUEvents.FWU_ERROR, 1, 0);
             }

@@ -183,6 +183,7 @@ namespace USBCXAdapter
         private unsafe void startUpgrade()
         {
             _CXDEV_STATUS eStatus = _CXDEV_STATUS.CX_STATUS_NO_DEVICE;
+            bool boStopped = false;
             writeToLog("USBCXAdapter::CUSBCXAdapter::startUpgrade", "Start");
             m_boOperationInProgress = true;
             m_nNumOfHandledRecords = 0;
@@ -197,12 +198,18 @@ namespace USBCXAdapter
                 m_pHidDev = CxAudioHidDev.CxHidOpen(m_DevInfo);
                 m_boIsConnected = true;
                 eStatus = CxAudioHidDev.CxMemoryPatchDownload(m_pHidDev, m_S37File, m_hpatchCallback, (void*)NativeMethods.ms_hAdapterWindow);
+                // Closed meanwhile by stop(): the core has ended the update and is told nothing more.
+                boStopped = !m_boIsConnected;
             }
             // The headset restarts with the new firmware, so the handle is given up.
             disconnectDevice();
             m_boOperationInProgress = false;
 
             writeToLog("USBCXAdapter::CUSBCXAdapter::startUpgrade", "End with " + eStatus.ToString());
+            if (boStopped)
+            {
+                return;
+            }
             sendMessageToSelf((int)((_CXDEV_STATUS.CX_STATUS_OK == eStatus) ? eComFWUpdateWindowMessages.CODE_CXADAPTER_UPDATE_SUCCESSFUL
                                                                               : eComFWUpdateWindowMessages.CODE_CXADAPTER_UPDATE_FAILED), 0, 0);
         }
