@@ -147,10 +147,10 @@ namespace Tests
             }
         }
 
-        // Job 6: Cancel all in the progress window asks first; then the headset being updated and
-        // the ones still waiting end as not updated.
-        [Fact]
-        public void CancelAllEndsTheBatchWithEveryHeadsetNotUpdated()
+        // DW and SC 660 USB marked and updated (the device file restored after): f_hOnFlash acts on
+        // the progress window once the first is flashed, f_hCheck checks the summary (updated,
+        // failed headsets) and the device file.
+        private void batch(Action<frmFWUpdateStatusWindow> f_hOnFlash, Action<string[]> f_hCheck)
         {
             List<CStandInDevice> hlstOriginal = CDeviceFile.load();
             replug(hlstOriginal, DW, SC660);
@@ -160,18 +160,61 @@ namespace Tests
                 mark(SC660);
                 updateSelected();
                 frmFWUpdateStatusWindow hStatus = openForm<frmFWUpdateStatusWindow>();
-                Assert.True(m_hProgram.ui(() => field<Button>(hStatus, "m_hbtnCancelAll").Visible));
                 // once the update of the first headset runs
                 Assert.True(m_hProgram.waitFor(() => 0 < field<ProgressBar>(hStatus, "m_hprogBarFWUStatus").Value && NorreTro.FWUEvents.FIRMWARE_DOWNLOAD_SUCCESSFUL != field<NorreTro.FWUEvents>(hStatus, "m_eCurrentFWUEvent"), 30));
-                click(hStatus, "m_hbtnCancelAll");
-                Assert.Contains("cancel", answerMessage(DialogResult.Yes));
-                Assert.Equal(new[] { "", DW + ";" + SC660 }, summary());
-                Assert.Equal("2.0.0.0", device(SC660).HeadsetVersion);
+                f_hOnFlash(hStatus);
+                f_hCheck(summary());
             }
             finally
             {
                 replug(hlstOriginal, DW, SC660);
             }
+        }
+
+        // Job 6: Cancel all in the progress window asks first; then the headset being updated and
+        // the ones still waiting end as not updated.
+        [Fact]
+        public void CancelAllEndsTheBatchWithEveryHeadsetNotUpdated()
+        {
+            batch(hStatus =>
+            {
+                Assert.True(m_hProgram.ui(() => field<Button>(hStatus, "m_hbtnCancelAll").Visible));
+                click(hStatus, "m_hbtnCancelAll");
+                Assert.Contains("cancel", answerMessage(DialogResult.Yes));
+            }, astrSummary =>
+            {
+                Assert.Equal(new[] { "", DW + ";" + SC660 }, astrSummary);
+                Assert.Equal("2.0.0.0", device(SC660).HeadsetVersion);
+            });
+        }
+
+        // Job 6: Cancel while the first headset is flashed, answered Yes, stops its flash: it ends
+        // as not updated with its firmware unchanged, and the next headset is updated.
+        [Fact]
+        public void CancelDuringTheFlashStopsItAndTheBatchGoesOn()
+        {
+            batch(hStatus =>
+            {
+                click(hStatus, "m_hbtnCancel");
+                answerMessage(DialogResult.Yes);
+            }, astrSummary =>
+            {
+                Assert.Equal(new[] { SC660, DW }, astrSummary);
+                Assert.Equal("2.0.0/2.0.0", device(DW).HeadsetVersion + "/" + device(DW).BaseVersion);
+            });
+        }
+
+        // The update ends while Cancel's question is open: its window still ends once the question
+        // is answered, and the next headset is updated.
+        [Fact]
+        public void UpdateEndingWhileCancelAsksEndsItsWindow()
+        {
+            batch(hStatus =>
+            {
+                click(hStatus, "m_hbtnCancel");
+                Assert.True(m_hProgram.waitFor(() => NorreTro.FWUEvents.FIRMWARE_UPGRADE_SUCCESSFUL == field<NorreTro.FWUEvents>(hStatus, "m_eCurrentFWUEvent"), 60));
+                answerMessage(DialogResult.Yes);
+            }, astrSummary => Assert.Equal(new[] { DW + ";" + SC660, "" }, astrSummary));
         }
 
         // The rule Cancel rests on: a cancelled update ends the headset in the failed list; while

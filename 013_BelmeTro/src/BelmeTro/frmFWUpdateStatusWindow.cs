@@ -1082,6 +1082,9 @@ namespace BelmeTro
             {
                 //do not display OK. It will close this update status window by itself
                 m_hbtnOk.Visible = false;
+                // Close does nothing while Cancel's question keeps this window disabled; the dialog
+                // result still ends its ShowDialog once the question is answered.
+                this.DialogResult = DialogResult.OK;
                 this.Close();
             }
             else
