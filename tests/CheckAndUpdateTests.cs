@@ -232,6 +232,18 @@ namespace Tests
             }
         }
 
+        // Job 1: on a first start (the tests' data folder is empty) a headset's row asks the server
+        // for its model's picture and shows it once it has arrived in the images folder.
+        [Fact]
+        public void HeadsetRowsShowTheirModelsPictureFromTheServer()
+        {
+            foreach (string strModel in new[] { DW, SC660, "BTD 800 USB" })
+            {
+                Assert.True(m_hProgram.waitFor(() => null != m_hProgram.row(strModel) && null != field<PictureBox>(m_hProgram.row(strModel), "m_hpicBoxHeadset").Image, 60), strModel);
+                Assert.True(File.Exists(CCommonUtilities.getImagesDownloadDir() + strModel + ".png"), strModel);
+            }
+        }
+
         // Job 8: the release-notes link of a row shows the notes downloaded from the server.
         [Fact]
         public void ReleaseNotesLinkShowsTheDownloadedNotes()

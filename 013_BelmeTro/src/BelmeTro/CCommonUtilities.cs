@@ -1075,7 +1075,8 @@ namespace BelmeTro
 				string hStrPath = string.Format("{0}{1}{2}", getImagesDownloadDir(), f_hStrModel, hStrExtn);
 				if (File.Exists(hStrPath))
 				{
-					f_hStrImagePath = hStrPath;
+					// libgdiplus opens the file itself, past MONO_IOMAP: it needs the system's separators.
+					f_hStrImagePath = hStrPath.Replace('\\', Path.DirectorySeparatorChar);
 					return true;
 				}
 			}

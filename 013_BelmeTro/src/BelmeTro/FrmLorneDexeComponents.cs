@@ -37,6 +37,9 @@ namespace BelmeTro
 
         CLogManager m_hLogManager = null;
 
+        // the models whose picture the rows have asked the update server for
+        private static System.Collections.Generic.List<string> ms_hlstModelsAskedForImage = new System.Collections.Generic.List<string>();
+
         private System.ComponentModel.Container components;
 
 
@@ -79,10 +82,14 @@ namespace BelmeTro
 
             writeToLog("FrmLorneDexeComponents::FrmLorneDexeComponents()", "Start");
 
-            // Headsets passed without a picture get their model's picture.
-            if (m_boComponentIsHeadset && string.IsNullOrEmpty(m_hStrImagePath))
+            // Headsets passed without a picture get their model's picture; one not downloaded yet
+            // is asked for once a run (rows are built anew often, and the server may have none),
+            // and the rows built anew once it has arrived show it.
+            if (m_boComponentIsHeadset && string.IsNullOrEmpty(m_hStrImagePath) && !CCommonUtilities.getPathOfHSModelImage(m_hStrHSModel, ref m_hStrImagePath)
+                && !ms_hlstModelsAskedForImage.Contains(m_hStrHSModel))
             {
-                CCommonUtilities.getPathOfHSModelImage(m_hStrHSModel, ref m_hStrImagePath);
+                ms_hlstModelsAskedForImage.Add(m_hStrHSModel);
+                ((IUpdatableComponentEventListener)m_hListener).updateHSImageFile(m_hStrHSModel);
             }
             m_hpicBoxHSU.Visible = !m_boComponentIsHeadset;
             m_hpicBoxHeadset.Visible = m_boComponentIsHeadset;
