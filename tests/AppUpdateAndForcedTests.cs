@@ -19,6 +19,7 @@ namespace Tests
     public class AppUpdateAndForcedTests
     {
         private const string MODEL = "SC 660 USB";
+        private const string MODEL2 = "MB Pro 2";
         private const string APP = "Fenlanix Updater";
         private static string ms_hStrDataFolder
         {
@@ -100,8 +101,8 @@ namespace Tests
         /// <summary>
         /// A second main program started as the forced-upgrade pop-up starts it (LorneDex.exe
         /// -callFromNotifyApp, under its own name as stubs/run.sh runs it) with the tests'
-        /// stand-ins and the forced-upgrade options of MODEL; ended with what it started (the
-        /// pop-up) on Dispose.
+        /// stand-ins and the forced-upgrade options of MODEL and MODEL2; ended with what it started
+        /// on Dispose.
         /// </summary>
         private sealed class SecondProgram : IDisposable
         {
@@ -118,7 +119,7 @@ namespace Tests
                 Process.Start("cp", "-r \"" + ms_hStrDataFolder + "\" \"" + DataFolder + "\"").WaitForExit();
                 File.Delete(Path.Combine(DataFolder, "fu_required_models.xml"));
                 File.WriteAllText(Path.Combine(DataFolder, "sdfu_fu_options.xml"), "<PelteZaAppFUOptions><ForcedUpgrade>true</ForcedUpgrade><ForcedUpgradeDevicesInfo><Device><Model>"
-                    + MODEL + "</Model><FUDone>false</FUDone></Device></ForcedUpgradeDevicesInfo></PelteZaAppFUOptions>");
+                    + MODEL + "</Model><FUDone>false</FUDone></Device><Device><Model>" + MODEL2 + "</Model><FUDone>false</FUDone></Device></ForcedUpgradeDevicesInfo><ForcedUpgradePopUpWaitTime>5</ForcedUpgradePopUpWaitTime></PelteZaAppFUOptions>");
                 string strBin = Path.Combine(StandIns.Root, "bin");
                 Process.Start("ln", "-f \"" + Process.GetCurrentProcess().MainModule.FileName + "\" \"" + Path.Combine(strBin, "LorneDex") + "\"").WaitForExit();
                 ProcessStartInfo hInfo = new ProcessStartInfo(Path.Combine(strBin, "LorneDex"), "LorneDex.exe -callFromNotifyApp") { WorkingDirectory = strBin, UseShellExecute = false };
@@ -153,25 +154,11 @@ namespace Tests
                 }
             }
 
-            /// <summary>
-            /// Once the program lists MODEL in fu_required_models.xml (for the pop-up), sends the
-            /// pop-up's StartForcedUpgrade broadcast until the device has the new version.
-            /// </summary>
-            public bool forcedUpgrade(string f_hStrNewVersion)
+            /// <summary>Whether the device file shows both models at the server's versions within 120 s.</summary>
+            public static bool updated()
             {
-                int nStartFU = 0;
-                string strList = Path.Combine(DataFolder, "fu_required_models.xml");
-                Assert.True(UpdateService.waitFor(() => File.Exists(strList) && File.ReadAllText(strList).Contains("<Model>" + MODEL + "</Model>"), 90), MODEL + " is not listed for the forced upgrade");
-                CWindowMessages.registerWindowsMessage("StartForcedUpgrade", ref nStartFU);
-                for (int nTry = 0; nTry < 12; nTry++)
-                {
-                    Module1.SendNotifyMessageW(0xffff, (uint)nStartFU, 0, 0);
-                    if (UpdateService.waitFor(() => f_hStrNewVersion == CDeviceFile.load().First(d => d.Model == MODEL).HeadsetVersion, 10))
-                    {
-                        return true;
-                    }
-                }
-                return false;
+                return UpdateService.waitFor(() => "2.1.0.0" == CDeviceFile.load().First(d => d.Model == MODEL).HeadsetVersion
+                    && "2.1.0" == CDeviceFile.load().First(d => d.Model == MODEL2).DongleVersion, 120);
             }
 
             public void Dispose()
@@ -191,19 +178,18 @@ namespace Tests
             CDeviceFile.save(f_hlstDevices);
         }
 
-        // Job 14. The program started by the pop-up (-callFromNotifyApp) lists the device of
-        // sdfu_fu_options.xml in fu_required_models.xml; the pop-up's StartForcedUpgrade message
-        // updates it.
+        // Job 14. The program started by the pop-up (-callFromNotifyApp) while none runs updates
+        // the connected devices of sdfu_fu_options.xml.
         [Fact]
-        public void StartForcedUpgradeUpdatesTheListedDevice()
+        public void CallFromNotifyAppUpdatesTheListedDevices()
         {
             List<CStandInDevice> hlstDevices = CDeviceFile.load();
             try
             {
                 using (new UpdateService())
-                using (SecondProgram hProgram = new SecondProgram(null))
+                using (new SecondProgram(null))
                 {
-                    Assert.True(hProgram.forcedUpgrade("2.1.0.0"), MODEL + " was not updated");
+                    Assert.True(SecondProgram.updated(), "the listed devices were not updated");
                 }
             }
             finally
@@ -254,9 +240,9 @@ namespace Tests
             {
                 CDataManager.getInstance().write(SylaZo.CPDSDataStrings.XMLTAG_LOG_REPORTS_IN_CLOUD, "yes");
                 using (new UpdateService())
-                using (SecondProgram hProgram = new SecondProgram(strStorage))
+                using (new SecondProgram(strStorage))
                 {
-                    Assert.True(hProgram.forcedUpgrade("2.1.0.0"), MODEL + " was not updated");
+                    Assert.True(SecondProgram.updated(), "the listed devices were not updated");
                     List<DynamicTableEntity> hlstRows = null;
                     Assert.True(UpdateService.waitFor(() =>
                     {

@@ -33,8 +33,11 @@ namespace LorneDex
             Application.SetCompatibleTextRenderingDefault(false);
 
             hCore = CSDFUCore.getInstance(boManualStart, boCallFromNotifyApp, boCalledFromBGApp, boCalledFromBGAppForCheckForUpdates);
-            // The splash runs its own message loop and returns when it has faded out.
-            if (boShowSplash && boManualStart)
+            // The splash runs its own message loop and returns when it has faded out. The update
+            // check the core started runs in that loop (each download starts on a posted message),
+            // so a start from the pop-up shows it too: the main window's Shown blocks its thread
+            // for 2 s and then updates the forced-upgrade models from the check's results.
+            if (boShowSplash && (boManualStart || boCallFromNotifyApp))
             {
                 new FrmSplashDialog(hCore.getCurrentLanguage(), hCore.getLogManager());
             }
