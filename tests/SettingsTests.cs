@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml;
 using BelmeTro;
 using Microsoft.Win32;
 using Xunit;
@@ -83,6 +84,15 @@ namespace Tests
             {
                 click("m_hMnuStrpItemEnglish");
             }
+        }
+
+        // Job 10: every language's table holds every id of the English one, so no text of a
+        // chosen language falls back to English.
+        [Fact]
+        public void EveryLanguageHasEveryIdOfTheEnglishTable()
+        {
+            Func<string, string[]> ids = l => { XmlDocument d = new XmlDocument(); d.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Strings", l + ".xml")); return d.SelectNodes("/Strings/String/@id").Cast<XmlNode>().Select(n => n.Value).ToArray(); };
+            Assert.Empty(new[] { "da", "de", "es", "fr", "it", "nl", "sv" }.SelectMany(l => ids("en").Except(ids(l)).Select(i => l + ": " + i)));
         }
 
         // Job 11: launch at start-up is the program's Run value in the user's registry and
