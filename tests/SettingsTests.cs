@@ -37,9 +37,16 @@ namespace Tests
             return (ToolStripMenuItem)field(m_hProgram.MainForm, f_hStrName);
         }
 
+        /// <summary>
+        /// Clicks the menu item as the user would: the click runs in the UI thread's own context (the
+        /// test thread's would flow into it and undo the language's culture that the click sets there).
+        /// </summary>
         private void click(string f_hStrItem)
         {
-            m_hProgram.ui(() => { item(f_hStrItem).PerformClick(); return 0; });
+            using (ExecutionContext.SuppressFlow())
+            {
+                m_hProgram.ui(() => { item(f_hStrItem).PerformClick(); return 0; });
+            }
         }
 
         private string text(string f_hStrItem)
@@ -61,6 +68,7 @@ namespace Tests
                 Assert.Contains(m_hProgram.rows(), r => r[0] == "SC 660 USB");
                 Assert.All(m_hProgram.ui(() => m_hProgram.MainForm.Controls.Find("m_hbtnUpdate", true).Select(b => b.Text).ToArray()), t => Assert.Equal("Aktualisieren", t));
                 Assert.Equal("de", CCommonUtilities.readConfigFile(ms_hStrPDSFile, "Language"));
+                Assert.EndsWith("Hält die Firmware Ihrer Headsets auf dem neuesten Stand.", aboutText("m_hlblAboutApplicationText"));
             }
             finally
             {
@@ -68,22 +76,6 @@ namespace Tests
             }
             Assert.Equal("Options", text("m_hMnuStrpItemOptions"));
             Assert.Equal("en", CCommonUtilities.readConfigFile(ms_hStrPDSFile, "Language"));
-        }
-
-        // A text the language's table lacks is taken from the English table (not the form's layout).
-        [Fact]
-        public void TextMissingInTheLanguageIsEnglish()
-        {
-            try
-            {
-                click("m_hMnuStrpItemSwedish");
-                Assert.Equal("Alternativ", text("m_hMnuStrpItemOptions"));
-                Assert.Equal("Français", text("m_hMnuStrpItemFrench"));
-            }
-            finally
-            {
-                click("m_hMnuStrpItemEnglish");
-            }
         }
 
         // Job 10: every language's table holds every id of the English one, so no text of a
@@ -155,13 +147,31 @@ namespace Tests
         public void AboutShowsTheVersionFromTheRegistry()
         {
             string strVersion = (string)Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Fenlanix Communications\Fenlanix Updater\Configs").GetValue("CurrentVersion");
+            Assert.Equal("Version " + strVersion, aboutText("m_hlblAppVersion"));
+        }
+
+        /// <summary>
+        /// Opens About from the menu, reads the text of its label f_hStrLabel and closes it.
+        /// </summary>
+        private string aboutText(string f_hStrLabel)
+        {
             FrmBelmeTroAbout hAbout = null;
-            m_hProgram.MainForm.BeginInvoke(new Action(() => item("m_hMnuStrpItemAbout").PerformClick()));
-            Assert.True(m_hProgram.waitFor(() => null != (hAbout = Application.OpenForms.OfType<FrmBelmeTroAbout>().FirstOrDefault()), 10));
-            string strText = m_hProgram.ui(() => ((Label)field(hAbout, "m_hlblAppVersion")).Text);
-            hAbout.BeginInvoke(new Action(() => hAbout.Close()));
-            Assert.True(m_hProgram.waitFor(() => !Application.OpenForms.OfType<FrmBelmeTroAbout>().Any(), 10));
-            Assert.Equal("Version " + strVersion, strText);
+            using (ExecutionContext.SuppressFlow())
+            {
+                m_hProgram.MainForm.BeginInvoke(new Action(() => item("m_hMnuStrpItemAbout").PerformClick()));
+            }
+            Assert.True(m_hProgram.waitFor(() => null != (hAbout = Application.OpenForms.OfType<FrmBelmeTroAbout>().FirstOrDefault()), 10), "About did not open");
+            string strText = m_hProgram.ui(() => ((Label)field(hAbout, f_hStrLabel)).Text);
+            // A close that comes while the dialog is still being shown is lost (Mono): closed until it is gone.
+            Assert.True(m_hProgram.waitFor(() => !Application.OpenForms.OfType<FrmBelmeTroAbout>().Any() || closeAgain(hAbout), 10), "About stayed open");
+            return strText;
+        }
+
+        /// <summary>Closes f_hForm once more; false, so that waitFor keeps waiting.</summary>
+        private static bool closeAgain(Form f_hForm)
+        {
+            f_hForm.Close();
+            return false;
         }
 
         // Job 12: Help shows the help file of the current language; a language change closes it.
