@@ -203,7 +203,7 @@ namespace Tests
         [Fact]
         public void BTROMDongleIsUpdated()
         {
-            updateSucceeds("BTD 800 USB", "2.1.0");
+            updateSucceeds("BTD 800 USB", "2");
         }
 
         // A corrupt or a missing firmware file ends in the failure event and leaves the device as it was.
@@ -219,7 +219,7 @@ namespace Tests
             }
         }
 
-        // The version info the core read from the server (new version 2.1.0, 2.1.0.0 for USB-CX)
+        // The version info the core read from the server (new version 2.1.0, 2.1.0.0 for USB-CX, 2 for BTROM)
         // allows an update only from an older version, and never to a device in DFU mode.
         [Fact]
         public void UpdateIsPossibleOnlyFromAnOlderVersionOutsideDFUMode()

@@ -21,7 +21,7 @@ namespace Tests
             Assert.True(m_hProgram.waitFor(() => 4 <= m_hProgram.rows().Count(r => r[0] != "Fenlanix Updater" && r[1] != "-"), 40));
             string[][] hRows = m_hProgram.rows();
             Assert.Contains(hRows, r => r[0] == "SC 660 USB" && r[1] == "2.0.0.0");
-            Assert.Contains(hRows, r => r[0] == "BTD 800 USB" && r[1] == "1.0.0");
+            Assert.Contains(hRows, r => r[0] == "BTD 800 USB" && r[1] == "1");
             Assert.Contains(hRows, r => r[0] == "DW Office" && r[1] == "2.0.0");
             Assert.Contains(hRows, r => r[0] == "MB Pro 2" && r[1] == "2.0.0");
             Assert.DoesNotContain(hRows, r => r[0] == "Other vendor receiver");

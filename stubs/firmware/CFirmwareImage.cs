@@ -16,12 +16,13 @@ namespace DeviceStandIn
         // How long a flash of one part takes, in milliseconds.
         public const int FLASH_TIME_MS = 3000;
 
-        // The version a "VERSION=<version>" text names, or null when it names none.
+        // The version a "VERSION=<version>" text names (dotted, or one number as the BTROM devices'),
+        // or null when it names none.
         public static string parseVersion(string f_hStrText)
         {
             Version l_hVersion;
             if ((null == f_hStrText) || !f_hStrText.StartsWith(VERSION_TAG)
-                || !Version.TryParse(f_hStrText.Substring(VERSION_TAG.Length).Trim(), out l_hVersion))
+                || !Version.TryParse(f_hStrText.Substring(VERSION_TAG.Length).Trim() + (f_hStrText.Contains(".") ? "" : ".0"), out l_hVersion))
             {
                 return null;
             }
