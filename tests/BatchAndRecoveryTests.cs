@@ -315,8 +315,7 @@ namespace Tests
                 m_hProgram.MainForm.BeginInvoke((Action)(() => m_hProgram.Core.getUIManager().showDFUDeviceRecoverMessage()));
                 click(openForm<frmRecoverDFUDevice>(), "m_hYesButton");
                 frmCapricornDevList hModels = openForm<frmCapricornDevList>();
-                frmDeviceComponent hModel = m_hProgram.ui(() => field<List<frmDeviceComponent>>(hModels, "m_hlstDevicesList").Single());
-                Assert.Equal("MB Pro 2", hModel.m_hStrHeadsetName);
+                frmDeviceComponent hModel = m_hProgram.ui(() => field<List<frmDeviceComponent>>(hModels, "m_hlstDevicesList").Single(m => "MB Pro 2" == m.m_hStrHeadsetName));
                 m_hProgram.ui(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(hModel.m_hrdbtnCapricornDevice, new object[] { EventArgs.Empty }));
                 click(hModels, "m_hbtOK");
                 Assert.Equal(new[] { DFU, "" }, summary());

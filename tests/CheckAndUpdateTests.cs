@@ -232,34 +232,39 @@ namespace Tests
             }
         }
 
-        // Job 4 for a Bluetooth headset (behind its dongle): the pairing instructions come first,
-        // Back on the second form returns to the first, OK on the second starts the update.
+        // Job 4 for a Bluetooth headset paired with a dongle of the device file: listed as its own
+        // row, updated through the pairing instructions (Back on the second form returns to the
+        // first, OK starts the update) to the server's version; unpaired, it leaves the list.
         [Fact]
         public void BluetoothHeadsetIsUpdatedThroughThePairingInstructions()
         {
-            string strDongle = CDeviceFile.load().First(d => d.Model == "MB Pro 2").Path;
-            string strPath = CFWUpdateStrings.BLUETOOTH_DEVICE_PATH_PREFIX + strDongle;
             List<CStandInDevice> hlstOriginal = CDeviceFile.load();
-            m_hProgram.Core.addThisBluetoothHeadsetInList(FWUAdapter.CAPRICORN, "MB Pro 2", strDongle, new Dictionary<string, string> { { CFWUpdateStrings.FWU_DONGLEVERSION, "2.0.0" } });
+            CStandInDevice hDongle = hlstOriginal.First(d => "" != d.HeadsetName);
+            string strPath = CFWUpdateStrings.BLUETOOTH_DEVICE_PATH_PREFIX + hDongle.Path.ToLower();
             try
             {
-                Assert.True(m_hProgram.waitFor(() => offered(strPath), 60));
+                Assert.True(m_hProgram.waitFor(() => offered(strPath) && "2.0.0" == rowOf(hDongle.HeadsetName)?[1], 60));
                 click(m_hProgram.ui(() => m_hProgram.row(strPath)), "m_hbtnUpdate");
                 click(openForm<frmCapricornInstructions>(), "m_hbtnNext");
                 click(openForm<frmCapricornInstructions2>(), "m_hbtnBack");
                 click(openForm<frmCapricornInstructions>(), "m_hbtnNext");
                 click(openForm<frmCapricornInstructions2>(), "m_hbtnOk");
                 Assert.Equal(FWUEvents.FIRMWARE_UPGRADE_SUCCESSFUL, endOfUpdate());
-                Assert.Equal("2.1.0", CDeviceFile.find(strDongle).HeadsetVersion);
+                Assert.Equal("2.1.0", CDeviceFile.find(hDongle.Path).HeadsetVersion);
                 // then the user is asked to reconnect the headset
                 Form hReconnect = messageBox();
                 hReconnect.BeginInvoke((Action)(() => hReconnect.Close()));
-                Assert.True(m_hProgram.waitFor(() => !hReconnect.Visible, 10));
+                Assert.True(m_hProgram.waitFor(() => !hReconnect.Visible && "2.1.0" == rowOf(hDongle.HeadsetName)?[1] && !offered(strPath), 30));
+
+                List<CStandInDevice> hlstUnpaired = CDeviceFile.load();
+                hlstUnpaired.First(d => d.Path == hDongle.Path).Paired = false;
+                CDeviceFile.save(hlstUnpaired);
+                Assert.True(m_hProgram.waitFor(() => null == rowOf(hDongle.HeadsetName) && null != rowOf(hDongle.Name), 30));
             }
             finally
             {
-                m_hProgram.Core.removeThisBluetoothHeadsetFromList(strDongle);
                 CDeviceFile.save(hlstOriginal);
+                Assert.True(m_hProgram.waitFor(() => offered(strPath), 30));
             }
         }
 

@@ -14,6 +14,8 @@ namespace DeviceStandIn
         public string Path = "", Vid = "", Pid = "", Model = "", Name = "", Adapter = "";
         public string HeadsetVersion = "", BaseVersion = "", DongleVersion = "";
         public bool Usb = true, Paired = true, DfuMode;
+        // A dongle's Bluetooth headset (while Paired): its name; its version is HeadsetVersion.
+        public string HeadsetName = "";
     }
 
     public static class CDeviceFile
@@ -79,6 +81,7 @@ namespace DeviceStandIn
                 l_hDev.Usb = l_hNode.GetAttribute("Usb") != "false";
                 l_hDev.Paired = l_hNode.GetAttribute("Paired") != "false";
                 l_hDev.DfuMode = l_hNode.GetAttribute("DfuMode") == "true";
+                l_hDev.HeadsetName = l_hNode.GetAttribute("HeadsetName");
                 l_hList.Add(l_hDev);
             }
             return l_hList;
@@ -114,6 +117,7 @@ namespace DeviceStandIn
                     l_hNode.SetAttribute("Usb", l_hDev.Usb ? "true" : "false");
                     l_hNode.SetAttribute("Paired", l_hDev.Paired ? "true" : "false");
                     l_hNode.SetAttribute("DfuMode", l_hDev.DfuMode ? "true" : "false");
+                    l_hNode.SetAttribute("HeadsetName", l_hDev.HeadsetName);
                     l_hRoot.AppendChild(l_hNode);
                 }
                 XmlWriterSettings l_hSettings = new XmlWriterSettings();
@@ -206,7 +210,12 @@ namespace DeviceStandIn
             while (true)
             {
                 Thread.Sleep(500);
-                string l_hStrNow = readText();
+                string l_hStrNow;
+                // read as load does: a save of this program meanwhile would meet the open file
+                lock (m_hLock)
+                {
+                    l_hStrNow = readText();
+                }
                 if (l_hStrNow == l_hStrLast || parse(l_hStrNow) == null)
                 {
                     continue;

@@ -14,6 +14,8 @@ namespace CapricornAdapter
     /// Firmware update of the Capricorn Bluetooth dongles, and of a paired headset through its
     /// dongle, with the DFU engine: reads the dongle versions and downloads a firmware file on an
     /// update thread, reporting progress (one step) and then success or failure to the listener.
+    /// The Bluetooth headset paired with a dongle is reported to the listener when it is found,
+    /// when its version changes and when it goes (unpaired, or the dongle unplugged).
     /// </summary>
     public class CCapricornAdapter : IFWUInterface, IDisposable
     {
@@ -26,6 +28,8 @@ namespace CapricornAdapter
         protected String m_hStrDeviceKind;
         protected String m_hStrCurrentDevicePath;
         protected Dictionary<String, Dictionary<String, String>> m_hDictOfVersions;
+        // Name and version of the Bluetooth headset reported as paired with the dongle at each path.
+        private Dictionary<String, String> m_hDictOfPairedHeadsets;
 
         private Boolean m_boReadFWVersion;
         private Boolean m_boCanDowngrade;
@@ -52,6 +56,9 @@ namespace CapricornAdapter
             m_hStrDeviceKind = f_hStrDeviceKind;
             m_boEngineFilesInUse = true;
             m_hDictOfVersions = new Dictionary<String, Dictionary<String, String>>();
+            m_hDictOfPairedHeadsets = new Dictionary<String, String>();
+            // the dongles' Bluetooth link events: a change of the device file
+            CDeviceFile.changed += checkPairedHeadsets;
         }
 
         public void setRDModeValue(Boolean f_boRDModeState)
@@ -315,6 +322,63 @@ namespace CapricornAdapter
                 {
                     m_hListener.headsetFWVersionRead(m_eAdapterID, l_hStrPath, l_hVersion);
                 }
+                reportPairedHeadset(l_hStrPath, l_hDevice);
+            }
+        }
+
+        //! The dongles read before report their paired headsets anew; one unplugged is forgotten.
+        private void checkPairedHeadsets()
+        {
+            List<String> l_hlstPaths;
+            lock (m_hDictOfVersions)
+            {
+                l_hlstPaths = new List<String>(m_hDictOfVersions.Keys);
+            }
+            foreach (String l_hStrPath in l_hlstPaths)
+            {
+                CStandInDevice l_hDevice = CDfuEngine.findDevice(l_hStrPath, m_hStrDeviceKind);
+                if (null == l_hDevice)
+                {
+                    removeHeadsetAtThisPath(l_hStrPath);
+                }
+                reportPairedHeadset(l_hStrPath, l_hDevice);
+            }
+        }
+
+        //! Tells the listener of the Bluetooth headset paired with the dongle at the path (its
+        //! version read from the dongle) when it is new or its version changed, and when it is gone.
+        private void reportPairedHeadset(String f_hStrPath, CStandInDevice f_hDevice)
+        {
+            String l_hStrPath = f_hStrPath.ToLower();
+            String l_hStrHeadset = null, l_hStrReported = null;
+            Dictionary<String, String> l_hVersion = new Dictionary<String, String>();
+
+            if ((null != f_hDevice) && f_hDevice.Paired && !String.IsNullOrEmpty(f_hDevice.HeadsetName))
+            {
+                l_hStrHeadset = f_hDevice.HeadsetName + " " + f_hDevice.HeadsetVersion;
+                l_hVersion.Add(CFWUpdateStrings.FWU_DONGLEVERSION, f_hDevice.HeadsetVersion);
+            }
+            lock (m_hDictOfPairedHeadsets)
+            {
+                m_hDictOfPairedHeadsets.TryGetValue(l_hStrPath, out l_hStrReported);
+                if ((l_hStrReported == l_hStrHeadset) || (null == m_hListener))
+                {
+                    return;
+                }
+                m_hDictOfPairedHeadsets.Remove(l_hStrPath);
+                if (null != l_hStrHeadset)
+                {
+                    m_hDictOfPairedHeadsets.Add(l_hStrPath, l_hStrHeadset);
+                }
+            }
+            writeToLog(String.Format("paired headset of {0}: {1}", l_hStrPath, l_hStrHeadset));
+            if (null == l_hStrHeadset)
+            {
+                m_hListener.removeThisBluetoothHeadsetFromList(l_hStrPath);
+            }
+            else
+            {
+                m_hListener.addThisBluetoothHeadsetInList(m_eAdapterID, f_hDevice.HeadsetName, l_hStrPath, l_hVersion);
             }
         }
         #endregion
@@ -339,6 +403,7 @@ namespace CapricornAdapter
         public void Dispose()
         {
             writeToLog("Dispose");
+            CDeviceFile.changed -= checkPairedHeadsets;
             if (null != m_hLogManager)
             {
                 m_hLogManager.Dispose();
