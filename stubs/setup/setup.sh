@@ -27,5 +27,8 @@ mkdir -p "$cfg" && cp "$(dirname "$0")/../../013_BelmeTro/data/ProductConfigs/"*
 # the forced upgrade options the installer places (011_NotiFu/data -> LocalApplicationData); kept once there
 fu="$cfg/../../sdfu_fu_options.xml"
 [ -f "$fu" ] || cp "$(dirname "$0")/../../011_NotiFu/data/sdfu_fu_options.xml" "$fu" || exit 1
+# the update service's event log source, registered at install (Mono's local event log: a folder per
+# log and source); else two of the service's threads creating it at once make one fail
+case "$MONO_EVENTLOG_TYPE" in local:*) mkdir -p "${MONO_EVENTLOG_TYPE#local:}/SDFUNewLog1/SDFUNewLog1" "${MONO_EVENTLOG_TYPE#local:}/SDFUNewLog1/SDFU1" ;; esac
 mkdir -p /Fenlanix/CapricornUpdate && cp "${dest}InstallerStandIn.exe" /Fenlanix/CapricornUpdate/vcredist_2005.exe || exit 1
 echo "registry set: $url, DestinationDir $dest; product configs in $cfg"
