@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using BelmeTro;
 using DeviceStandIn;
 using NorreTro;
+using RenneNex;
 using SylaZo;
 using Xunit;
 using static Tests.MainProgram;
@@ -22,6 +24,7 @@ namespace Tests
     {
         private const string DW = "DW Office";
         private const string SC660 = "SC 660 USB";
+        private const string MBPRO2 = "MB Pro 2";
         private readonly MainProgram m_hProgram;
 
         public CheckAndUpdateTests(MainProgram f_hProgram)
@@ -87,6 +90,71 @@ namespace Tests
             {
                 replug(hlstOriginal, DW, "2.0.0");
             }
+        }
+
+        // The current version in the row of the headset at this path (call on the UI thread).
+        private string versionAt(string f_hStrPath)
+        {
+            Control hRow = m_hProgram.row(f_hStrPath);
+            return (null == hRow) ? null : label(hRow, "m_hlblCurrentVersion");
+        }
+
+        // Two headsets of one model: each row shows the versions read from its own headset, also
+        // after the other one is unplugged.
+        [Fact]
+        public void TwoHeadsetsOfOneModelEachShowTheirOwnVersion()
+        {
+            List<CStandInDevice> hlstOriginal = CDeviceFile.load();
+            List<CStandInDevice> hlstTwo = withVersion(DW, "1.9.0");
+            string strFirst = hlstOriginal.First(d => d.Model == DW).Path;
+            string strSecond = strFirst.Replace("1a2b3c4d", "9a9b9c9d");
+            hlstTwo.First(d => d.Model == DW).Path = strSecond;
+            hlstTwo.Add(hlstOriginal.First(d => d.Model == DW));
+            try
+            {
+                CDeviceFile.save(hlstTwo);
+                Assert.True(m_hProgram.waitFor(() => "1.9.0" == versionAt(strSecond) && "2.0.0" == versionAt(strFirst), 40));
+                CDeviceFile.save(hlstOriginal);
+                Assert.True(m_hProgram.waitFor(() => null == versionAt(strSecond) && "2.0.0" == versionAt(strFirst), 30));
+            }
+            finally
+            {
+                CDeviceFile.save(hlstOriginal);
+                Assert.True(m_hProgram.waitFor(() => null == versionAt(strSecond), 30));
+            }
+        }
+
+        // The adapters report versions on threads of their own, several at once for one headset
+        // (as for devices in DFU mode, which share one model): the program goes on and the
+        // headset keeps the versions read from it.
+        [Fact]
+        public void VersionsReportedFromSeveralThreadsAtOnceAreKept()
+        {
+            Assert.True(m_hProgram.waitFor(() => "2.0.0" == rowOf(DW)?[1] && "2.0.0" == rowOf(MBPRO2)?[1], 60));
+            CHeadsetInfo hHeadset = m_hProgram.ui(() => field<List<CHeadsetInfo>>(m_hProgram.Core, "m_hlstHSList").First(h => MBPRO2 == h.m_hStrModel));
+            Dictionary<string, string> hVersions = new Dictionary<string, string>(hHeadset.getCurrentVersion());
+            Exception hFault = null;
+            Barrier hAtOnce = new Barrier(8);
+            List<Thread> hlstThreads = Enumerable.Range(0, 8).Select(n => new Thread(() =>
+            {
+                try
+                {
+                    for (int nRead = 0; nRead < 50; nRead++)
+                    {
+                        hAtOnce.SignalAndWait();
+                        m_hProgram.Core.headsetFWVersionRead(FWUAdapter.CAPRICORN, hHeadset.m_hStrUSBHSPath, hVersions);
+                    }
+                }
+                catch (Exception e)
+                {
+                    hFault = e;
+                }
+            }) { IsBackground = true }).ToList();
+            hlstThreads.ForEach(t => t.Start());
+            Assert.True(hlstThreads.All(t => t.Join(60000)));
+            Assert.Null(hFault);
+            Assert.Equal(hVersions, hHeadset.getCurrentVersion());
+            Assert.Equal("2.0.0", rowOf(MBPRO2)[1]);
         }
 
         // The rule the offers rest on: a headset already on the server's version gets no Update

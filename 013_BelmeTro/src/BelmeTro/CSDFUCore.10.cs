@@ -148,11 +148,13 @@ namespace BelmeTro
 
         /// <summary>
         /// Keeps the versions read from the headset at this path (and for its model), counts the
-        /// DWO answers awaited by the forced-upgrade check and shows the new versions.
+        /// DWO answers awaited by the update checks (the background start's shows its list after
+        /// the last) and shows the new versions.
         /// </summary>
         public virtual void headsetFWVersionRead(FWUAdapter f_eAdapter, string f_hStrHSDevicePath, Dictionary<string, string> f_hHeadsetVersion)
         {
             CHeadsetInfo l_hHeadset = null;
+            bool l_boLastDWOAnswer = false;
 
             writeToLog("BelmeTro::CSDFUCore::headsetFWVersionRead", f_eAdapter + " " + f_hStrHSDevicePath);
             l_hHeadset = CCommonUtilities.getHeadsetOfThisDevicePath(m_hlstHSList, f_hStrHSDevicePath);
@@ -162,13 +164,21 @@ namespace BelmeTro
             }
             // shown also on the technical mode's version labels
             getUIManager().showFirmwareVersion(setHeadsetFWVersion(l_hHeadset.m_hStrModel, f_hHeadsetVersion));
-            l_hHeadset.setCurrentVersion(f_hHeadsetVersion);
-            if (FWUAdapter.FWU_ADAPTER_DWO == f_eAdapter)
+            // the adapters report on threads of their own
+            lock (m_hlstVersionInfo)
             {
-                m_nCountShowVerCalled++;
+                l_hHeadset.setCurrentVersion(f_hHeadsetVersion);
+                l_boLastDWOAnswer = (FWUAdapter.FWU_ADAPTER_DWO == f_eAdapter) && (m_nCountOfDWODevices == ++m_nCountShowVerCalled);
             }
             m_boDeviceDataRecvd = true;
             getUIManager().refreshHeadsetVersions(m_hUpdateVersionInfo, m_hlstHSList, m_hFWUCollection);
+            // the update check of the background start (downloadStatus) waited for the DWO answers:
+            // its list is shown now, on the window's thread
+            if (l_boLastDWOAnswer && m_bofwVersionFilesDownloaded && !m_boUpdateAvailableMessageShown && (m_boCalledFromBGAppForCheckForUpdates || m_boCalledFromWinMsgForCheckForUpdates)
+                && !getUIManager().runOnUIThread(showListOFUpdatesAvailableHeadsets))
+            {
+                showListOFUpdatesAvailableHeadsets();
+            }
         }
 
         /// <summary>
@@ -629,19 +639,17 @@ namespace BelmeTro
         }
 
         /// <summary>
-        /// Keeps these versions for the model (and its headset) and gives them back for display.
+        /// Keeps these versions for the model and gives them back for display; a headset's own
+        /// versions are those read at its path (headsetFWVersionRead).
         /// </summary>
         private Dictionary<string, string> setHeadsetFWVersion(string f_hStrModel, Dictionary<string, string> f_hFWInformation)
         {
-            CHeadsetInfo l_hHeadset = CCommonUtilities.getHeadsetOfThisModel(m_hlstHSList, f_hStrModel, null);
-
-            if (null != l_hHeadset)
-            {
-                l_hHeadset.setCurrentVersion(f_hFWInformation);
-            }
             if (!string.IsNullOrEmpty(f_hStrModel))
             {
-                m_hlstVersionInfo[f_hStrModel] = f_hFWInformation;
+                lock (m_hlstVersionInfo)
+                {
+                    m_hlstVersionInfo[f_hStrModel] = f_hFWInformation;
+                }
             }
             return f_hFWInformation;
         }

@@ -443,7 +443,7 @@ namespace BelmeTro
         /// The core calls in from device, adapter and download threads: such a call is handed to
         /// the main window's thread (queued, so a thread the window waits for is not blocked).
         /// </summary>
-        private bool runOnUIThread(Action f_hAction)
+        internal bool runOnUIThread(Action f_hAction)
         {
             if ((null == m_hMainForm) || !m_hMainForm.IsHandleCreated || !m_hMainForm.InvokeRequired)
             {
