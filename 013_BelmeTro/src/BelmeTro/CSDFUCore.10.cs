@@ -33,64 +33,68 @@ namespace BelmeTro
         /// </summary>
         public virtual bool handleHSEvents(HSEvents f_eHSEvent, object f_hObjHeadset)
         {
-            CHeadsetInfo l_hHeadset = f_hObjHeadset as CHeadsetInfo;
-            int l_nIndex = -1;
+            // the device thread and the adapters' threads (Bluetooth headsets) change the list
+            lock (m_hlstHSList)
+            {
+                CHeadsetInfo l_hHeadset = f_hObjHeadset as CHeadsetInfo;
+                int l_nIndex = -1;
 
-            // headsets reported while the core is still being built are taken from the HS
-            // manager's list by initializeHSSettings
-            if ((null == l_hHeadset) || (null == m_hDictOfHeadsetsMarkedForUpgrade))
-            {
-                return false;
-            }
-            writeToLog("BelmeTro::CSDFUCore::handleHSEvents", f_eHSEvent + " " + l_hHeadset.m_hStrHSName + " " + l_hHeadset.m_hStrUSBHSPath);
-
-            if (HSEvents.HS_DEVICE_ARRIVED == f_eHSEvent)
-            {
-                CCommonUtilities.updateFirmwareAdapter(l_hHeadset);
-                manageHeadsetInList(l_hHeadset);
-                showCurrentVersionOfDownloadedConfig();
-                // its versions are read as those of the headsets present at the start
-                m_hFWUManager.pingHeadsetForFirmwareVersion(new List<string> { l_hHeadset.m_hStrUSBHSPath }, l_hHeadset.getFirmwareAdapter(), new List<int> { l_hHeadset.getFirmwareAdapter() });
-            }
-            else
-            {
-                l_nIndex = CCommonUtilities.isHeadsetInThisList(l_hHeadset, m_hlstHSList);
-                if (0 > l_nIndex)
+                // headsets reported while the core is still being built are taken from the HS
+                // manager's list by initializeHSSettings
+                if ((null == l_hHeadset) || (null == m_hDictOfHeadsetsMarkedForUpgrade))
                 {
                     return false;
                 }
-                l_hHeadset = m_hlstHSList[l_nIndex];
-                if (m_boIsUpgreadeHappeningForMakrdHeadsets)
-                {
-                    putRemovedHSInFailedList(l_hHeadset);
-                }
-                Monitor.Enter(m_hDictDisconnectedDevice);
-                m_hDictDisconnectedDevice[l_hHeadset.m_hStrUSBHSPath.ToLower()] = l_hHeadset.m_hStrHSName;
-                Monitor.Exit(m_hDictDisconnectedDevice);
+                writeToLog("BelmeTro::CSDFUCore::handleHSEvents", f_eHSEvent + " " + l_hHeadset.m_hStrHSName + " " + l_hHeadset.m_hStrUSBHSPath);
 
-                Monitor.Enter(m_hlstHSList);
-                m_hlstHSList.RemoveAt(l_nIndex);
-                Monitor.Exit(m_hlstHSList);
-                m_hDictOfHeadsetsMarkedForUpgrade.Remove(l_hHeadset.m_hStrUSBHSPath.ToLower());
-                if (TortaDex.CPeltezaStrings.PELTEZA_DEVICE_IN_DFU_MODE_STRING == l_hHeadset.m_hStrModel)
+                if (HSEvents.HS_DEVICE_ARRIVED == f_eHSEvent)
                 {
-                    m_NoOfNonRio3DevicesInUpgradeMode--;
+                    CCommonUtilities.updateFirmwareAdapter(l_hHeadset);
+                    manageHeadsetInList(l_hHeadset);
+                    showCurrentVersionOfDownloadedConfig();
+                    // its versions are read as those of the headsets present at the start
+                    m_hFWUManager.pingHeadsetForFirmwareVersion(new List<string> { l_hHeadset.m_hStrUSBHSPath }, l_hHeadset.getFirmwareAdapter(), new List<int> { l_hHeadset.getFirmwareAdapter() });
                 }
-                else if (l_hHeadset.m_hStrModel.Contains(TortaDex.CPeltezaStrings.PELTEZA_DEVICE_VMX_200_II))
+                else
                 {
-                    m_NoOfRio3Devices--;
+                    l_nIndex = CCommonUtilities.isHeadsetInThisList(l_hHeadset, m_hlstHSList);
+                    if (0 > l_nIndex)
+                    {
+                        return false;
+                    }
+                    l_hHeadset = m_hlstHSList[l_nIndex];
+                    if (m_boIsUpgreadeHappeningForMakrdHeadsets)
+                    {
+                        putRemovedHSInFailedList(l_hHeadset);
+                    }
+                    Monitor.Enter(m_hDictDisconnectedDevice);
+                    m_hDictDisconnectedDevice[l_hHeadset.m_hStrUSBHSPath.ToLower()] = l_hHeadset.m_hStrHSName;
+                    Monitor.Exit(m_hDictDisconnectedDevice);
+
+                    Monitor.Enter(m_hlstHSList);
+                    m_hlstHSList.RemoveAt(l_nIndex);
+                    Monitor.Exit(m_hlstHSList);
+                    m_hDictOfHeadsetsMarkedForUpgrade.Remove(l_hHeadset.m_hStrUSBHSPath.ToLower());
+                    if (TortaDex.CPeltezaStrings.PELTEZA_DEVICE_IN_DFU_MODE_STRING == l_hHeadset.m_hStrModel)
+                    {
+                        m_NoOfNonRio3DevicesInUpgradeMode--;
+                    }
+                    else if (l_hHeadset.m_hStrModel.Contains(TortaDex.CPeltezaStrings.PELTEZA_DEVICE_VMX_200_II))
+                    {
+                        m_NoOfRio3Devices--;
+                    }
+                    if (null == CCommonUtilities.getHeadsetOfThisModel(m_hlstHSList, l_hHeadset.m_hStrModel, null))
+                    {
+                        removeVersionInfoOfThisModel(l_hHeadset.m_hStrModel);
+                    }
+                    manageAppAsHSDisConnected(l_hHeadset);
+                    getUIManager().setDisconnectedHSPath(l_hHeadset.m_hStrUSBHSPath);
+                    decideFWUConfig(true);
                 }
-                if (null == CCommonUtilities.getHeadsetOfThisModel(m_hlstHSList, l_hHeadset.m_hStrModel, null))
-                {
-                    removeVersionInfoOfThisModel(l_hHeadset.m_hStrModel);
-                }
-                manageAppAsHSDisConnected(l_hHeadset);
-                getUIManager().setDisconnectedHSPath(l_hHeadset.m_hStrUSBHSPath);
-                decideFWUConfig(true);
+
+                getUIManager().refreshHeadsetVersions(m_hUpdateVersionInfo, m_hlstHSList, m_hFWUCollection);
+                return true;
             }
-
-            getUIManager().refreshHeadsetVersions(m_hUpdateVersionInfo, m_hlstHSList, m_hFWUCollection);
-            return true;
         }
 
         #endregion
@@ -205,20 +209,24 @@ namespace BelmeTro
         /// </summary>
         public virtual void addThisBluetoothHeadsetInList(FWUAdapter f_eAdapter, string f_hStrName, string f_hStrUSBPathOfImmediateDevice, Dictionary<string, string> f_hHeadsetVersion)
         {
-            CHeadsetInfo l_hHeadset = new CHeadsetInfo();
+            // the adapters report on threads of their own, beside the device thread
+            lock (m_hlstHSList)
+            {
+                CHeadsetInfo l_hHeadset = new CHeadsetInfo();
 
-            writeToLog("BelmeTro::CSDFUCore::addThisBluetoothHeadsetInList", f_hStrName + " " + f_hStrUSBPathOfImmediateDevice);
-            m_boWaitForBTHs = false;
-            l_hHeadset.m_hStrHSName = f_hStrName;
-            l_hHeadset.m_hStrModel = f_hStrName;
-            l_hHeadset.m_hStrUSBHSPath = CFWUpdateStrings.BLUETOOTH_DEVICE_PATH_PREFIX + f_hStrUSBPathOfImmediateDevice;
-            l_hHeadset.m_boIsUsb = false;
-            l_hHeadset.m_boIsConnected = true;
-            l_hHeadset.m_eHSType = HSType.BluetoothHeadset;
-            l_hHeadset.setFWUAdapter((int)f_eAdapter);
-            l_hHeadset.setCurrentVersion(f_hHeadsetVersion);
-            manageHeadsetInList(l_hHeadset);
-            getUIManager().refreshHeadsetVersions(m_hUpdateVersionInfo, m_hlstHSList, m_hFWUCollection);
+                writeToLog("BelmeTro::CSDFUCore::addThisBluetoothHeadsetInList", f_hStrName + " " + f_hStrUSBPathOfImmediateDevice);
+                m_boWaitForBTHs = false;
+                l_hHeadset.m_hStrHSName = f_hStrName;
+                l_hHeadset.m_hStrModel = f_hStrName;
+                l_hHeadset.m_hStrUSBHSPath = CFWUpdateStrings.BLUETOOTH_DEVICE_PATH_PREFIX + f_hStrUSBPathOfImmediateDevice;
+                l_hHeadset.m_boIsUsb = false;
+                l_hHeadset.m_boIsConnected = true;
+                l_hHeadset.m_eHSType = HSType.BluetoothHeadset;
+                l_hHeadset.setFWUAdapter((int)f_eAdapter);
+                l_hHeadset.setCurrentVersion(f_hHeadsetVersion);
+                manageHeadsetInList(l_hHeadset);
+                getUIManager().refreshHeadsetVersions(m_hUpdateVersionInfo, m_hlstHSList, m_hFWUCollection);
+            }
         }
 
         public virtual void removeThisBluetoothHeadsetFromList(string f_hStrUSBPathOfImmediateDevice)
