@@ -64,17 +64,20 @@ namespace FwuApi
 
         public void Upgrade()
         {
-            Thread l_hThread = new Thread(upgradeParts);
+            // the device and files chosen now: an Open for a version read meanwhile changes neither
+            string l_hStrPath = m_hStrPath;
+            string[] l_hVersions = (string[])m_hVersions.Clone();
+            Thread l_hThread = new Thread(() => upgradeParts(l_hStrPath, l_hVersions));
             l_hThread.IsBackground = true;
             l_hThread.Start();
         }
 
-        private void upgradeParts()
+        private void upgradeParts(string f_hStrPath, string[] f_hVersions)
         {
             for (uint l_nDevice = 0; l_nDevice < 2; l_nDevice++)
             {
-                CStandInDevice l_hDev = CDeviceFile.find(m_hStrPath);
-                if (null == m_hVersions[l_nDevice])
+                CStandInDevice l_hDev = CDeviceFile.find(f_hStrPath);
+                if (null == f_hVersions[l_nDevice])
                 {
                     raiseStatus(l_nDevice, DeviceStatusType.DCS_NO_FILES_FOUND);
                     continue;
@@ -86,7 +89,7 @@ namespace FwuApi
                 }
                 raiseStatus(l_nDevice, DeviceStatusType.DCS_UPDATE_IN_PROGRESS);
                 uint l_nPart = l_nDevice;
-                bool l_boDone = CFirmwareImage.flash(m_hStrPath, PARTS[l_nDevice], m_hVersions[l_nDevice],
+                bool l_boDone = CFirmwareImage.flash(f_hStrPath, PARTS[l_nDevice], f_hVersions[l_nDevice],
                     (l_nPhase, l_nPercent) => raiseProgress(l_nPart, (DeviceProgressType)l_nPhase, l_nPercent), () => m_boDisposed);
                 raiseStatus(l_nDevice, l_boDone ? DeviceStatusType.DCS_UPTODATE : DeviceStatusType.DCS_NO_DEVICE);
             }
