@@ -47,21 +47,6 @@ namespace Tests
             m_hProgram.MainForm.BeginInvoke((Action)(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(field<CheckBox>(m_hProgram.row(f_hStrNameOrPath), "m_hchkBox"), new object[] { EventArgs.Empty })));
         }
 
-        // The open forms (forms of other threads may come and go meanwhile).
-        private static Form[] openForms()
-        {
-            while (true)
-            {
-                try
-                {
-                    return Application.OpenForms.Cast<Form>().ToArray();
-                }
-                catch (InvalidOperationException)
-                {
-                }
-            }
-        }
-
         private T openForm<T>() where T : Form
         {
             T hForm = null;
@@ -72,8 +57,7 @@ namespace Tests
         // The message box on screen: its text; answered with this result.
         private string answerMessage(DialogResult f_eAnswer)
         {
-            Form hBox = null;
-            Assert.True(m_hProgram.waitFor(() => null != (hBox = openForms().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm")), 30), "no message box");
+            Form hBox = m_hProgram.messageBox();
             string strText = m_hProgram.ui(() => string.Join("\n", hBox.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(hBox))));
             hBox.BeginInvoke((Action)(() => hBox.DialogResult = f_eAnswer));
             Assert.True(m_hProgram.waitFor(() => !hBox.Visible, 10), "message box not closed");

@@ -186,14 +186,6 @@ namespace Tests
             Assert.NotNull(openForm<frmWaitForHSUMessage>());
         }
 
-        // The message box on screen.
-        private Form messageBox()
-        {
-            Form hBox = null;
-            Assert.True(m_hProgram.waitFor(() => null != (hBox = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm")), 30));
-            return hBox;
-        }
-
         // Job 3 with the server gone after a good check: the check falls back to the local folder,
         // and its failed downloads end it at once with the unable-to-check (or no network) message.
         [Fact]
@@ -203,7 +195,7 @@ namespace Tests
             using (StandIns.serverStopped())
             {
                 checkForUpdates();
-                Form hBox = messageBox();
+                Form hBox = m_hProgram.messageBox();
                 Assert.False(m_hProgram.ui(() => Application.OpenForms.OfType<frmWaitForHSUMessage>().Any()));
                 hBox.BeginInvoke((Action)(() => hBox.Close()));
             }
@@ -320,7 +312,7 @@ namespace Tests
                 Assert.Equal(FWUEvents.FIRMWARE_UPGRADE_SUCCESSFUL, endOfUpdate());
                 Assert.Equal("2.1.0", CDeviceFile.find(hDongle.Path).HeadsetVersion);
                 // then the user is asked to reconnect the headset
-                Form hReconnect = messageBox();
+                Form hReconnect = m_hProgram.messageBox();
                 hReconnect.BeginInvoke((Action)(() => hReconnect.Close()));
                 Assert.True(m_hProgram.waitFor(() => !hReconnect.Visible && "2.1.0" == rowOf(hDongle.HeadsetName)?[1] && !offered(strPath), 30));
 

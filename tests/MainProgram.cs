@@ -127,6 +127,29 @@ namespace Tests
             return ((Control)f_hControl.GetType().GetField(f_hStrField, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(f_hControl)).Text;
         }
 
+        /// <summary>The open forms (forms of other threads may come and go meanwhile).</summary>
+        public static Form[] openForms()
+        {
+            while (true)
+            {
+                try
+                {
+                    return Application.OpenForms.Cast<Form>().ToArray();
+                }
+                catch (InvalidOperationException)
+                {
+                }
+            }
+        }
+
+        /// <summary>The message box on screen.</summary>
+        public Form messageBox()
+        {
+            Form hBox = null;
+            Assert.True(waitFor(() => null != (hBox = openForms().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm")), 30), "no message box");
+            return hBox;
+        }
+
         /// <summary>Waits up to f_nSeconds for f_hCondition (checked on the UI thread).</summary>
         public bool waitFor(Func<bool> f_hCondition, int f_nSeconds)
         {
