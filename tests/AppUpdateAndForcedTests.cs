@@ -103,8 +103,9 @@ namespace Tests
         /// <summary>
         /// A second main program started as the forced-upgrade pop-up starts it (LorneDex.exe
         /// -callFromNotifyApp, under its own name as stubs/run.sh runs it) with the tests'
-        /// stand-ins and the forced-upgrade options of MODEL and MODEL2; ended with what it started
-        /// on Dispose.
+        /// stand-ins and the forced-upgrade options of MODEL and MODEL2, or as the tray monitor
+        /// starts it (-calledFromBGApp, no forced upgrade) on a device file of its own; ended with
+        /// what it started on Dispose.
         /// </summary>
         private sealed class SecondProgram : IDisposable
         {
@@ -114,18 +115,19 @@ namespace Tests
             private readonly string m_hStrDataHome = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             private string DataFolder { get { return Path.Combine(m_hStrDataHome, "Fenlanix", "Fenlanix Updater"); } }
 
-            public SecondProgram(string f_hStrStorage)
+            public SecondProgram(string f_hStrStorage, string f_hStrFlag = "-callFromNotifyApp", string f_hStrDeviceFile = null)
             {
                 // a copy of the shared program's (its settings and its mirror of the server)
                 Directory.CreateDirectory(Path.GetDirectoryName(DataFolder));
                 Process.Start("cp", "-r \"" + ms_hStrDataFolder + "\" \"" + DataFolder + "\"").WaitForExit();
                 File.Delete(Path.Combine(DataFolder, "fu_required_models.xml"));
-                File.WriteAllText(Path.Combine(DataFolder, "sdfu_fu_options.xml"), "<PelteZaAppFUOptions><ForcedUpgrade>true</ForcedUpgrade><ForcedUpgradeDevicesInfo><Device><Model>"
+                File.WriteAllText(Path.Combine(DataFolder, "sdfu_fu_options.xml"), "<PelteZaAppFUOptions><ForcedUpgrade>" + ("-callFromNotifyApp" == f_hStrFlag ? "true" : "false") + "</ForcedUpgrade><ForcedUpgradeDevicesInfo><Device><Model>"
                     + MODEL + "</Model><FUDone>false</FUDone></Device><Device><Model>" + MODEL2 + "</Model><FUDone>false</FUDone></Device></ForcedUpgradeDevicesInfo><ForcedUpgradePopUpWaitTime>5</ForcedUpgradePopUpWaitTime></PelteZaAppFUOptions>");
                 string strBin = Path.Combine(StandIns.Root, "bin");
                 Process.Start("ln", "-f \"" + Process.GetCurrentProcess().MainModule.FileName + "\" \"" + Path.Combine(strBin, "LorneDex") + "\"").WaitForExit();
-                ProcessStartInfo hInfo = new ProcessStartInfo(Path.Combine(strBin, "LorneDex"), "LorneDex.exe -callFromNotifyApp") { WorkingDirectory = strBin, UseShellExecute = false };
+                ProcessStartInfo hInfo = new ProcessStartInfo(Path.Combine(strBin, "LorneDex"), "LorneDex.exe " + f_hStrFlag) { WorkingDirectory = strBin, UseShellExecute = false };
                 hInfo.EnvironmentVariables["XDG_DATA_HOME"] = m_hStrDataHome;
+                hInfo.EnvironmentVariables["SDFU_DEVICE_FILE"] = f_hStrDeviceFile ?? StandIns.DeviceFile;
                 if (null != f_hStrStorage)
                 {
                     hInfo.EnvironmentVariables["SDFU_STORAGE_CONNECTION_STRING"] = f_hStrStorage;
@@ -163,6 +165,11 @@ namespace Tests
                     && "2.1.0" == CDeviceFile.load().First(d => d.Model == MODEL2).DongleVersion, 120);
             }
 
+            public bool exited(int f_nSeconds)
+            {
+                return m_hProcess.WaitForExit(f_nSeconds * 1000);
+            }
+
             public void Dispose()
             {
                 kill(m_hProcess.Id);
@@ -198,6 +205,21 @@ namespace Tests
             {
                 restoreDevices(hlstDevices);
             }
+        }
+
+        // The tray's background start (-calledFromBGApp) ends by itself when its check is done
+        // also with a Capricorn dongle that has no Bluetooth headset paired.
+        [Fact]
+        public void BackgroundStartWithADongleWithoutHeadsetEnds()
+        {
+            string strDevices = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            File.WriteAllText(strDevices, File.ReadAllText(StandIns.DeviceFile).Replace("HeadsetName=\"Fenlanix MB Pro 2\"", ""));
+            using (new UpdateService())
+            using (SecondProgram hProgram = new SecondProgram(null, "-calledFromBGApp", strDevices))
+            {
+                Assert.True(hProgram.exited(60), "the background start does not end");
+            }
+            File.Delete(strDevices);
         }
 
         // Rule of job 14: a list naming no connected device marks and updates nothing.

@@ -161,7 +161,11 @@ namespace BelmeTro
             bool l_boLastDWOAnswer = false;
 
             writeToLog("BelmeTro::CSDFUCore::headsetFWVersionRead", f_eAdapter + " " + f_hStrHSDevicePath);
-            l_hHeadset = CCommonUtilities.getHeadsetOfThisDevicePath(m_hlstHSList, f_hStrHSDevicePath);
+            // the device thread changes the list meanwhile; the start-up list below is shown outside the lock
+            lock (m_hlstHSList)
+            {
+                l_hHeadset = CCommonUtilities.getHeadsetOfThisDevicePath(m_hlstHSList, f_hStrHSDevicePath);
+            }
             if ((null == l_hHeadset) || (null == f_hHeadsetVersion))
             {
                 return;
@@ -240,7 +244,10 @@ namespace BelmeTro
 
         public virtual void setImmediateDevicePathOfUSBConnecteHeadset(string f_hStrUSBPathOfImmediateDevice)
         {
-            m_hCHeadsetInfoOfConnectedHSWhoseImmediateDeviceIsRequested = CCommonUtilities.getHeadsetOfThisDevicePath(m_hlstHSList, f_hStrUSBPathOfImmediateDevice);
+            lock (m_hlstHSList)
+            {
+                m_hCHeadsetInfoOfConnectedHSWhoseImmediateDeviceIsRequested = CCommonUtilities.getHeadsetOfThisDevicePath(m_hlstHSList, f_hStrUSBPathOfImmediateDevice);
+            }
         }
 
         /// <summary>

@@ -381,7 +381,10 @@ namespace BelmeTro
             writeToLog("BelmeTro::CSDFUUIMgr::showUpdates", "");
             if (null != m_hSimpleModeUI)
             {
-                m_hSimpleModeUI.refreshDisplay(f_hVersionInfo, f_hlstHeadsets, f_hFirmwareInformation);
+                lock (f_hlstHeadsets)
+                {
+                    m_hSimpleModeUI.refreshDisplay(f_hVersionInfo, f_hlstHeadsets, f_hFirmwareInformation);
+                }
             }
         }
 
@@ -402,21 +405,25 @@ namespace BelmeTro
             {
                 return;
             }
-            if (null != m_hSimpleModeUI)
+            // the core's list, which the device thread and the adapters change under its lock
+            lock (f_hlstConnectedHS)
             {
-                m_hVersionInfo = f_hVersionInfo;
-                m_hSimpleModeUI.refreshDisplay(f_hVersionInfo, f_hlstConnectedHS, f_hFirmwareInformation);
-                if (boTrue == m_hListenerObj.areHeadsetsMarkedForUpgrade() || boTrue == m_boIsApplicationSelectedForUpgrade)
+                if (null != m_hSimpleModeUI)
                 {
-                    enableOrDisableUpdateSelectedButton(true);
-                }
-                else
-                {
-                    enableOrDisableUpdateSelectedButton(false);
-                }
-                if (null != f_hlstConnectedHS && f_hlstConnectedHS.Count > 0)
-                {
-                    showAsConnectedHeadset(f_hlstConnectedHS[0]);
+                    m_hVersionInfo = f_hVersionInfo;
+                    m_hSimpleModeUI.refreshDisplay(f_hVersionInfo, f_hlstConnectedHS, f_hFirmwareInformation);
+                    if (boTrue == m_hListenerObj.areHeadsetsMarkedForUpgrade() || boTrue == m_boIsApplicationSelectedForUpgrade)
+                    {
+                        enableOrDisableUpdateSelectedButton(true);
+                    }
+                    else
+                    {
+                        enableOrDisableUpdateSelectedButton(false);
+                    }
+                    if (null != f_hlstConnectedHS && f_hlstConnectedHS.Count > 0)
+                    {
+                        showAsConnectedHeadset(f_hlstConnectedHS[0]);
+                    }
                 }
             }
         }

@@ -346,7 +346,8 @@ namespace CapricornAdapter
         }
 
         //! Tells the listener of the Bluetooth headset paired with the dongle at the path (its
-        //! version read from the dongle) when it is new or its version changed, and when it is gone.
+        //! version read from the dongle) when it is new or its version changed, and when it is gone
+        //! or none is paired at the first look.
         private void reportPairedHeadset(String f_hStrPath, CStandInDevice f_hDevice)
         {
             String l_hStrPath = f_hStrPath.ToLower();
@@ -360,13 +361,13 @@ namespace CapricornAdapter
             }
             lock (m_hDictOfPairedHeadsets)
             {
-                m_hDictOfPairedHeadsets.TryGetValue(l_hStrPath, out l_hStrReported);
-                if ((l_hStrReported == l_hStrHeadset) || (null == m_hListener))
+                // a dongle looked at the first time is answered for also when it has no headset
+                if ((m_hDictOfPairedHeadsets.TryGetValue(l_hStrPath, out l_hStrReported) && (l_hStrReported == l_hStrHeadset)) || (null == m_hListener))
                 {
                     return;
                 }
                 m_hDictOfPairedHeadsets.Remove(l_hStrPath);
-                if (null != l_hStrHeadset)
+                if (null != f_hDevice)
                 {
                     m_hDictOfPairedHeadsets.Add(l_hStrPath, l_hStrHeadset);
                 }
