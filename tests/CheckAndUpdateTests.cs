@@ -178,30 +178,56 @@ namespace Tests
             Assert.True(m_hProgram.ui(() => offered(SC660)));
         }
 
-        // Options / Check for updates; the wait box shows.
+        // Options / Check for updates, once no check runs (one asked for meanwhile is dropped); the wait box shows.
         private void checkForUpdates()
         {
+            FieldInfo hState = typeof(CSDFUCore).GetField("m_eAUState", BindingFlags.Instance | BindingFlags.NonPublic);
+            Assert.True(m_hProgram.waitFor(() => AUState.IDLE.Equals(hState.GetValue(m_hProgram.Core)), 60), "a check for updates does not end");
             ToolStripMenuItem hCheck = field<ToolStripMenuItem>(m_hProgram.MainForm, "m_hMnuStrpItemChkForUpdates");
             m_hProgram.MainForm.BeginInvoke((Action)(() => hCheck.PerformClick()));
             Assert.NotNull(openForm<frmWaitForHSUMessage>());
         }
 
-        // Job 3 with the server gone after a good check: the check falls back to the local folder,
-        // and its failed downloads end it at once with the unable-to-check (or no network) message.
+        // Job 3 with the server gone after a good check: the check reads the program's local copy of
+        // the server (its index and the model folders that check filled) and the rows show the
+        // versions read from it; with no copy either, its failed download ends it at once with the
+        // unable-to-check (or no network) message.
         [Fact]
-        public void CheckForUpdatesWithTheServerGoneEndsWithItsMessage()
+        public void CheckForUpdatesWithTheServerGoneReadsTheLocalCopy()
         {
-            Assert.True(m_hProgram.waitFor(() => "2.1.0.0" == rowOf(SC660)?[2], 60));
+            string strCopy = Path.Combine(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), "Fenlanix", "Fenlanix Updater", "LocalFirmwareServer");
+            string strInfo = Path.Combine(strCopy, "SC660USB", "SC660USBFWInfo.xml");
+            string strIndex = Path.Combine(strCopy, "HeadSetup", "HeadSetupVersionInfo.xml");
+            // the copy is filled when each model's folder holds its firmware info
+            Assert.True(m_hProgram.waitFor(() => "2.1.0.0" == rowOf(SC660)?[2] && File.Exists(strInfo)
+                && Directory.GetDirectories(strCopy).All(d => d.EndsWith("HeadSetup") || Directory.GetFiles(d, "*FWInfo.xml").Any()), 60));
+            string strText = File.ReadAllText(strInfo);
             using (StandIns.serverStopped())
             {
-                checkForUpdates();
-                Form hBox = m_hProgram.messageBox();
-                Assert.False(m_hProgram.ui(() => Application.OpenForms.OfType<frmWaitForHSUMessage>().Any()));
-                hBox.BeginInvoke((Action)(() => hBox.Close()));
+                try
+                {
+                    File.WriteAllText(strInfo, strText.Replace("<HeadsetVersion>2.1.0.0<", "<HeadsetVersion>2.2.0.0<"));
+                    checkForUpdates();
+                    Assert.True(m_hProgram.waitFor(() => "2.2.0.0" == rowOf(SC660)?[2] && "2.1.0" == rowOf(DW)?[2] && !Application.OpenForms.OfType<frmWaitForHSUMessage>().Any(), 60), "the local copy was not read");
+
+                    File.Move(strIndex, strIndex + ".moved");
+                    checkForUpdates();
+                    Form hBox = m_hProgram.messageBox();
+                    Assert.False(m_hProgram.ui(() => Application.OpenForms.OfType<frmWaitForHSUMessage>().Any()));
+                    hBox.BeginInvoke((Action)(() => hBox.Close()));
+                }
+                finally
+                {
+                    File.WriteAllText(strInfo, strText);
+                    if (File.Exists(strIndex + ".moved"))
+                    {
+                        File.Move(strIndex + ".moved", strIndex);
+                    }
+                }
             }
             // a good check again, as the later tests expect
             m_hProgram.MainForm.BeginInvoke((Action)m_hProgram.Core.getUIManager().manuallyCheckForUpdates);
-            Assert.True(m_hProgram.waitFor(() => "2.1.0.0" == rowOf(SC660)[2], 60));
+            Assert.True(m_hProgram.waitFor(() => "2.1.0.0" == rowOf(SC660)?[2], 60));
         }
 
         // Job 3: Check for updates (menu) shows the wait box, then the rows carry the version the

@@ -80,13 +80,15 @@ namespace NorreTro
         ERROR_GENERAL = 7
     }
 
-    /// <summary>Which parts of a device the firmware files are fetched for.</summary>
+    /// <summary>
+    /// Which parts of a device the firmware files are fetched for; the local server takes the QCC/BT
+    /// image set, all of a model's files, for every adapter but Volumio's.
+    /// </summary>
     public enum FWUDownloadPart
     {
-        ALL = 0, HEADSET_AND_BASESTATION = 0, BothDongleAndHeadsetDownload = 0,
+        ALL = 0, HEADSET_AND_BASESTATION = 0, BothDongleAndHeadsetDownload = 0, FIRMWARE_IMAGE_QCC_BT = 0,
         HEADSET = 1, HeadsetDownload = 1,
         BASESTATION = 2, DongleDownload = 2,
-        FIRMWARE_IMAGE_QCC_BT = 3,
         FIRMWARE_IMAGE_VOLUMIO = 4
     }
 
