@@ -123,7 +123,7 @@ namespace Tests
                 Assert.Equal(new[] { DW + ";" + SC660, "" }, summary());
                 Assert.Equal("2.1.0/2.1.0", device(DW).HeadsetVersion + "/" + device(DW).BaseVersion);
                 Assert.Equal("2.1.0.0", device(SC660).HeadsetVersion);
-                Assert.False(m_hProgram.ui(() => field<Button>(m_hProgram.MainForm, "m_hBtnUpdateSelected").Enabled));
+                Assert.True(m_hProgram.waitFor(() => !field<Button>(m_hProgram.MainForm, "m_hBtnUpdateSelected").Enabled, 10), "Update selected stays enabled");
             }
             finally
             {

@@ -309,16 +309,16 @@ namespace NordeTra
                 m_boGettingSizeOfMultipleFiles = true;
 
                 string t_hStrExcepn = string.Empty;
-                if (false == getDownloadSize(f_hlstFiles[m_nNextFileIndex], ref t_hStrExcepn))
+                // The post-increment moves the index to 1 before the request, so the callback
+                // chain continues from the second file even when the first reply (a local file)
+                // arrives at once; a chain already ended has reset the index and the list.
+                if (false == getDownloadSize(f_hlstFiles[m_nNextFileIndex++], ref t_hStrExcepn))
                 {
                     t_boExcepn = true;
                     writeToLog("getDownloadSizeOfTheseFiles()", "Download failed");
                 }
 
-                // The index is 0 here and Count is above 0, so the comparison always holds. The
-                // post-increment moves the index to 1 so the callback chain continues from the
-                // second file.
-                if (m_nNextFileIndex++ < m_hlstFiles.Count && t_boExcepn == false)
+                if (m_nNextFileIndex <= f_hlstFiles.Count && t_boExcepn == false)
                 {
                     writeToLog("getDownloadSizeOfTheseFiles()", "End");
                     return true;
