@@ -129,8 +129,15 @@ namespace DeviceStandIn
                 {
                     l_hDoc.Save(l_hWriter);
                 }
-                File.Copy(l_hStrTemp, getPath(), true);
-                File.Delete(l_hStrTemp);
+                // renamed into place, so that another program never reads a half-written file
+                if (File.Exists(getPath()))
+                {
+                    File.Replace(l_hStrTemp, getPath(), null);
+                }
+                else
+                {
+                    File.Move(l_hStrTemp, getPath());
+                }
             }
         }
 
