@@ -49,8 +49,7 @@ namespace Tests
         /// </summary>
         private void checkForUpdates()
         {
-            FieldInfo hState = typeof(CSDFUCore).GetField("m_eAUState", BindingFlags.Instance | BindingFlags.NonPublic);
-            Assert.True(m_hProgram.waitFor(() => SylaZo.AUState.IDLE.Equals(hState.GetValue(m_hProgram.Core)), 60), "a check for updates does not end");
+            m_hProgram.waitForNoCheck();
             m_hProgram.MainForm.BeginInvoke((Action)m_hProgram.Core.getUIManager().manuallyCheckForUpdates);
         }
 

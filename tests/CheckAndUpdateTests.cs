@@ -181,8 +181,7 @@ namespace Tests
         // Options / Check for updates, once no check runs (one asked for meanwhile is dropped); the wait box shows.
         private void checkForUpdates()
         {
-            FieldInfo hState = typeof(CSDFUCore).GetField("m_eAUState", BindingFlags.Instance | BindingFlags.NonPublic);
-            Assert.True(m_hProgram.waitFor(() => AUState.IDLE.Equals(hState.GetValue(m_hProgram.Core)), 60), "a check for updates does not end");
+            m_hProgram.waitForNoCheck();
             ToolStripMenuItem hCheck = field<ToolStripMenuItem>(m_hProgram.MainForm, "m_hMnuStrpItemChkForUpdates");
             m_hProgram.MainForm.BeginInvoke((Action)(() => hCheck.PerformClick()));
             Assert.NotNull(openForm<frmWaitForHSUMessage>());

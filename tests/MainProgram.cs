@@ -150,6 +150,13 @@ namespace Tests
             return hBox;
         }
 
+        /// <summary>Waits until no check for updates runs (a check asked for while one runs is dropped).</summary>
+        public void waitForNoCheck()
+        {
+            FieldInfo hState = typeof(CSDFUCore).GetField("m_eAUState", BindingFlags.Instance | BindingFlags.NonPublic);
+            Assert.True(waitFor(() => SylaZo.AUState.IDLE.Equals(hState.GetValue(Core)), 60), "a check for updates does not end");
+        }
+
         /// <summary>Waits up to f_nSeconds for f_hCondition (checked on the UI thread).</summary>
         public bool waitFor(Func<bool> f_hCondition, int f_nSeconds)
         {
