@@ -116,7 +116,9 @@ namespace Tests
 
             public SecondProgram(string f_hStrStorage, string f_hStrFlag = "-callFromNotifyApp", string f_hStrDeviceFile = null)
             {
-                // a copy of the shared program's (its settings and its mirror of the server)
+                // a copy of the shared program's (its settings and its mirror of the server, once
+                // the check after its start has filled that)
+                Assert.True(UpdateService.waitFor(MainProgram.localCopyFilled, 60), "the local copy of the server is not filled");
                 Directory.CreateDirectory(Path.GetDirectoryName(DataFolder));
                 Process.Start("cp", "-r \"" + ms_hStrDataFolder + "\" \"" + DataFolder + "\"").WaitForExit();
                 File.Delete(Path.Combine(DataFolder, "fu_required_models.xml"));

@@ -194,12 +194,9 @@ namespace Tests
         [Fact]
         public void CheckForUpdatesWithTheServerGoneReadsTheLocalCopy()
         {
-            string strCopy = Path.Combine(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), "Fenlanix", "Fenlanix Updater", "LocalFirmwareServer");
-            string strInfo = Path.Combine(strCopy, "SC660USB", "SC660USBFWInfo.xml");
-            string strIndex = Path.Combine(strCopy, "HeadSetup", "HeadSetupVersionInfo.xml");
-            // the copy is filled when each model's folder holds its firmware info
-            Assert.True(m_hProgram.waitFor(() => "2.1.0.0" == rowOf(SC660)?[2] && File.Exists(strInfo)
-                && Directory.GetDirectories(strCopy).All(d => d.EndsWith("HeadSetup") || Directory.GetFiles(d, "*FWInfo.xml").Any()), 60));
+            string strInfo = Path.Combine(LocalCopy, "SC660USB", "SC660USBFWInfo.xml");
+            string strIndex = Path.Combine(LocalCopy, "HeadSetup", "HeadSetupVersionInfo.xml");
+            Assert.True(m_hProgram.waitFor(() => "2.1.0.0" == rowOf(SC660)?[2] && File.Exists(strInfo) && localCopyFilled(), 60));
             string strText = File.ReadAllText(strInfo);
             using (StandIns.serverStopped())
             {

@@ -157,6 +157,19 @@ namespace Tests
             Assert.True(waitFor(() => SylaZo.AUState.IDLE.Equals(hState.GetValue(Core)), 60), "a check for updates does not end");
         }
 
+        /// <summary>The program's local copy of the update server (LocalFirmwareServer in its data folder).</summary>
+        public static string LocalCopy
+        {
+            get { return System.IO.Path.Combine(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), "Fenlanix", "Fenlanix Updater", "LocalFirmwareServer"); }
+        }
+
+        /// <summary>Whether the check after the start has filled the local copy: each model's folder holds its firmware info.</summary>
+        public static bool localCopyFilled()
+        {
+            string[] astrModels = System.IO.Directory.Exists(LocalCopy) ? System.IO.Directory.GetDirectories(LocalCopy).Where(d => !d.EndsWith("HeadSetup")).ToArray() : new string[0];
+            return 0 < astrModels.Length && astrModels.All(d => System.IO.Directory.GetFiles(d, "*FWInfo.xml").Any());
+        }
+
         /// <summary>Waits up to f_nSeconds for f_hCondition (checked on the UI thread).</summary>
         public bool waitFor(Func<bool> f_hCondition, int f_nSeconds)
         {
