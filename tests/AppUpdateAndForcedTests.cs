@@ -108,13 +108,15 @@ namespace Tests
         /// </summary>
         private sealed class SecondProgram : IDisposable
         {
-            private readonly Process m_hProcess;
+            private Process m_hProcess;
+            private readonly string m_hStrStorage, m_hStrDeviceFile;
             // A data folder of its own: two main programs saving one settings file (BelmeTro.dat)
             // at once can leave it empty.
             private readonly string m_hStrDataHome = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             private string DataFolder { get { return Path.Combine(m_hStrDataHome, "Fenlanix", "Fenlanix Updater"); } }
 
-            public SecondProgram(string f_hStrStorage, string f_hStrFlag = "-callFromNotifyApp", string f_hStrDeviceFile = null)
+            /// <param name="f_boFresh">as on a fresh install: no local copy of the server</param>
+            public SecondProgram(string f_hStrStorage, string f_hStrFlag = "-callFromNotifyApp", string f_hStrDeviceFile = null, bool f_boFresh = false)
             {
                 // a copy of the shared program's (its settings and its mirror of the server, once
                 // the check after its start has filled that)
@@ -122,16 +124,28 @@ namespace Tests
                 Directory.CreateDirectory(Path.GetDirectoryName(DataFolder));
                 Process.Start("cp", "-r \"" + ms_hStrDataFolder + "\" \"" + DataFolder + "\"").WaitForExit();
                 File.Delete(Path.Combine(DataFolder, "fu_required_models.xml"));
+                if (f_boFresh)
+                {
+                    Directory.Delete(Path.Combine(DataFolder, "LocalFirmwareServer"), true);
+                }
+                m_hStrStorage = f_hStrStorage;
+                m_hStrDeviceFile = f_hStrDeviceFile ?? StandIns.DeviceFile;
+                start(f_hStrFlag);
+            }
+
+            /// <summary>Starts the program with f_hStrFlag (and its forced-upgrade options) in this data folder.</summary>
+            public void start(string f_hStrFlag)
+            {
                 File.WriteAllText(Path.Combine(DataFolder, "sdfu_fu_options.xml"), "<PelteZaAppFUOptions><ForcedUpgrade>" + ("-callFromNotifyApp" == f_hStrFlag ? "true" : "false") + "</ForcedUpgrade><ForcedUpgradeDevicesInfo><Device><Model>"
                     + MODEL + "</Model><FUDone>false</FUDone></Device><Device><Model>" + MODEL2 + "</Model><FUDone>false</FUDone></Device></ForcedUpgradeDevicesInfo><ForcedUpgradePopUpWaitTime>5</ForcedUpgradePopUpWaitTime></PelteZaAppFUOptions>");
                 string strBin = Path.Combine(StandIns.Root, "bin");
                 Process.Start("ln", "-f \"" + Process.GetCurrentProcess().MainModule.FileName + "\" \"" + Path.Combine(strBin, "LorneDex") + "\"").WaitForExit();
                 ProcessStartInfo hInfo = new ProcessStartInfo(Path.Combine(strBin, "LorneDex"), "LorneDex.exe " + f_hStrFlag) { WorkingDirectory = strBin, UseShellExecute = false };
                 hInfo.EnvironmentVariables["XDG_DATA_HOME"] = m_hStrDataHome;
-                hInfo.EnvironmentVariables["SDFU_DEVICE_FILE"] = f_hStrDeviceFile ?? StandIns.DeviceFile;
-                if (null != f_hStrStorage)
+                hInfo.EnvironmentVariables["SDFU_DEVICE_FILE"] = m_hStrDeviceFile;
+                if (null != m_hStrStorage)
                 {
-                    hInfo.EnvironmentVariables["SDFU_STORAGE_CONNECTION_STRING"] = f_hStrStorage;
+                    hInfo.EnvironmentVariables["SDFU_STORAGE_CONNECTION_STRING"] = m_hStrStorage;
                 }
                 m_hProcess = Process.Start(hInfo);
             }
@@ -199,6 +213,28 @@ namespace Tests
                 using (new UpdateService())
                 using (new SecondProgram(null))
                 {
+                    Assert.True(SecondProgram.updated(), "the listed devices were not updated");
+                }
+            }
+            finally
+            {
+                restoreDevices(hlstDevices);
+            }
+        }
+
+        // Fresh install (no local copy of the server): the tray's background start first, then
+        // the pop-up's start still updates the listed devices.
+        [Fact]
+        public void CallFromNotifyAppAfterABackgroundStartOnAFreshInstallUpdatesTheListedDevices()
+        {
+            List<CStandInDevice> hlstDevices = CDeviceFile.load();
+            try
+            {
+                using (new UpdateService())
+                using (SecondProgram hProgram = new SecondProgram(null, "-calledFromBGApp", null, true))
+                {
+                    Assert.True(hProgram.exited(60), "the background start does not end");
+                    hProgram.start("-callFromNotifyApp");
                     Assert.True(SecondProgram.updated(), "the listed devices were not updated");
                 }
             }

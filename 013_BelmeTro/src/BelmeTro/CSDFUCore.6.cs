@@ -403,7 +403,8 @@ namespace BelmeTro
 
             readHSUVersionFile();
             readHSUVersionInfoFile();
-            if (false == m_boConnectedToLocalServer)
+            // Only a start that fills the local server's model folders (downloadStatus) writes its index.
+            if (false == m_boConnectedToLocalServer && false == isCalledFromExternalApp())
             {
                 strNewURL = CCommonUtilities.getUpdateURL();
                 if ((true == strNewURL.ToLower().StartsWith("http://"))
