@@ -583,6 +583,12 @@ namespace NordeTra
                         writeToLog("getDownloadSizeAsyncCallback()", "End");
                         return;
                     }
+                    // Files still remaining means the next request could not be placed.
+                    if (true == m_boFilesRemaining)
+                    {
+                        t_boReturn = false;
+                        m_LTotalFileSize = 0;
+                    }
                 }
 
                 writeToLog("getDownloadSizeAsyncCallback()", "As NOT processing next file inform caller.");
@@ -831,9 +837,7 @@ namespace NordeTra
                 }
                 writeToLog("getSizeOfNextFile()", "Getting next file");
                 string t_hStrException = string.Empty;
-                getDownloadSize(t_hlstFiles[m_nNextFileIndex++], ref t_hStrException);
-
-                return true;
+                return getDownloadSize(t_hlstFiles[m_nNextFileIndex++], ref t_hStrException);
             }
             else
             {
@@ -849,17 +853,22 @@ namespace NordeTra
             List<CDownloadUnit> t_hlstDownloadUnit = m_hlstDownloadUnit;
             if (null != t_hlstDownloadUnit && 0 < t_hlstDownloadUnit.Count)
             {
+                CDownloadUnit t_hDownloadUnit = null;
                 try
                 {
                     Monitor.Enter(m_hlstDownloadUnit);
 
-                    CDownloadUnit t_hDownloadUnit = m_hlstDownloadUnit[0];
+                    t_hDownloadUnit = m_hlstDownloadUnit[0];
                     // Assigned before the unit starts, so a completion reported during
                     // startDownload still reaches unitDownloadCompleted.
                     t_hDownloadUnit.m_hDownloadStatusDelegate = unitDownloadCompleted;
-                    // Holds the unit's start result; when it is false, the next start message may
-                    // begin the following unit.
-                    m_boDownloading = t_hDownloadUnit.startDownload();
+                    // When the start fails, the flag is cleared and the next start is posted; a
+                    // success leaves the flag to unitDownloadCompleted.
+                    if (false == t_hDownloadUnit.startDownload())
+                    {
+                        m_boDownloading = false;
+                        PostMessage(ms_hHwndThisWindow, (uint)WM_START_DOWNLOAD, IntPtr.Zero, IntPtr.Zero);
+                    }
                     // The unit leaves the queue once started, so the front of the list is always
                     // the next unit waiting.
                     m_hlstDownloadUnit.Remove(t_hDownloadUnit);
@@ -868,6 +877,11 @@ namespace NordeTra
                 {
                     m_boDownloading = false;
                     writeToLog("startDownload()", t_hExcepn.Message);
+                    if (null != t_hDownloadUnit)
+                    {
+                        m_hlstDownloadUnit.Remove(t_hDownloadUnit);
+                    }
+                    PostMessage(ms_hHwndThisWindow, (uint)WM_START_DOWNLOAD, IntPtr.Zero, IntPtr.Zero);
                 }
                 finally
                 {
