@@ -2767,7 +2767,7 @@ internal partial class Module1
                         }
                         catch (System.OutOfMemoryException)
                         {
-                            System.IntPtr block = Marshal.ReAllocHGlobal(new System.IntPtr(begin), new System.IntPtr((int)(*__pexit_list_size * 4 + 8)));
+                            System.IntPtr block = Marshal.ReAllocHGlobal(new System.IntPtr(begin), new System.IntPtr((int)(*__pexit_list_size * 4 + 16)));
                             end = (delegate*<void>*)((int)block.ToPointer() - (int)begin + (int)end);
                             begin = (delegate*<void>*)block.ToPointer();
                             *__pexit_list_size = *__pexit_list_size + 4;
