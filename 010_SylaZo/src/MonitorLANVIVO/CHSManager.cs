@@ -514,7 +514,7 @@ namespace MonitorLANVIVO
         public static void modifyFUXmlFile()
         {
             XmlDocument l_hXmlDoc;
-            List<string> l_hStrFUReqdModelList = null;
+            List<string> l_hStrFUReqdModelList = new List<string>();
             string l_hStrConfigXmlFile = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + CPeltezaStrings.SDFU_UPDATE_INFO_COMMON_FOLDER + CPeltezaStrings.SDFU_APP_COMMON_DATA_FOLDER + CForcedUpgradeElements.FU_XML_FILE_NAME;
 
             l_hXmlDoc = new XmlDocument();
