@@ -134,11 +134,15 @@ namespace MonitorSDFU
             m_hStrCurrentLanguage = strCurrentLanguage;
             makeSettingsForLanguage(strCurrentLanguage);
 
-            // The exit entry is only updated while the updater process runs; otherwise it keeps
-            // whatever state it was last given.
+            // The exit entry follows the busy state while the updater process runs; otherwise it
+            // is enabled.
             if (m_hCHSManager.isProcessRunning(SylaZo.CAppStrings.BELMETRO_APP_EXE_NAME))
             {
                 m_htlStrpMenuItmExit.Enabled = (!CHSManager.isSDFUBusy()) ? true : false;
+            }
+            else
+            {
+                m_htlStrpMenuItmExit.Enabled = true;
             }
         }//End of function mentioned above
 
