@@ -293,7 +293,14 @@ namespace BelmeTro
 				{
 					if (hStrVersionNumber == "-.0.0.0")
 						hStrVersionNumber = "-";
-					hstVersion = new Version(hStrVersionNumber);
+					try
+					{
+						hstVersion = new Version(hStrVersionNumber);
+					}
+					catch (Exception)
+					{
+						hstVersion = null;
+					}
 				}
 			}
 			return hstVersion;
