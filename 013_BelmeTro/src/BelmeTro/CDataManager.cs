@@ -272,10 +272,10 @@ namespace BelmeTro
                         m_hStrFilePath,
                         SylaZo.CPDSDataStrings.XMLTAG_PDS_FILE_VERSION);
 
-                // Versions are compared as case-insensitive text, not as numbers. A stored "2.9"
-                // against a shipped "2.10" compares greater, so nothing is copied.
+                // Versions are compared as versions, part by part: a stored "2.9" is older than a
+                // shipped "2.10".
                 if (!string.IsNullOrEmpty(strPeltezaVersion) && !string.IsNullOrEmpty(strPDSFilePeltezaVer) &&
-                    (0 > string.Compare(strPDSFilePeltezaVer, strPeltezaVersion, true)))
+                    CCommonUtilities.canFWBeUpdated(strPDSFilePeltezaVer, strPeltezaVersion))
                 {
                     // Indication that the PDS needs to be updated
                     // Modify the PDS file ... with additonal configuration
