@@ -227,7 +227,10 @@ namespace BelmeTro
             if (null != hFWUVersionInfo)
             {
                 hFWUVersionInfo.copyValues(f_hFWUVersionInfo);
-                this.InnerList.Add(hFWUVersionInfo);
+                if (!this.InnerList.Contains(hFWUVersionInfo))
+                {
+                    this.InnerList.Add(hFWUVersionInfo);
+                }
             }
             IFWUVersionInfo hRetVal = hFWUVersionInfo;
             return hRetVal;
