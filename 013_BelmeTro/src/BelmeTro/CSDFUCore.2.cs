@@ -574,8 +574,8 @@ namespace BelmeTro
                 // A device reporting the DFU-mode name, met outside simple and forced mode, is
                 // upgraded as in simple mode. boSimpleAtRDMode records that this call switched the
                 // flag, so only that case is switched back after start.
-                if (0 == strModelNameOfDeviceToBeUpgraded.CompareTo(
-                    CPeltezaStrings.PELTEZA_DEVICE_IN_DFU_MODE_STRING))
+                if ((null != strModelNameOfDeviceToBeUpgraded) && (0 == strModelNameOfDeviceToBeUpgraded.CompareTo(
+                    CPeltezaStrings.PELTEZA_DEVICE_IN_DFU_MODE_STRING)))
                 {
                     if (false == m_boSimpleUpdateMode)
                     {
@@ -654,6 +654,11 @@ namespace BelmeTro
 
                 if (objFWUImagesList.Count <= 0)
                 {
+                    if (true == boSimpleAtRDMode)
+                    {
+                        m_boSimpleUpdateMode = false;
+                    }
+                    m_hHSManager.informDeviceInUpdateMode(false);
                     return false;
                 }
             }
@@ -696,6 +701,7 @@ namespace BelmeTro
                 objFWUImagesList = objRDExtCmdData;
                 if (objFWUImagesList.Count <= 0)
                 {
+                    m_hHSManager.informDeviceInUpdateMode(false);
                     return false;
                 }
             }
@@ -721,6 +727,7 @@ namespace BelmeTro
 
                 if (objFWUImagesList.Count <= 0)
                 {
+                    m_hHSManager.informDeviceInUpdateMode(false);
                     return false;
                 }
             }
@@ -746,6 +753,7 @@ namespace BelmeTro
 
                 if (objFWUImagesList.Count <= 0)
                 {
+                    m_hHSManager.informDeviceInUpdateMode(false);
                     return false;
                 }
             }
