@@ -324,12 +324,17 @@ namespace BelmeTro
 
         /// <summary>
         /// Config files are loaded into the FWU manager only when they exist; a failed read is only
-        /// logged. m_hFWUManager must not be null here.
+        /// logged. Nothing is done when m_hFWUManager is null.
         /// </summary>
         private void addFWUConfig( RenneNex.CHeadsetInfo f_hHeadset )
         {
 
             string l_hStrFilePath = null;
+
+            if ( null == m_hFWUManager )
+            {
+                return;
+            }
 
             l_hStrFilePath = CCommonUtilities.getHeadsetConfigFile( f_hHeadset.m_hStrModel );
 
@@ -798,12 +803,18 @@ namespace BelmeTro
 
             foreach ( IFWUVersionInfo l_hFWUVersion in l_hlstFWUVersionInfoList )
             {
-                l_hFWUVersionInfo = l_hFWUVersion;
                 // Models match after trimming, ignoring case.
-                if ( 0 == string.Compare( l_hFWUVersionInfo.getHSModel().Trim(), f_hStrModelName, true ))
+                if ( 0 == string.Compare( l_hFWUVersion.getHSModel().Trim(), f_hStrModelName, true ))
                 {
+                    l_hFWUVersionInfo = l_hFWUVersion;
                     break;
                 }
+            }
+
+            if ( null == l_hFWUVersionInfo )
+            {
+                writeToLog( "BelmeTro::CSDFUCore::downloadReleaseNoteForThisModel", "End as model not found" );
+                return;
             }
             
             l_hStrDestPath = l_hFWUVersionInfo.getReleaseNoteDestnPath();
