@@ -244,7 +244,7 @@ namespace BelmeTro
                     }
 
                     // if all the binaries are downloaded
-                    if (false == m_hDictLocalFWBinDownloadStatus.ContainsKey(0))
+                    if (false == m_hDictLocalFWBinDownloadStatus.ContainsValue(false))
                     {
                         l_hpSDFUUIMgr = getUIManager();
                         l_hpSDFUUIMgr.closeWaitingForLocalFirmwareUpdateForm();
@@ -665,7 +665,7 @@ namespace BelmeTro
                         }
 
                         // if all the binaries are downloaded
-                        if (false == m_hDictLocalFWBinDownloadStatus.ContainsKey(0))
+                        if (false == m_hDictLocalFWBinDownloadStatus.ContainsValue(false))
                         {
                             l_hpSDFUUIMgr.closeWaitingForLocalFirmwareUpdateForm();
                             setSDFUBusyStatus(false);
