@@ -584,7 +584,7 @@ namespace BelmeTro
             s32DownloadID = downloadFirmwareFiles(hFileDownloadList, (int)eFileType);
             // A local server download is recorded by its ID so completion can be mapped back to
             // the model. Dictionary.Add throws if the same ID is already present.
-            if (DownloadFileType.FWU_IN_LOCAL_SERVER == eFileType)//Meaning call from update local server
+            if ((DownloadFileType.FWU_IN_LOCAL_SERVER == eFileType) && (0 <= s32DownloadID))//Meaning call from update local server
             {
                 m_hDictConfigsToBeUpdated.Add(s32DownloadID, f_hStrModel);
                 m_hDictLocalFWBinDownloadStatus.Add(s32DownloadID, false);
