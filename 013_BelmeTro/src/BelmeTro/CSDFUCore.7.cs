@@ -187,6 +187,11 @@ namespace BelmeTro
                 eFileType = DownloadFileType.DRIVERS32BIT;
             }
             hCFWUFileInformation = this.m_hFWUFiles.getInfoOfThisFileType(eFileType);            
+            if (null == hCFWUFileInformation)
+            {
+                writeToLog("BelmeTro::CSDFUCore::checkAndDownloadDriverUpdates", "No driver information in FWU info file");
+                return;
+            }
             // A driver not found for the DFU-mode provider, VID and PID always needs installing.
             // Only a found driver fills hStrCurrentDriverVersion for the comparison below.
             if(false == isDriverInstalled(TortaDex.CPeltezaStrings.PELTEZA_DEVICE_DRIVER_PROVIDER_NAME, TortaDex.CPeltezaStrings.PELTEZA_DEVICE_IN_DFU_MODE_STRING, TortaDex.CPeltezaStrings.PELTEZA_DEVICE_IN_DFU_MODE_VID, TortaDex.CPeltezaStrings.PELTEZA_DEVICE_IN_DFU_MODE_PID, ref hStrCurrentDriverVersion))
@@ -751,7 +756,7 @@ namespace BelmeTro
             int nTimeOutSec = 500;
             int nTimeCount  = 0;
 
-            MessageBox.Show("Thread started");
+            writeToLog("BelmeTro::CSDFUCore::waitForDriversToInstall", "Thread started");
             while(true == CCommonUtilities.isProcessRunning("dinotify"))
             {
                 Thread.Sleep(nTimeOutSec);
@@ -761,7 +766,7 @@ namespace BelmeTro
                 }
                 nTimeCount ++;
             }
-            MessageBox.Show("Thread ended");
+            writeToLog("BelmeTro::CSDFUCore::waitForDriversToInstall", "Thread ended");
         }
     
         private CHeadsetInfo getHeadsetBeingUpgraded()
