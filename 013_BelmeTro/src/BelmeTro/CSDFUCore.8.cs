@@ -305,12 +305,13 @@ namespace BelmeTro
             if (m_boLogStatusReportToCloud)
             {
                 m_boSimpleModeUpgradeForCloudLogging = m_boSimpleUpdateMode;
-                m_hlstFailedDevUsbPath.Add(m_hStrPathOfHeadsetBeingUpgraded.ToLower());
+                string l_hStrFailedPath = (null != m_hStrPathOfHeadsetBeingUpgraded) ? m_hStrPathOfHeadsetBeingUpgraded : f_hStrHSPath;
+                m_hlstFailedDevUsbPath.Add(l_hStrFailedPath.ToLower());
                 if (null != m_hDictUpgradeFailedStepNum)
                 {
                     // Keyed by the lowercased path. Assigning through the indexer replaces any
                     // earlier step number for the same path.
-                    m_hDictUpgradeFailedStepNum[m_hStrPathOfHeadsetBeingUpgraded.ToLower()] = m_nCurrentStepNum;
+                    m_hDictUpgradeFailedStepNum[l_hStrFailedPath.ToLower()] = m_nCurrentStepNum;
                 }
             }
 
