@@ -123,9 +123,9 @@ namespace BelmeTro
                 {
                     l_hException = e;
 
-                    setSDFUUpdateState(SylaZo.AUState.APPLICATION_DOWNLOAD_IN_PROGRESS);
-
                     writeToLog("BelmeTro::CSDFUCore::downloadApplicationUpdate", "Ending as error: " + l_hException);
+                    handleAppUpdateEvents(SylaZo.AUEvents.AUEVT_APP_UPDTFILE_DWNLD_FAILED);
+                    return;
                 }
 
                 m_boDownloadingAppSetup = true;
