@@ -307,7 +307,7 @@ namespace BelmeTro
                     + CPeltezaStrings.SDFU_UPDATE_INFO_COMMON_FOLDER + CPeltezaStrings.SDFU_APP_COMMON_DATA_FOLDER
                     + "sdfu_fu_options.xml";
                 FUNotifyForcedUpgradePath = CCommonUtilities.readConfigFile(tempSDFUPath, "ForcedUpgrade");
-                if ("false" == FUNotifyForcedUpgradePath.ToLower())
+                if (null != FUNotifyForcedUpgradePath && "false" == FUNotifyForcedUpgradePath.ToLower())
                 {
                     // 0xffff is the broadcast handle, so every top-level window gets the exit
                     // message. SendNotifyMessageW does not wait for windows on other threads to
@@ -337,7 +337,7 @@ namespace BelmeTro
         {
             // m_nStartFU is registered only when the ForcedUpgrade option reads "true". Otherwise
             // it keeps its default of 0.
-            if (m_nStartFU == f_mMsg.Msg)
+            if (0 != m_nStartFU && m_nStartFU == f_mMsg.Msg)
             {
                 m_hListener.updateDevicesInForcedUpgradeList();
             }
