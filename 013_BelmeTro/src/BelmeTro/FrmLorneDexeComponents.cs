@@ -201,12 +201,18 @@ namespace BelmeTro
 
             m_hStrLogOp = "FrmLorneDexeComponents::setCheckboxCheckedState ---";
 
-            m_hLogManager.writeLog(LogTypes.LOGTYPES_INFORMATION, m_hStrLogOp);
+            if (null != m_hLogManager)
+            {
+                m_hLogManager.writeLog(LogTypes.LOGTYPES_INFORMATION, m_hStrLogOp);
+            }
 
              if (null == m_hchkBox)
             {
                 m_hStrMessage = "returning as check box is null for " + m_hStrComponentName;
-                m_hLogManager.writeLog(LogTypes.LOGTYPES_INFORMATION, m_hStrMessage);
+                if (null != m_hLogManager)
+                {
+                    m_hLogManager.writeLog(LogTypes.LOGTYPES_INFORMATION, m_hStrMessage);
+                }
                 return;
             }
 
