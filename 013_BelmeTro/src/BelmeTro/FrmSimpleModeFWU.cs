@@ -104,12 +104,13 @@ namespace BelmeTro
                 , CLogManager f_hLogManager
             )
         {
-            // Only one instance of the form ever exists. Later calls return it and ignore their
-            // arguments, so a different listener, language or log manager passed later has no
+            // Only one live instance of the form exists at a time. Later calls return it and ignore
+            // their arguments, so a different listener, language or log manager passed later has no
             // effect.
             if
             (
                 null == ms_hActiveInstance
+                || ms_hActiveInstance.IsDisposed
             )
             {
                 ms_hActiveInstance =
