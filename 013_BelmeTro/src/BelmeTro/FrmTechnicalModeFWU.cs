@@ -1200,6 +1200,10 @@ namespace BelmeTro
                 {
                     hTextBox.Visible = false;
                 }
+                else
+                {
+                    hTextBox.Visible = true;
+                }
                 IEnumerator<string> hInnerDictKeyEnumeratorObj2 = hlstValueDict.Keys.GetEnumerator();
                 for (int iLoop = 0; iLoop < hlstValueDict.Count; ++iLoop)
                 {
@@ -1227,6 +1231,10 @@ namespace BelmeTro
                             // For two lines, the continuation copies the title's font, alignment
                             // and color, and sits right under the title. The panel is two title
                             // heights plus 5. Example: title height 20 gives 45.
+                            if (!hErrorPanel.Controls.Contains(hTitleAddLbl))
+                            {
+                                hErrorPanel.Controls.Add(hTitleAddLbl);
+                            }
                             hTitleAddLbl.Font = new Font(hTitleLbl.Font, hTitleLbl.Font.Style);
                             hTitleAddLbl.TextAlign = hTitleLbl.TextAlign;
                             hTitleAddLbl.ForeColor = hTitleLbl.ForeColor;
