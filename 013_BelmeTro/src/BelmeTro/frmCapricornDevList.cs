@@ -40,6 +40,10 @@ namespace BelmeTro{
 				// This call is required by the Windows Forms Designer.
 				InitializeComponent();
 				m_hStrCurrentLanguage = f_hStrLanguage;
+				if (null != m_hStrCurrentLanguage)
+				{
+					makeSettingsForLanguage();
+				}
 
 				List<string> l_hStrList = null;
 
@@ -61,8 +65,11 @@ namespace BelmeTro{
 					m_hlstDevicesList.Add(l_hFrmDevComp);
 				}
 				l_iAddDeviceHeight = 0;
-				// An empty device list throws here; the finally block then disposes the form.
-				l_iAddDeviceHeight = m_hlstDevicesList[0].Height;
+				// An empty device list leaves the height at zero.
+				if (m_hlstDevicesList.Count > 0)
+				{
+					l_iAddDeviceHeight = m_hlstDevicesList[0].Height;
+				}
 				// Rows all start at the same designer position, so each row after the first is
 				// shifted down by the total height of the rows above it. With 60-pixel rows the
 				// second moves down 60 and the third 120.
