@@ -142,8 +142,8 @@ namespace BelmeTro
             // user can go on.
             f_boRetVal = m_hListener.showWarningMessageForCapricorn();
 
-            // The designer gives Cancel a DialogResult of Cancel; when the confirmation is
-            // declined, that setting can still close a modal dialog.
+            // Cancel has no DialogResult, so the dialog closes only through Close() here; when the
+            // confirmation is declined it stays open.
             if (f_boRetVal == f_refboFlagToExitApp)
             {
                 m_hListener.setCancelButtonOnFirstCapricornForm(true);
@@ -242,7 +242,6 @@ namespace BelmeTro
             // m_hbtnCancel
             // 
             resources.ApplyResources(this.m_hbtnCancel, "m_hbtnCancel");
-            this.m_hbtnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.m_hbtnCancel.Name = "m_hbtnCancel";
             this.m_hbtnCancel.UseVisualStyleBackColor = true;
             this.m_hbtnCancel.Click += new System.EventHandler(this.m_hbtnCancel_Click);
