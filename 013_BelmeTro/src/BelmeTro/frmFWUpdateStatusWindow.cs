@@ -28,11 +28,10 @@ namespace BelmeTro
         private string m_hStrHeadsetName;
         private int m_nFwBinDonwnLoadID;
         /// <summary>
-        /// Static and shared by every instance. The list-driven constructor sets it to true and the
-        /// other constructor reads it before resetting it to false, so the order in which the two
-        /// constructors run decides the mode of the next window.
+        /// Kept per instance. The list-driven constructor sets it to true and the other
+        /// constructor leaves it false, so each window keeps the mode it was built with.
         /// </summary>
-        static private bool m_boFWUPart1;
+        private bool m_boFWUPart1;
         private string m_hStrAppLanguage = null;
         private string m_hStrStatusText = string.Empty;
         private IFWUStatusEventListener m_hEventListener = null;
@@ -48,10 +47,10 @@ namespace BelmeTro
         private List<string> m_hlstFWBinaries = null;
         private uint m_nFWPercentComplete = 0;
         /// <summary>
-        /// Static as well, so the last event recorded by any status window is what the next window
-        /// sees in its Load check and passes on cancel.
+        /// Kept per instance, so only the last event recorded by this window is what it sees in
+        /// its Load check and passes on cancel.
         /// </summary>
-        static private FWUEvents m_eCurrentFWUEvent = 0;
+        private FWUEvents m_eCurrentFWUEvent = 0;
         private int ms_nCurrentStep, m_nTotalFWUStep;
         private bool m_boFileSizeSet = false;
         private Button m_hbtnCancel;
@@ -97,8 +96,8 @@ namespace BelmeTro
 
                 label1.Visible = true;
 
-                // This reads the flag left by the previously built window; it is cleared only
-                // after the labels are set.
+                // The flag is this instance's own and still false here, so the labels are
+                // localized.
                 if (true == m_boFWUPart1)
                 {
                     label1.Text = "Model: " + f_hStrHSName;
@@ -638,7 +637,7 @@ namespace BelmeTro
             l_boValidationFailed = false;
             // An LParam of 1 marks a failure as a validation failure; it only matters for the
             // failure and success messages.
-            if((int)f_mMsg.LParam == 1)
+            if(f_mMsg.LParam.ToInt64() == 1)
             {
                 l_boValidationFailed = true;
             }
