@@ -107,9 +107,11 @@ namespace BelmeTro
                 // row moves down by 30 and the third by 60. Each row keeps the Top it started with
                 // as its offset.
                 int controlHeight = 0;
-                // If no name gives a row, index 0 throws here, and the catch disposes the form and
-                // rethrows.
-                controlHeight = m_hlstDevCompList[0].Height;
+                // If no name gives a row, there is nothing to stack and the list stays empty.
+                if (m_hlstDevCompList.Count > 0)
+                {
+                    controlHeight = m_hlstDevCompList[0].Height;
+                }
 
                 foreach (frmDevComponentInHSList control in m_hlstDevCompList)
                 {
