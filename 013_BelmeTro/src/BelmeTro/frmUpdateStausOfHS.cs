@@ -153,8 +153,8 @@ namespace BelmeTro
                 //
                 m_hlstFailedDevices = m_hListener.getListOfFailedUpgrade();
 
-                // The Count check skips an empty list, but a list that holds only null or empty
-                // names still reaches index 0 with no rows, which throws.
+                // The Count check skips an empty list; a list that holds only null or empty
+                // names adds no rows, so index 0 is read only when a row exists.
                 if (m_hlstSuccessfulDevices.Count > 0)
                 {
 
@@ -176,7 +176,10 @@ namespace BelmeTro
                     // Same stacking as the failed list: with heights 30, 30 and 30, the rows move
                     // down by 0, 30 and 60.
                     int controlHeight = 0;
-                    controlHeight = m_hlstSuccessfulDevCompList[0].Height;
+                    if (m_hlstSuccessfulDevCompList.Count > 0)
+                    {
+                        controlHeight = m_hlstSuccessfulDevCompList[0].Height;
+                    }
                     foreach (frmDevComponentInHSList control in m_hlstSuccessfulDevCompList)
                     {
                         if (control != m_hlstSuccessfulDevCompList[0])
@@ -210,7 +213,10 @@ namespace BelmeTro
                     // Offsets start again from 0 for this panel. Each panel has its own scroll
                     // control, so its rows are stacked separately.
                     int controlHeight = 0;
-                    controlHeight = m_hlstFailedDevCompList[0].Height;
+                    if (m_hlstFailedDevCompList.Count > 0)
+                    {
+                        controlHeight = m_hlstFailedDevCompList[0].Height;
+                    }
 
                     foreach (frmDevComponentInHSList control in m_hlstFailedDevCompList)
                     {
