@@ -231,9 +231,9 @@ internal class CAppUpdateServiceManager : IDisposable
             return false;
         }
 
-        // Status is the value cached by the controller at its last refresh, and nothing here calls
-        // Refresh. A service started by checkServiceStatus may therefore still read as not
-        // Running.
+        // Status is the value cached by the controller at its last refresh, so it is refreshed
+        // here before it is read.
+        m_hServiceController.Refresh();
         if (ServiceControllerStatus.Running == m_hServiceController.Status)
         {
             //

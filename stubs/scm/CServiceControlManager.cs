@@ -133,6 +133,13 @@ namespace ScmStandIn
         {
         }
 
+        /// <summary>
+        /// Status asks the service each time, so there is nothing cached to refresh.
+        /// </summary>
+        public void Refresh()
+        {
+        }
+
         private string[] readServiceFile()
         {
             return File.ReadAllText(CServiceControlManager.getServiceFile(m_hStrServiceName)).Split(' ');
