@@ -130,11 +130,11 @@ public static class CUIDisplayUtilities
         // Any platform other than Win32NT returns VERSION_INVALID.
         if (System.PlatformID.Win32NT == f_hOsInformation.Platform)
         {
-            // Major 5 with minor 0 gives VERSION_XP, and any other minor under major 5 gives
+            // Major 5 with minor 1 gives VERSION_XP, and any other minor under major 5 gives
             // VERSION_XP64.
             if ((f_hOsInformation.Version.Major) == 5)//XP
             {
-                if ((f_hOsInformation.Version.Minor) == 0)//XP
+                if ((f_hOsInformation.Version.Minor) == 1)//XP
                 {
                     f_hOsVer = OSVersion.VERSION_XP;
                 }
