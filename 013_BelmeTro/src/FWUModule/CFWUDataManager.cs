@@ -90,9 +90,9 @@ namespace FWUModule
                 // With no resolver, external DTDs and entities referenced by the file are not
                 // fetched during Load.
                 l_hXmlDocument.XmlResolver = null;
-                // File.Open with only a mode opens for read and write with no sharing. A read-only
-                // file, or one held open elsewhere, throws, and the method returns false.
-                l_hFilestream = System.IO.File.Open(f_hStrFilePath, FileMode.Open);
+                // The file is opened for reading only, and other programs may keep it open for
+                // reading or writing.
+                l_hFilestream = System.IO.File.Open(f_hStrFilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 l_hXmlDocument.Load(l_hFilestream);
                 l_hXmlRootNode = l_hXmlDocument.DocumentElement;
                 l_hTempstring = null;
@@ -374,6 +374,7 @@ namespace FWUModule
         {
             l_hReportedException = l_ex;
             writeToLog("CFWUDataManager::writeToConfig()", "Error: " + l_hReportedException.Message);
+            return false;
 
         }
 
