@@ -303,7 +303,7 @@ namespace FWUModule
                 {
                     if (!f_hListOfAdapters.Contains((int)FWUAdapter.FWU_ADAPTER_DRAGON))
                     {
-                        boResultInDW = true;
+                        boResultInDW = false;
                     }
                     else if (boReadVersionInDW == f_bIsCalledFromManuallyCheckForUpdates)
                     {
@@ -319,7 +319,7 @@ namespace FWUModule
                 {
                     if (!f_hListOfAdapters.Contains((int)FWUAdapter.FWU_ADAPTER_CAPRICORN))
                     {
-                        boResultInCap = true;
+                        boResultInCap = false;
                     }
 
                     else
@@ -354,7 +354,7 @@ namespace FWUModule
                 {
                     if (!f_hListOfAdapters.Contains((int)FWUAdapter.FWU_ADAPTER_BOSTON))
                     {
-                        boResultInBosn = true;
+                        boResultInBosn = false;
                     }
                     else
                     {
@@ -366,7 +366,7 @@ namespace FWUModule
                 {
                     if (!f_hListOfAdapters.Contains((int)FWUAdapter.FWU_ADAPTER_BTROM))
                     {
-                        boResultInBTROM = true;
+                        boResultInBTROM = false;
                     }
                     else
                     {
@@ -374,10 +374,8 @@ namespace FWUModule
                     }
                 }
 
-                // An adapter type missing from f_hListOfAdapters counts as a success, so the
-                // result is true unless every adapter is either requested and failing or not
-                // created. For example, with only Dragon requested and its read failing, Capricorn
-                // is not requested, so the method still returns true.
+                // An adapter type missing from f_hListOfAdapters does not count as a success, so
+                // the result is true only when at least one requested adapter reads successfully.
                 if (false == (boResultInDW || boResultInCap || boResultInBosn || boResultInBTROM))
                 {
                     boSuccess = false;
@@ -427,7 +425,7 @@ namespace FWUModule
                 {
                     if (false == f_hListOfAdapters.Contains((int)FWUAdapter.FWU_ADAPTER_DRAGON))
                     {
-                        boResultInDW = true;
+                        boResultInDW = false;
                     }
                     else
                     {
@@ -440,7 +438,7 @@ namespace FWUModule
 
                     if (false == f_hListOfAdapters.Contains((int)FWUAdapter.FWU_ADAPTER_CAPRICORN))
                     {
-                        boResultInCap = true;
+                        boResultInCap = false;
                     }
                     else
                     {
@@ -471,7 +469,7 @@ namespace FWUModule
                 {
                     if (false == f_hListOfAdapters.Contains((int)FWUAdapter.FWU_ADAPTER_BOSTON))
                     {
-                        boResultInBosn = true;
+                        boResultInBosn = false;
                     }
                     else
                     {
@@ -483,7 +481,7 @@ namespace FWUModule
                 {
                     if (false == f_hListOfAdapters.Contains((int)FWUAdapter.FWU_ADAPTER_BTROM))
                     {
-                        boResultInBTROM = true;
+                        boResultInBTROM = false;
                     }
                     else
                     {
@@ -491,8 +489,8 @@ namespace FWUModule
                     }
                 }
 
-                // Adapters that are not requested count as succeeded here too, so one adapter type
-                // being absent from the list is enough to return true.
+                // Adapters that are not requested do not count as succeeded here either, so only a
+                // successful read on a requested adapter returns true.
                 if (false == (boResultInDW || boResultInCap || boResultInBosn || boResultInBTROM))
                 {
                     boSuccess = false;
