@@ -31,8 +31,9 @@ namespace WelbeBex
         /// </summary>
         private IDictionary<string, string> m_hFWUFileList;
         /// <summary>
-        /// Holds the version parsed for the last non-empty component key that setNewVersion
-        /// enumerated. isUpdatePossible compares against this value.
+        /// Holds the version parsed for the headset component key when setNewVersion receives one,
+        /// otherwise for the last non-empty component key it enumerated. isUpdatePossible compares
+        /// against this value.
         /// </summary>
         private Version m_hNewVersion;
         private bool m_boHSConnected;
@@ -264,8 +265,8 @@ namespace WelbeBex
                     m_hNewVersion = new Version("0.0.0.0");
                 }
 
-                // With several entries, m_hNewVersion ends up with the version of whichever
-                // non-empty key is enumerated last, and Dictionary does not define that order.
+                // With several entries and no headset key, m_hNewVersion ends up with the version of
+                // whichever non-empty key is enumerated last, and Dictionary does not define that order.
                 IEnumerator<string> lEnumerator = f_hlstVersionInfo.Keys.GetEnumerator();
 
                 if (lEnumerator.MoveNext())
@@ -291,6 +292,11 @@ namespace WelbeBex
                         }
 
                     } while (lEnumerator.MoveNext());
+                }
+
+                if (f_hlstVersionInfo.ContainsKey(NorreTro.CFWUpdateStrings.FWU_DONGLEVERSION))
+                {
+                    m_hNewVersion = CLorneDexeUtilities.convertToVersion(f_hlstVersionInfo[NorreTro.CFWUpdateStrings.FWU_DONGLEVERSION]);
                 }
             }
         }
@@ -731,11 +737,13 @@ namespace WelbeBex
 
             string lStrFWFilesDestn = CLorneDexeUtilities.getFWFileDestnPath(m_hStrHSModel);
             lEnumerator = m_hFWUFileList.Keys.GetEnumerator();
-            lEnumerator.MoveNext();
-            lStrProductName = lEnumerator.Current;
+            if (lEnumerator.MoveNext())
+            {
+                lStrProductName = lEnumerator.Current;
 
-            lStrDestnPath = m_hFWUFileList[lStrProductName];
-            lStrDestn = string.Format("{0}{1}", lStrFWFilesDestn, lStrDestnPath);
+                lStrDestnPath = m_hFWUFileList[lStrProductName];
+                lStrDestn = string.Format("{0}{1}", lStrFWFilesDestn, lStrDestnPath);
+            }
 
             // Values are the client destinations set by setFWFileName. They are empty if that
             // component was never set.
