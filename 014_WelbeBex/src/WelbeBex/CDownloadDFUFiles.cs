@@ -34,6 +34,10 @@ namespace WelbeBex
             if (f_boDisposing)
             {
                 clear();
+                if (this == m_hActiveInstance)
+                {
+                    m_hActiveInstance = null;
+                }
             }
         }
 
