@@ -72,6 +72,7 @@ namespace WelbeBex
         private void deleteAllHandles()
         {
             CLorneDexeUtilities.deleteThisFile(getReleaseNoteDestnPath());
+            string l_hStrFWFolder = CLorneDexeUtilities.getFWFileDestnPath(m_hStrHSModel);
             if (null != m_hStrReleaseNoteURL)
             {
                 m_hStrReleaseNoteURL = null;
@@ -98,7 +99,8 @@ namespace WelbeBex
             {
                 foreach (string l_hStrInterfaceName in m_hFWUFileList.Keys)
                 {
-                    CLorneDexeUtilities.deleteThisFile(m_hFWUFileList[l_hStrInterfaceName]);
+                    CLorneDexeUtilities.deleteThisFile(string.Format("{0}{1}",
+                        l_hStrFWFolder, m_hFWUFileList[l_hStrInterfaceName]));
                 }
                 // Clear runs after the loop, because removing entries while enumerating Keys would
                 // throw InvalidOperationException.

@@ -90,6 +90,7 @@ namespace WelbeBex
             // The release note file is deleted first because its path is built from the model and
             // release note URL fields that are nulled below.
             CLorneDexeUtilities.deleteThisFile(getReleaseNoteDestnPath());
+            string lStrFWFilesDestn = getFWFileDestnPath();
             if (null != m_hStrNewHSVersion)
             {
                 m_hStrNewHSVersion = null;
@@ -149,7 +150,7 @@ namespace WelbeBex
                     do 
                     {
                         lStrComponent = lEnumerator.Current;
-                        CLorneDexeUtilities.deleteThisFile(m_hFWUFileList[lStrComponent]);
+                        CLorneDexeUtilities.deleteThisFile(string.Format("{0}{1}", lStrFWFilesDestn, m_hFWUFileList[lStrComponent]));
                     } while(lEnumerator.MoveNext());
                 }
 
