@@ -257,7 +257,6 @@ namespace BelmeTro
             // 
             // m_hbtnCancel
             // 
-            this.m_hbtnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             resources.ApplyResources(this.m_hbtnCancel, "m_hbtnCancel");
             this.m_hbtnCancel.Name = "m_hbtnCancel";
             this.m_hbtnCancel.UseVisualStyleBackColor = true;
