@@ -40,11 +40,11 @@ namespace BelmeTro
         private bool m_boRDModeState;
         /// <summary>
         /// The first call's listener and log manager are kept; later calls ignore their arguments
-        /// and return the same form. The static reference is never cleared here.
+        /// and return the same form while it is not disposed.
         /// </summary>
         public static FrmTechnicalModeFWU getInstance(object f_hEventListener, CLogManager f_hLogManager)
         {
-            if (null == FrmTechnicalModeFWU.m_hActiveInstance)
+            if (null == FrmTechnicalModeFWU.m_hActiveInstance || m_hActiveInstance.IsDisposed)
             {
                 m_hActiveInstance = new FrmTechnicalModeFWU(f_hEventListener, f_hLogManager);
             }
