@@ -252,6 +252,28 @@ namespace Tests
             }
         }
 
+        // A dongle whose firmware info on the server also names a mono part is offered by its own
+        // (dongle) version, whatever the mono part's version.
+        [Fact]
+        public void DongleWithAMonoPartIsOfferedByItsDongleVersion()
+        {
+            string strInfo = served("MBPro2/MBPro2FWInfo.xml");
+            string strText = File.ReadAllText(strInfo);
+            try
+            {
+                File.WriteAllText(strInfo, strText.Replace("<DongleVersion>2.1.0</DongleVersion>", "<DongleVersion>2.2.0</DongleVersion><ModiDongleVersion>1.0.0</ModiDongleVersion>"));
+                checkForUpdates();
+                Assert.True(m_hProgram.waitFor(() => (rowOf(MBPRO2)?[2] ?? "").StartsWith("2.2") && !Application.OpenForms.OfType<frmWaitForHSUMessage>().Any(), 60));
+                Assert.True(m_hProgram.ui(() => offered(MBPRO2)));
+            }
+            finally
+            {
+                File.WriteAllText(strInfo, strText);
+            }
+            checkForUpdates();
+            Assert.True(m_hProgram.waitFor(() => (rowOf(MBPRO2)?[2] ?? "").StartsWith("2.1"), 60));
+        }
+
         // Clicks Update on the row, waits for the end in the progress window and closes it with
         // OK; gives the event the window ended with.
         private FWUEvents updateFromRow(string f_hStrNameOrPath)
@@ -311,6 +333,30 @@ namespace Tests
             finally
             {
                 File.WriteAllBytes(strFirmware, abyFirmware);
+            }
+        }
+
+        // A firmware file missing on the server ends the update of its headset in a failure; with
+        // the file back, the next update of that headset succeeds.
+        [Fact]
+        public void UpdateWithAFirmwareFileMissingFailsAndTheNextUpdateSucceeds()
+        {
+            List<CStandInDevice> hlstOriginal = CDeviceFile.load();
+            string strFirmware = served("DWOffice/DWOHS_v2.1.0.fwu");
+            try
+            {
+                File.Move(strFirmware, strFirmware + ".moved");
+                Assert.Equal(FWUEvents.FIRMWARE_UPGRADE_FAILED, updateFromRow(DW));
+                File.Move(strFirmware + ".moved", strFirmware);
+                Assert.Equal(FWUEvents.FIRMWARE_UPGRADE_SUCCESSFUL, updateFromRow(DW));
+            }
+            finally
+            {
+                if (File.Exists(strFirmware + ".moved"))
+                {
+                    File.Move(strFirmware + ".moved", strFirmware);
+                }
+                replug(hlstOriginal, DW, "2.0.0");
             }
         }
 

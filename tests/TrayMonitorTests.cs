@@ -84,7 +84,8 @@ namespace Tests
             Assert.DoesNotContain("-calledFromBGApp", strCommand);
         }
 
-        // Exit is enabled only while the running updater is not busy (IsSDFUBusy in its PDS file).
+        // Exit is enabled only while the running updater is not busy (IsSDFUBusy in its PDS file),
+        // and again once the updater has ended, even one that ended busy.
         [Fact]
         public void ExitIsDisabledWhileTheUpdaterIsBusy()
         {
@@ -97,11 +98,20 @@ namespace Tests
                 TrayAndPopUp.setPDS("IsSDFUBusy", "false");
                 clickIcon();
                 Assert.Equal("True", menuTexts()[2]);
+                TrayAndPopUp.setPDS("IsSDFUBusy", "true");
+                clickIcon();
+                hUpdater.Kill();
+                hUpdater.WaitForExit();
+                clickIcon();
+                Assert.Equal("True", menuTexts()[2]);
             }
             finally
             {
                 TrayAndPopUp.setPDS("IsSDFUBusy", "false");
-                hUpdater.Kill();
+                if (!hUpdater.HasExited)
+                {
+                    hUpdater.Kill();
+                }
             }
         }
 
