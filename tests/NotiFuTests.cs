@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The forced upgrade pop-up (011) driven in this process through its own form on the main
+    /// The forced upgrade pop-up (NotiFu) driven in this process through its own form on the main
     /// program's UI thread; its one-second timer is stopped and its ticks are called one by one.
     /// </summary>
     [Collection("main program")]

@@ -17,7 +17,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The tray monitor (010) driven in this process through its own form and headset manager, on
+    /// The tray monitor (SylaZo) driven in this process through its own form and headset manager, on
     /// the main program's UI thread. The programs it starts are checked by their command lines and
     /// killed; the programs it ends are stood in for by processes of their names.
     /// </summary>

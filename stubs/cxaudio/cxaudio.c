@@ -1,5 +1,5 @@
 /* Stand-in for the CX audio SDK's patch-file check (CxAudioSDK.dll, CxMemoryPatchCheckFile), which
- * 015's NativeMethods.cs declares with DllImport; Mono maps CxAudioSDK.dll here (Core.dll.config).
+ * USBCXAdapter's NativeMethods.cs declares with DllImport; Mono maps CxAudioSDK.dll here (Core.dll.config).
  * It parses the S37 (Motorola S-record) patch file it is handed: counts the data records (S1-S3)
  * and their data bytes, keeps the address range and the S0 header text. A missing file, a line
  * that is no S-record, a wrong checksum or no data record fails. The device-side calls are

@@ -1,5 +1,5 @@
 // Stand-in for the vendor's FwuApi COM server (FwuApi.exe), the DECT firmware updater the DW
-// adapter (004) drives. It works on the device file (stubs/devices): Open binds a device path,
+// adapter (DWAdapterImpl) drives. It works on the device file (stubs/devices): Open binds a device path,
 // GetVersion reads the version of the base station (0) or headset (1), SetFile takes the firmware
 // file for a part, and Upgrade writes the files, base first, on a thread of its own, reporting
 // DCHECK/DWRITE/DVERIFY progress and a final status per part through its two events. Releasing

@@ -1,4 +1,4 @@
-// Stand-in for the Windows HID calls the feature-update part (006) made through its native module:
+// Stand-in for the Windows HID calls the feature-update part (FeatureUpdate) made through its native module:
 // the HID arrival/removal notification (HidNotify) and feature reports (HidD_GetFeature). It works
 // on the device file (stubs/devices): each listed DECT base station (Adapter="DW") gets a handle and
 // is reported as arrived, one gone from the file as removed; feature report 0xFF40 holds in byte 3

@@ -1,11 +1,11 @@
-// Stand-in for the programs the update service (012) starts: the downloaded application setup
+// Stand-in for the programs the update service (SDFUUpdateService) starts: the downloaded application setup
 // Fenlanix_Updater.exe, the DFU driver installers dpinst_amd64.exe / dpinst_x86.exe, the runtime
 // installer vcredist_2005.exe and FwuApi.exe (/RegServer). One managed program copied under those
 // names (Mono starts a managed .exe also without the execute bit). Each run appends
 // "<file name> <arguments>" to <temp folder>/sdfu-installers.log. As the setup it takes some
 // seconds and installs the version the update server offered, from its app version file that the
 // updater downloaded beside the setup: it sets CurrentVersion of the updater's Configs registry key.
-// Built by mcs (012's exe project).
+// Built by mcs (SDFUUpdateService's exe project).
 using System;
 using System.IO;
 using System.Reflection;

@@ -3,7 +3,7 @@
 // NotImplementedException for them. The service program (run by mono-service) calls
 // CServiceControlManager.serve(service) before ServiceBase.Run: it listens on a loopback port,
 // written with its process id to <temp folder>/<ServiceName>.scm, and hands each command number
-// it receives to the service's OnCustomCommand. CServiceController (used by 013's
+// it receives to the service's OnCustomCommand. CServiceController (used by BelmeTro's
 // CAppUpdateServiceManager in place of ServiceController) reaches the service through that file.
 using System;
 using System.Diagnostics;

@@ -21,12 +21,12 @@ version="$(tr -d '\n' 2>/dev/null < "$base/fenlanix updater/configs/values.xml" 
 writekey "$base/fenlanix updater/configs" UpdateURL "$url" AppUpdateURL "${url}App/" HSUUpdateURL "$url" CurrentVersion "${version:-1.0.0.0}" \
     InstallnData "1033 01 00 01 01" DestinationDir "$dest" SDFUUpdateStatus 00
 writekey "$base/headsetup/configs" HSUUpdateURL "$url" InstallnData "1033 01 00 01 01" DestinationDir "$dest"
-# the product configs the installer places (013_BelmeTro/data/ProductConfigs -> PDS\ProductConfigs in LocalApplicationData)
+# the product configs the installer places (BelmeTro/data/ProductConfigs -> PDS\ProductConfigs in LocalApplicationData)
 cfg="${XDG_DATA_HOME:-$HOME/.local/share}/Fenlanix/Fenlanix Updater/PDS/ProductConfigs"
-mkdir -p "$cfg" && cp "$(dirname "$0")/../../013_BelmeTro/data/ProductConfigs/"*.dat "$cfg/" || exit 1
-# the forced upgrade options the installer places (011_NotiFu/data -> LocalApplicationData); kept once there
+mkdir -p "$cfg" && cp "$(dirname "$0")/../../BelmeTro/data/ProductConfigs/"*.dat "$cfg/" || exit 1
+# the forced upgrade options the installer places (NotiFu/data -> LocalApplicationData); kept once there
 fu="$cfg/../../sdfu_fu_options.xml"
-[ -f "$fu" ] || cp "$(dirname "$0")/../../011_NotiFu/data/sdfu_fu_options.xml" "$fu" || exit 1
+[ -f "$fu" ] || cp "$(dirname "$0")/../../NotiFu/data/sdfu_fu_options.xml" "$fu" || exit 1
 # the update service's event log source, registered at install (Mono's local event log: a folder per
 # log and source); else two of the service's threads creating it at once make one fail
 case "$MONO_EVENTLOG_TYPE" in local:*) mkdir -p "${MONO_EVENTLOG_TYPE#local:}/SDFUNewLog1/SDFUNewLog1" "${MONO_EVENTLOG_TYPE#local:}/SDFUNewLog1/SDFU1" ;; esac
