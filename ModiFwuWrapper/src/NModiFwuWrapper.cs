@@ -170,7 +170,7 @@ namespace ModiFwuWrapper
        //Initialize Modi wrapper dicionaries
        public void initializeMODIdictionaries()              //2
        {
-           lock ((object)m_eventDict)
+           lock (m_eventDict)
            {
                // Cleared first so calling this again does not throw on duplicate keys.
                m_eventDict.Clear();
@@ -211,7 +211,7 @@ namespace ModiFwuWrapper
                m_eventDict.Add((int)(FwuEvent_t.FWU_EVENT_DFU_ERROR_UNKNOWN), "DFU_ERROR_UNKNOWN");
            }
 
-           lock ((object)m_deviceDict)
+           lock (m_deviceDict)
            {
                m_deviceDict.Clear();
 
@@ -229,7 +229,7 @@ namespace ModiFwuWrapper
        public void getModiFwuErrorType(Dictionary<uint,string> f_DictDeviceDfuType)   //3
        {
            // m_DictModiFwuErrorType must already exist, because locking on null throws.
-           lock ((object)m_DictModiFwuErrorType)
+           lock (m_DictModiFwuErrorType)
            {
                // Cleared first so a repeated call does not throw on duplicate keys.
                m_DictModiFwuErrorType.Clear();

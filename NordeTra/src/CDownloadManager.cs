@@ -97,7 +97,7 @@ namespace NordeTra
                         t_hDownloadUnit.Dispose();
                     }
                 }
-                IDisposable t_hDisposableList = (object)m_hlstDownloadUnit as IDisposable;
+                IDisposable t_hDisposableList = m_hlstDownloadUnit as IDisposable;
                 if (null != t_hDisposableList)
                 {
                     t_hDisposableList.Dispose();
@@ -107,7 +107,7 @@ namespace NordeTra
             WebRequest t_hSizeRequest = m_hSizeRequest;
             if (null != t_hSizeRequest)
             {
-                IDisposable t_hDisposableRequest = (object)t_hSizeRequest as IDisposable;
+                IDisposable t_hDisposableRequest = t_hSizeRequest as IDisposable;
                 if (null != t_hDisposableRequest)
                 {
                     t_hDisposableRequest.Dispose();
@@ -243,7 +243,7 @@ namespace NordeTra
                 }
                 if (null != t_hRequest)
                 {
-                    IDisposable t_hDisposableRequest = (object)t_hRequest as IDisposable;
+                    IDisposable t_hDisposableRequest = t_hRequest as IDisposable;
                     if (null != t_hDisposableRequest)
                     {
                         t_hDisposableRequest.Dispose();
@@ -562,7 +562,7 @@ namespace NordeTra
                     WebRequest t_hRequest = m_hSizeRequest;
                     if (null != t_hRequest)
                     {
-                        IDisposable t_hDisposableRequest = (object)t_hRequest as IDisposable;
+                        IDisposable t_hDisposableRequest = t_hRequest as IDisposable;
                         if (null != t_hDisposableRequest)
                         {
                             t_hDisposableRequest.Dispose();
@@ -602,7 +602,7 @@ namespace NordeTra
                 t_hRequestWrapper = m_hSizeRequest;
                 if (null != t_hRequestWrapper)
                 {
-                    IDisposable t_hDisposableWrapper = (object)t_hRequestWrapper as IDisposable;
+                    IDisposable t_hDisposableWrapper = t_hRequestWrapper as IDisposable;
                     if (null != t_hDisposableWrapper)
                     {
                         t_hDisposableWrapper.Dispose();
@@ -706,7 +706,7 @@ namespace NordeTra
                 }
                 if (null != t_hRequest)
                 {
-                    IDisposable t_hDisposableRequest = (object)t_hRequest as IDisposable;
+                    IDisposable t_hDisposableRequest = t_hRequest as IDisposable;
                     if (null != t_hDisposableRequest)
                     {
                         t_hDisposableRequest.Dispose();

@@ -85,7 +85,7 @@ namespace BelmeTro
                     ((IDisposable)m_hlstUSBHS).Dispose();
                 m_hlstUSBHS = null;
             }
-            if (null != (object)m_hUSBStack)
+            if (null != m_hUSBStack)
             {
                 writeToLog("Delete USB stack");
                 if (m_hUSBStack is IDisposable)
@@ -98,7 +98,7 @@ namespace BelmeTro
         // common to all the stacks
         public void setSupportedHSVID(List<string> f_hlstStrVIDSupportedHS)
         {
-            if (null != (object)m_hUSBStack)
+            if (null != m_hUSBStack)
             {
                 m_hUSBStack.setSupportedHSVID(f_hlstStrVIDSupportedHS);
             }
@@ -114,7 +114,7 @@ namespace BelmeTro
             {
                 nRetVal = 0;
             }
-            else if (null != (object)m_hUSBStack)
+            else if (null != m_hUSBStack)
             {
 
                 m_hUSBStack.getPairedHeadsetList(f_hlstHSList);
@@ -153,7 +153,7 @@ namespace BelmeTro
                     // the loop must break right after. Only the first headset with a matching path
                     // is removed.
                     m_hlstUSBHS.Remove(hIndHS);
-                    if (null != (object)hIndHS.m_hHeadset)
+                    if (null != hIndHS.m_hHeadset)
                         if (hIndHS.m_hHeadset is IDisposable)
                             ((IDisposable)hIndHS.m_hHeadset).Dispose();
                     break;
@@ -231,7 +231,7 @@ namespace BelmeTro
         private bool addHeadsetToList(CHeadsetInfo f_hHeadsetInfo)
         {
             bool boRetVal = true;
-            if (null == (object)f_hHeadsetInfo)
+            if (null == f_hHeadsetInfo)
             {
                 return false;
             }

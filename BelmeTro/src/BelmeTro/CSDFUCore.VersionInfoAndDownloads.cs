@@ -83,7 +83,7 @@ namespace BelmeTro
                             strTempVar = hXmlTextReader.ReadString();
                             // Casting to object makes this a plain reference check, bypassing any
                             // == operator the type defines.
-                            if (null == (object)m_hFWUFiles)
+                            if (null == m_hFWUFiles)
                             {
                                 // The DFU file helper is created the first time a DFU info URL tag
                                 // appears. If the tag appears more than once, the last URL read is
@@ -302,7 +302,7 @@ namespace BelmeTro
 
                 // The manager is created lazily here because this method can run before any other
                 // download has set it up.
-                if (null == (object)m_hDownloadMgr)
+                if (null == m_hDownloadMgr)
                 {
                     initializeDownloadMgr();
                 }
@@ -455,7 +455,7 @@ namespace BelmeTro
             string strFileDownloadLocation = null;
 
             writeToLog("BelmeTro::CSDFUCore::downloadDFUInfoFile", "Start");
-            if (null == (object)m_hFWUFiles)
+            if (null == m_hFWUFiles)
             {
                 writeToLog("BelmeTro::CSDFUCore::downloadDFUInfoFile", "Ending as values not set");
                 return;
@@ -501,7 +501,7 @@ namespace BelmeTro
                 hLstFileDownloadInfo.Add(hDownloadFileInfo);
             }
 
-            if (null == (object)m_hDownloadMgr)
+            if (null == m_hDownloadMgr)
             {
                 initializeDownloadMgr();
             }
@@ -660,7 +660,7 @@ namespace BelmeTro
                 if (null == hDictVersionInfo)
                 {
                     hConnHeadset = CCommonUtilities.getHeadsetOfThisModel(m_hlstHSList, strConnectedHSModelName, null);
-                    if (null == (object)hConnHeadset)
+                    if (null == hConnHeadset)
                     {
                         hFwuVersionInfo.noHeadsetConnected();
                     }
@@ -709,7 +709,7 @@ namespace BelmeTro
             isAppUpdateAvailable = false;
             isFWUpdateAvailable = false;
             hUIManager = getUIManager();
-            if (null != (object)m_hUpdateVersionInfo)
+            if (null != m_hUpdateVersionInfo)
             {
                 isAppUpdateAvailable = m_hUpdateVersionInfo.isAppUpdateAvailable();
             }
@@ -821,7 +821,7 @@ namespace BelmeTro
             List<IFWUVersionInfo> hFwuList = null;
 
             hUIManager = getUIManager();
-            if (null != (object)m_hUpdateVersionInfo)
+            if (null != m_hUpdateVersionInfo)
             {
                 isAppUpdateAvailable = m_hUpdateVersionInfo.isAppUpdateAvailable();
             }

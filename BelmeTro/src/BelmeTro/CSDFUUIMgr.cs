@@ -401,7 +401,7 @@ namespace BelmeTro
                 return;
             }
             writeToLog("CSDFUUIMgr::refreshHeadsetVersions()", "");
-            if ((object)f_hVersionInfo == null)
+            if (null == f_hVersionInfo)
             {
                 return;
             }
@@ -488,10 +488,9 @@ namespace BelmeTro
             if (null != m_hfrmRetryCancelledOngoingUpgrade)
             {
                 m_hfrmRetryCancelledOngoingUpgrade.Close();
-                var hfrmRetryCancelledOngoingUpgrade = m_hfrmRetryCancelledOngoingUpgrade;
-                if (((object)hfrmRetryCancelledOngoingUpgrade) != null)
+                if (null != m_hfrmRetryCancelledOngoingUpgrade)
                 {
-                    hfrmRetryCancelledOngoingUpgrade.Dispose();
+                    m_hfrmRetryCancelledOngoingUpgrade.Dispose();
                 }
                 m_hfrmRetryCancelledOngoingUpgrade = null;
             }
@@ -550,12 +549,11 @@ namespace BelmeTro
                 return;
             }
             m_hfrmWaitForHSUMessage.Close();
-            var hfrmWaitForHSUMessage = m_hfrmWaitForHSUMessage;
             // A box still in its ShowDialog is disposed when that returns (Mono ends the next
             // modal box, e.g. the check's result, at once when it is disposed inside its loop).
-            if (((object)hfrmWaitForHSUMessage) != null && !hfrmWaitForHSUMessage.Modal)
+            if (null != m_hfrmWaitForHSUMessage && !m_hfrmWaitForHSUMessage.Modal)
             {
-                hfrmWaitForHSUMessage.Dispose();
+                m_hfrmWaitForHSUMessage.Dispose();
             }
             m_hfrmWaitForHSUMessage = null;
             writeToLog("CUIManager::stopCheckForUpdate()", "End");
@@ -664,10 +662,9 @@ namespace BelmeTro
             {
                 showMessageBox(AppMessages.APPMSG_RECONNECT_HEADSET, MessageBoxType.MSGBOX_INFO, MessageBoxButton.MSGBOX_OK);
             }
-            var hUpdateStatusWindow = m_hUpdateStatusWindow;
-            if (((object)hUpdateStatusWindow) != null)
+            if (null != m_hUpdateStatusWindow)
             {
-                hUpdateStatusWindow.Dispose();
+                m_hUpdateStatusWindow.Dispose();
             }
             m_hUpdateStatusWindow = null;
             setUpgradeProcessGoingOnStatus(f_boUpgradeProcessGoingOn: false);
@@ -681,10 +678,9 @@ namespace BelmeTro
         {
             if (null != m_hMainForm)
             {
-                var hMainForm = m_hMainForm;
-                if (((object)hMainForm) != null)
+                if (null != m_hMainForm)
                 {
-                    hMainForm.Dispose();
+                    m_hMainForm.Dispose();
                 }
             }
             if (null != m_hListenerObj)
@@ -731,10 +727,9 @@ namespace BelmeTro
                     // it.
                     if (m_boYesBtnOnfrmRetryCancelledUpgradetClick || m_boNoBtnOnfrmRetryCancelledUpgradeClick)
                     {
-                        var hfrmRetryCancelledOngoingUpgrade = m_hfrmRetryCancelledOngoingUpgrade;
-                        if (((object)hfrmRetryCancelledOngoingUpgrade) != null)
+                        if (null != m_hfrmRetryCancelledOngoingUpgrade)
                         {
-                            hfrmRetryCancelledOngoingUpgrade.Dispose();
+                            m_hfrmRetryCancelledOngoingUpgrade.Dispose();
                         }
                         m_hfrmRetryCancelledOngoingUpgrade = null;
                     }
@@ -888,10 +883,9 @@ namespace BelmeTro
                     {
                         m_hfrmCapricornInstructions.ShowDialog();
                     }
-                    var hfrmCapricornInstructions = m_hfrmCapricornInstructions;
-                    if (((object)hfrmCapricornInstructions) != null)
+                    if (null != m_hfrmCapricornInstructions)
                     {
-                        hfrmCapricornInstructions.Dispose();
+                        m_hfrmCapricornInstructions.Dispose();
                     }
                     m_hfrmCapricornInstructions = null;
                 }
@@ -932,10 +926,9 @@ namespace BelmeTro
                     {
                         m_hfrmCapricornInstructions2.ShowDialog();
                     }
-                    var hfrmCapricornInstructions2 = m_hfrmCapricornInstructions2;
-                    if (((object)hfrmCapricornInstructions2) != null)
+                    if (null != m_hfrmCapricornInstructions2)
                     {
-                        hfrmCapricornInstructions2.Dispose();
+                        m_hfrmCapricornInstructions2.Dispose();
                     }
                     m_hfrmCapricornInstructions2 = null;
                 }
@@ -1018,10 +1011,9 @@ namespace BelmeTro
             // at the top of this method.
             if (null != m_hUpdateStatusWindow)
             {
-                var hUpdateStatusWindow = m_hUpdateStatusWindow;
-                if (((object)hUpdateStatusWindow) != null)
+                if (null != m_hUpdateStatusWindow)
                 {
-                    hUpdateStatusWindow.Dispose();
+                    m_hUpdateStatusWindow.Dispose();
                 }
                 m_hUpdateStatusWindow = null;
             }
@@ -1059,10 +1051,9 @@ namespace BelmeTro
             if (null != m_hfrmSelectedHeadsetList)
             {
                 m_hfrmSelectedHeadsetList.Close();
-                var hfrmSelectedHeadsetList = m_hfrmSelectedHeadsetList;
-                if (((object)hfrmSelectedHeadsetList) != null)
+                if (null != m_hfrmSelectedHeadsetList)
                 {
-                    hfrmSelectedHeadsetList.Dispose();
+                    m_hfrmSelectedHeadsetList.Dispose();
                 }
                 m_hfrmSelectedHeadsetList = null;
             }
@@ -1244,10 +1235,9 @@ namespace BelmeTro
                 }
                 m_hSDFUDownloadStatus = new frmSDFUDownloadStatus(this, f_hStrFileDownloadLocn, m_hStrCurrentLanguage, m_hLogManager, nTimeout);
                 m_hSDFUDownloadStatus.ShowDialog();
-                var hSDFUDownloadStatus = m_hSDFUDownloadStatus;
-                if (((object)hSDFUDownloadStatus) != null)
+                if (null != m_hSDFUDownloadStatus)
                 {
-                    hSDFUDownloadStatus.Dispose();
+                    m_hSDFUDownloadStatus.Dispose();
                 }
                 m_hSDFUDownloadStatus = null;
             }
@@ -1280,10 +1270,9 @@ namespace BelmeTro
         {
             if (null != m_hfrmDisplayReleaseNote)
             {
-                var hfrmDisplayReleaseNote = m_hfrmDisplayReleaseNote;
-                if (((object)hfrmDisplayReleaseNote) != null)
+                if (null != m_hfrmDisplayReleaseNote)
                 {
-                    hfrmDisplayReleaseNote.Dispose();
+                    m_hfrmDisplayReleaseNote.Dispose();
                 }
                 m_hfrmDisplayReleaseNote = null;
             }
@@ -1527,10 +1516,9 @@ namespace BelmeTro
             if (null != m_hfrmRecoverDFUDevice)
             {
                 m_hfrmRecoverDFUDevice.Close();
-                var hfrmRecoverDFUDevice = m_hfrmRecoverDFUDevice;
-                if (((object)hfrmRecoverDFUDevice) != null)
+                if (null != m_hfrmRecoverDFUDevice)
                 {
-                    hfrmRecoverDFUDevice.Dispose();
+                    m_hfrmRecoverDFUDevice.Dispose();
                 }
                 m_hfrmRecoverDFUDevice = null;
             }
@@ -1577,10 +1565,9 @@ namespace BelmeTro
             }
             if (null != m_hMainForm)
             {
-                var hMainForm = m_hMainForm;
-                if (((object)hMainForm) != null)
+                if (null != m_hMainForm)
                 {
-                    hMainForm.Dispose();
+                    m_hMainForm.Dispose();
                 }
                 m_hMainForm = null;
             }
@@ -1597,7 +1584,7 @@ namespace BelmeTro
         private void writeToLog(string f_hStrFuncName, string f_hStrMessage)
         {
             string logEntry = null;
-            if (null == (object)m_hLogManager)
+            if (null == m_hLogManager)
             {
                 return;
             }
@@ -1839,10 +1826,9 @@ namespace BelmeTro
             if (null != m_hfrmWaitingForLocalFirmwareUpdate)
             {
                 m_hfrmWaitingForLocalFirmwareUpdate.Close();
-                var hfrmWaitingForLocalFirmwareUpdate = m_hfrmWaitingForLocalFirmwareUpdate;
-                if (((object)hfrmWaitingForLocalFirmwareUpdate) != null)
+                if (null != m_hfrmWaitingForLocalFirmwareUpdate)
                 {
-                    hfrmWaitingForLocalFirmwareUpdate.Dispose();
+                    m_hfrmWaitingForLocalFirmwareUpdate.Dispose();
                 }
                 m_hfrmWaitingForLocalFirmwareUpdate = null;
             }

@@ -78,7 +78,7 @@ namespace BelmeTro
                 //Get the current language
                 //------------------------------------------
                 m_hStrCurrentLanguage = SylaZo.CLanguages.ENGLISH_LANGUAGE;
-                if (null != (object)f_hInterface)
+                if (null != f_hInterface)
                 {
                     f_hInterface.getCurrentLanguage(ref m_hStrCurrentLanguage);
                 }
@@ -86,12 +86,12 @@ namespace BelmeTro
 
                 loadDefaults();
 
-                if (null != (object)m_hLblDisplayBetaVersion)
+                if (null != m_hLblDisplayBetaVersion)
                 {
                     m_hLblDisplayBetaVersion.Visible = false;
                 }
 
-                if (null != (object)m_hrichTxtBoxDisclaimer)
+                if (null != m_hrichTxtBoxDisclaimer)
                 {
                     m_hrichTxtBoxDisclaimer.Visible = false;
                 }

@@ -1788,7 +1788,7 @@ addDWOHeadsetInformation
 
             if
             (
-                null != (object)f_hHSFW
+                null != f_hHSFW
             )
             {
                 hStrNewFWVersion = f_hHSFW.getNewVersion();
@@ -1873,7 +1873,7 @@ addDWOHeadsetInformation
             //if there is some FW available
             if
             (
-                null != (object)f_hHSFW
+                null != f_hHSFW
             )
             {
                 //get the new FW
@@ -1957,7 +1957,7 @@ addDWOHeadsetInformation
             string hStrNewFWVersion = CPeltezaStrings.FWU_NO_NEW_VERSION_AVAILABLE;
             string hStrReleaseNoteDestnPath = string.Empty;
             string hStrCurrentFWVersion = CCommonUtilities.getCurrentHSVersion(f_hlstHeadsets.getCurrentVersion(), NorreTro.FWUAdapter.FWU_ADAPTER_BOSTON);
-            if (null != (object)f_hHSFW)
+            if (null != f_hHSFW)
             {
                 hStrNewFWVersion = f_hHSFW.getNewVersion();
                 hStrReleaseNoteDestnPath = f_hHSFW.getReleaseNoteDestnPath();
@@ -2059,7 +2059,7 @@ addDWOHeadsetInformation
             //check for valid log manager
             if
             (
-                null == (object)m_hLogManager
+                null == m_hLogManager
             )
                 return;
 

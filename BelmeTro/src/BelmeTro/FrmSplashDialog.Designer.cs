@@ -72,7 +72,7 @@ namespace BelmeTro
                 m_dlOpacityIncrement = 0.0;
                 m_dlChangeAmount     = 0.05;
 
-                if (null != (object)m_hSplashTimer)
+                if (null != m_hSplashTimer)
                 {
                     m_hSplashTimer.Interval = 50;
                 }	

@@ -17,7 +17,7 @@ namespace FWUModule
             CFWUConfiguration hConfigInUse = null;
             hConfigInUse = null;
             bool boRetVal = false;
-            if (null == f_hFWUDataMgr || null == (object)f_hDataCollection)
+            if (null == f_hFWUDataMgr || null == f_hDataCollection)
             {
                 boRetVal = false;
             }

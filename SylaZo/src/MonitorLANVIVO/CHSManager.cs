@@ -104,7 +104,7 @@ namespace MonitorLANVIVO
                 m_hlstUSBHS = null;
             }
 
-            if (null != (object)m_hUSBStack)
+            if (null != m_hUSBStack)
             {
                 writeToLog("Delete USB stack");
                 if ((m_hUSBStack) is IDisposable)
