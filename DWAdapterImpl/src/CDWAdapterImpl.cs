@@ -164,11 +164,11 @@ namespace DWAdapterImpl
         #region DISPOSE INTERFACE.
         //! Privately implemented dispose interface method.
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose(Boolean A_0)
+        protected override void Dispose(Boolean disposing)
         {
             // Both paths end in unManagedDispose. The finally blocks run base.Dispose even when
             // the cleanup throws.
-            if (A_0)
+            if (disposing)
             {
                 try
                 {

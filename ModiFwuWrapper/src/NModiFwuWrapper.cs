@@ -72,11 +72,11 @@ namespace ModiFwuWrapper
 
        #region Implementaion of IDisposable
        //Dispose Method
-       protected virtual void Dispose(bool A_0)
+       protected virtual void Dispose(bool disposing)
        {
            // True only from Dispose(), which also clears the singleton; the false path releases
            // state but keeps ms_hActiveInstance set.
-           if (A_0)
+           if (disposing)
            {
                //To Release Managed resources
                destroyInstance();

@@ -297,9 +297,9 @@ namespace BelmeTro
         /// <summary>
         /// Resources are freed only when called with true, as Dispose() does.
         /// </summary>
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.cmp();
             }

@@ -285,11 +285,11 @@ namespace BelmeTro
 
         }
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose(bool A_0)
+        protected override void Dispose(bool disposing)
         {
             // A true argument releases components first, then always the base; a false argument
             // only calls the base class.
-            if (A_0)
+            if (disposing)
             {
                 try
                 {

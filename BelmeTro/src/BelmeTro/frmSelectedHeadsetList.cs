@@ -288,11 +288,11 @@ namespace BelmeTro
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose(bool A_0)
+        protected override void Dispose(bool disposing)
         {
             // The base disposal runs in a finally block so the form is released even when
             // releasing components throws.
-            if (A_0)
+            if (disposing)
             {
                 try
                 {

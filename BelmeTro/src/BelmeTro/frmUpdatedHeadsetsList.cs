@@ -354,9 +354,9 @@ namespace BelmeTro
         /// releasing throws; a false argument goes straight to the base class.
         /// </summary>
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose(bool A_0)
+        protected override void Dispose(bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {

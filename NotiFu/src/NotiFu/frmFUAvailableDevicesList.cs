@@ -102,9 +102,9 @@ namespace NotiFu
     /// <summary>
     /// base.Dispose runs from finally, so it still runs if disposing components throws.
     /// </summary>
-    protected override void Dispose(bool A_0)
+    protected override void Dispose(bool disposing)
     {
-        if (A_0)
+        if (disposing)
         {
             try
             {
@@ -121,12 +121,12 @@ namespace NotiFu
             }
             finally
             {
-                base.Dispose( A_0 );
+                base.Dispose( disposing );
             }
         }
         else
         {
-            base.Dispose( A_0 );
+            base.Dispose( disposing );
         }
     }
 

@@ -43,9 +43,9 @@ namespace NotiFu
     /// Nulling the strings releases nothing. Only components holds disposables, and base.Dispose
     /// runs even if that throws.
     /// </summary>
-    protected override void Dispose(bool A_0)
+    protected override void Dispose(bool disposing)
     {
-        if (A_0)
+        if (disposing)
         {
             try
             {
@@ -67,12 +67,12 @@ namespace NotiFu
             }
             finally
             {
-                base.Dispose( A_0 );
+                base.Dispose( disposing );
             }
         }
         else
         {
-            base.Dispose( A_0 );
+            base.Dispose( disposing );
         }
     }
 

@@ -15,9 +15,9 @@ namespace NotiFu
 		private System.Windows.Forms.Button m_hbtnOk;
 		private System.Windows.Forms.Label m_hLabel2;
 		private System.Windows.Forms.Label m_hTimelabel;
-		protected override void Dispose(bool A_0)
+		protected override void Dispose(bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				try
 				{

@@ -49,9 +49,9 @@ namespace MonitorLANVIVO
 
         #region Destructor
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose(bool A_0)
+        protected override void Dispose(bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {

@@ -249,9 +249,9 @@ namespace RenneNex
 		}
 
         // Dispose() calls Dispose(true)
-        protected virtual void	Dispose ([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected virtual void	Dispose ([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
 		{
-		    if (A_0)
+		    if (disposing)
 		        releaseResources();
 		}
         public void Dispose()
