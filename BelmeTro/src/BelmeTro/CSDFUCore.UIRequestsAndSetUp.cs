@@ -31,26 +31,26 @@ namespace BelmeTro
 		/// </summary>
 		public virtual bool isDeviceAlreadyPresentInList(string f_hStrComponentPath)
 		{
-			bool flag;
-			bool flag2 = true;
-			bool flag3 = false;
+			bool boPresent;
+			bool boTrue = true;
+			bool boMarked = false;
 			if (m_hDictOfHeadsetsMarkedForUpgrade == null)
 			{
-				flag = flag3;
+				boPresent = boMarked;
 			}
 			else
 			{
 				if (m_hDictOfHeadsetsMarkedForUpgrade.ContainsKey(f_hStrComponentPath.ToLower()))
 				{
 					bool item = m_hDictOfHeadsetsMarkedForUpgrade[f_hStrComponentPath.ToLower()];
-					if (item == flag2)
+					if (item == boTrue)
 					{
-						flag3 = true;
+						boMarked = true;
 					}
 				}
-				flag = flag3;
+				boPresent = boMarked;
 			}
-			return flag;
+			return boPresent;
 		}
 		
 		/// <summary>
@@ -60,7 +60,7 @@ namespace BelmeTro
 		/// </summary>
 		public virtual void updateMarkedHeadsets()
 		{
-			bool flag2 = true;
+			bool boTrue = true;
 			RenneNex.CHeadsetInfo cHeadsetInfo = null;
 			CHeadsetModelAndAddress cHeadsetModelAndAddress;
 			CHeadsetModelAndAddress cHeadsetModelAndAddress1 = null;
@@ -81,8 +81,8 @@ namespace BelmeTro
 				// init step.
 				if (!this.m_boIsCallFromForcedUpgrade)
 				{
-					bool flag3 = this.canUpdateFirmware(true);
-					if (!flag3)
+					bool boCanUpdate = this.canUpdateFirmware(true);
+					if (!boCanUpdate)
 					{
 						this.getUIManager().SetOKbtnvariable(false);
 						return;
@@ -122,7 +122,7 @@ namespace BelmeTro
 				this.m_hFWUManager.setForcedUpgradeMode(this.m_boIsCallFromForcedUpgrade);
 				this.m_boIsCallFromBGApp = false;
 				this.m_boManualStart = true;
-				if (flag2 == this.m_boIsReconnectAfterUpgradeRequired && (this.m_hlstHSList.Count > 0)) 
+				if (boTrue == this.m_boIsReconnectAfterUpgradeRequired && (this.m_hlstHSList.Count > 0)) 
 				{
 					this.getUIManager().showMessageBox(SylaZo.AppMessages.DFU_REVCOVERY_REBOOT_INFO_MSG, SylaZo.MessageBoxType.MSGBOX_INFO, SylaZo.MessageBoxButton.MSGBOX_OK);
 				}
@@ -178,7 +178,7 @@ namespace BelmeTro
 				// A device still in DFU mode reports a placeholder name, so the user must pick its
 				// real model before the upgrade. Cancelling the dialog clears the busy status and
 				// returns without upgrading.
-				if (flag2 == cHeadsetInfo.m_hStrHSName.StartsWith(TortaDex.CPeltezaStrings.PELTEZA_DEVICE_IN_DFU_MODE_STRING))
+				if (boTrue == cHeadsetInfo.m_hStrHSName.StartsWith(TortaDex.CPeltezaStrings.PELTEZA_DEVICE_IN_DFU_MODE_STRING))
 				{
 					_frmCapricornDevList = new frmCapricornDevList(this.m_hPDSData.m_hStrLanguage);
 					DialogResult dialogResult = _frmCapricornDevList.ShowDialog();
@@ -204,44 +204,38 @@ namespace BelmeTro
 		/// </summary>
 		public virtual bool canThisHeadsetBeUpdated(string f_hStrName, string f_StrHeadsetPath)
 		{
-			bool flag;
+			bool boCanUpdate;
 
-            int num = this.getAdapterOfHeadsetAtThisPath(f_StrHeadsetPath);
-            if (3 == num)
+            int nAdapter = this.getAdapterOfHeadsetAtThisPath(f_StrHeadsetPath);
+            if (3 == nAdapter)
             {
-                int num1 = this.getNoOfHeadsetsWithThisAdapter(num);
-                if (1 == num1)
+                int nHeadsets = this.getNoOfHeadsetsWithThisAdapter(nAdapter);
+                if (1 == nHeadsets)
                 {
-                    flag = true;
+                    boCanUpdate = true;
                 }
                 else
                 {
                     this.getUIManager().showMessageBox(SylaZo.AppMessages.DFU_SINGLE_RIO3_DEVICE_CAN_BE_USED, SylaZo.MessageBoxType.MSGBOX_INFO, SylaZo.MessageBoxButton.MSGBOX_OK);
-                    flag = false;
+                    boCanUpdate = false;
                 }
             }
             else
             {
-                flag = true;
+                boCanUpdate = true;
             }
-            return flag;
+            return boCanUpdate;
 		}
 
 
         public virtual bool isUpgradeOfMarkedHeadsetsGoingOn()
 		{
-			bool flag;
-			bool flag1 = this.m_boIsUpgreadeHappeningForMakrdHeadsets;
-			flag = flag1;
-			return flag;
+			return this.m_boIsUpgreadeHappeningForMakrdHeadsets;
 		}
 		
 		public virtual bool isCancelOptionSelectedToStopUpgradeOfMarkedHeadsets()
 		{
-			bool flag;
-			bool flag1 = this.m_boCancelOptionSelectedToStopUpgradeOfMarkedHeadsets;
-			flag = flag1;
-			return flag;
+			return this.m_boCancelOptionSelectedToStopUpgradeOfMarkedHeadsets;
 		}
 		
 		/// <summary>
@@ -272,10 +266,7 @@ namespace BelmeTro
 		
 		public virtual bool isUpgradeReqForAssociatedHeadset()
 		{
-			bool flag;
-			bool flag1 = this.m_boIsUpgradeRequiredForAssociatedHeadset;
-			flag = flag1;
-			return flag;
+			return this.m_boIsUpgradeRequiredForAssociatedHeadset;
 		}
 		
 		public virtual void setUndockedStatusOfDWOHeadset(bool f_boDWOHeadsetUndocked)
@@ -285,55 +276,47 @@ namespace BelmeTro
 		
 		public virtual bool areHeadsetsMarkedForUpgrade()
 		{
-			bool flag1;
-			bool flag;
+			bool boMarked;
 			if (this.m_hDictOfHeadsetsMarkedForUpgrade.ContainsValue(true))
 			{
-				flag1 = true;
+				boMarked = true;
 			}
 			else
 			{
-				flag1 = false;
+				boMarked = false;
 			}
-			flag = flag1;
-			return flag;
+			return boMarked;
 		}
 		
 		public virtual bool isBluetoothHeadsetConnectedOverUSB()
 		{
-			bool flag;
+			bool boConnectedOverUSB;
 			if (this.m_hCHeadsetInfoOfConnectedHSWhoseImmediateDeviceIsRequested != null)
 			{
 				if (this.m_hStrPathOfHeadsetBeingUpgraded == this.m_hCHeadsetInfoOfConnectedHSWhoseImmediateDeviceIsRequested.m_hStrUSBHSPath)
 				{
-					flag = true;
+					boConnectedOverUSB = true;
 				}
 				else
 				{
-					flag = false;
+					boConnectedOverUSB = false;
 				}
 			}
 			else
 			{
-				flag = false;
+				boConnectedOverUSB = false;
 			}
-			return flag;
+			return boConnectedOverUSB;
 		}
 		
 		public virtual bool getFWUMode()
 		{
-			bool flag;
-			bool flag1 = this.m_boSimpleUpdateMode;
-			flag = flag1;
-			return flag;
+			return this.m_boSimpleUpdateMode;
 		}
 		
 		public virtual int getNoOfNonRio3DevicesInUpgradeMode()
 		{
-			int num;
-			int m_NoOfNonRio3DevicesInUpgradeMode = this.m_NoOfNonRio3DevicesInUpgradeMode;
-			num = m_NoOfNonRio3DevicesInUpgradeMode;
-			return num;
+			return this.m_NoOfNonRio3DevicesInUpgradeMode;
 		}
 		
 		/// <summary>
@@ -420,11 +403,11 @@ namespace BelmeTro
 		/// </summary>
 		public virtual void changeUpdateMode(bool f_boSimpleMode)
 		{
-			bool flag1 = true;
+			bool boTrue = true;
 			CSDFUUIMgr cSDFUUIMgr = null;
 			this.m_boSimpleUpdateMode = f_boSimpleMode;
 			this.m_hFWUManager.setFWUMode(this.m_boSimpleUpdateMode);
-			if (flag1 == f_boSimpleMode)
+			if (boTrue == f_boSimpleMode)
 			{
 				cSDFUUIMgr = this.getUIManager();
 				cSDFUUIMgr.refreshHeadsetVersions(this.m_hUpdateVersionInfo, this.m_hlstHSList, this.m_hFWUCollection);
@@ -437,7 +420,7 @@ namespace BelmeTro
 		/// </summary>
 		public virtual void manuallyCheckForApplicnUpdates()
 		{
-			bool flag = true;
+			bool boTrue = true;
 			List<int> nums;
 			RenneNex.CHeadsetInfo cHeadsetInfo = null;
 			List<string> list = null;
@@ -452,8 +435,8 @@ namespace BelmeTro
 			{
 				list = CCommonUtilities.getDevicePaths(this.m_hlstHSList);
 				int aDWAdapter;
-				bool flag1 = this.isAnyNoNDFUDevicePresent();
-				if (null != this.m_hFWUManager && flag == flag1)
+				bool boNonDFUDevicePresent = this.isAnyNoNDFUDevicePresent();
+				if (null != this.m_hFWUManager && boTrue == boNonDFUDevicePresent)
 				{
 					nums = new List<int>();
 					nums.Clear();
@@ -532,18 +515,12 @@ namespace BelmeTro
 		
 		public virtual bool isDowngradeAllowed()
 		{
-			bool flag;
-			bool flag1 = this.m_hPDSData.m_boAllowTechnicalDowngrade;
-			flag = flag1;
-			return flag;
+			return this.m_hPDSData.m_boAllowTechnicalDowngrade;
 		}
 		
 		public virtual int getSDFUUpgradeTimeout()
 		{
-			int num;
-			int m_nDownloadTimeout = this.m_hPDSData.m_nDownloadTimeout;
-			num = m_nDownloadTimeout;
-			return num;
+			return this.m_hPDSData.m_nDownloadTimeout;
 		}
 		
 		/// <summary>
@@ -569,7 +546,7 @@ namespace BelmeTro
 			string str = null;
 			cHeadsetInfo = null;
 			this.writeToLog("BelmeTro::CSDFUCore::showNewDeviceDetectedMessage", "START");
-			bool flag = false;
+			bool boNewDevice = false;
 			str = string.Empty;
 			if (this.m_boNoNewtworkConnectivity)
 			{
@@ -586,12 +563,12 @@ namespace BelmeTro
 					{
 						continue;
 					}
-					flag = true;
+					boNewDevice = true;
 					this.writeToLog("BelmeTro::CSDFUCore::showNewDeviceDetectedMessage", "NEW DEVICE DETECTED");
 					break;
 				}
 			}
-			if (flag)
+			if (boNewDevice)
 			{
 				this.writeToLog("BelmeTro::CSDFUCore::showNewDeviceDetectedMessage", Convert.ToString(this.m_boNoNewtworkConnectivity));
 				this.getUIManager().showMessageBox(SylaZo.AppMessages.DFU_NEW_DEVICE_PLUGGED, SylaZo.MessageBoxType.MSGBOX_CONFIRM, SylaZo.MessageBoxButton.MSGBOX_OK);
@@ -601,10 +578,7 @@ namespace BelmeTro
 		
 		public virtual bool checkIfAnyUpgradeIsOngoing()
 		{
-			bool flag;
-			bool flag1 = this.m_boUpdatingFirmware;
-			flag = flag1;
-			return flag;
+			return this.m_boUpdatingFirmware;
 		}
 		
 		/// <summary>
@@ -622,7 +596,7 @@ namespace BelmeTro
 			CDataManager dataManager;
 			string str;
 			RenneNex.CHeadsetInfo cHeadsetInfo;
-			bool flag = true;
+			bool boTrue = true;
 
             this.m_hLogManager = new CLogManager("SDFUCore");
 			this.writeToLog("BelmeTro::CSDFUCore::CSDFUCore", "Start");
@@ -729,7 +703,7 @@ namespace BelmeTro
 				{
 					str = enumerator1.Current;
 					index = this.getAdapterOfHeadsetAtThisPath(str);
-					if (flag == CCommonUtilities.isHeadsetOfThisAdapterPresent(this.m_hlstHSList, index))
+					if (boTrue == CCommonUtilities.isHeadsetOfThisAdapterPresent(this.m_hlstHSList, index))
 					{
 						this.m_hFWUManager.pingHeadsetForFirmwareVersion(strs, index, nums);
 					}

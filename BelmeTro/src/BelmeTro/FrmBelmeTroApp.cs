@@ -86,7 +86,7 @@ namespace BelmeTro
             string strforcedUpgradeBLDevices = null;
             string sdfuXmlPath = null;
             strforcedUpgradeBLDevices = null;
-            bool flag = false;
+            bool boInitSucceeded = false;
             try
             {
                 // InitializeComponent must come first, because everything below sets menu items
@@ -160,11 +160,11 @@ namespace BelmeTro
                 }
 
                 writeToLog("BelmeTro::FrmBelmeTroApp::FrmBelmeTroApp", "End");
-                flag = true;
+                boInitSucceeded = true;
             }
             finally
             {
-                if (!flag)
+                if (!boInitSucceeded)
                 {
                     base.Dispose(true);
                 }

@@ -52,7 +52,7 @@ namespace NotiFu
 
 		public frmNotification()
 		{
-			bool flag = false;
+			bool boInitSucceeded = false;
 			try
 			{
 				this.m_hStrDelayInterval1 = string.Empty;
@@ -103,13 +103,13 @@ namespace NotiFu
 					this.m_hbtnContinue.Location = location;
 				}
 				base.BringToFront();
-				flag = true;
+				boInitSucceeded = true;
 			}
 			finally
 			{
 				// Any exception before the end of construction disposes the form so a half-built
 				// window is not left behind.
-				if (!flag)
+				if (!boInitSucceeded)
 				{
 					base.Dispose(true);
 				}
@@ -157,10 +157,10 @@ namespace NotiFu
 		{
 			// Postponing and continuing exclude each other: the checkbox enables the interval list
 			// and OK, and disables Continue.
-			bool flag = this.m_hChkBox.Checked;
-			this.m_hCmbBox_Reminder.Enabled = flag;
-			this.m_hbtnOk.Enabled = flag;
-			this.m_hbtnContinue.Enabled = !flag;
+			bool boChecked = this.m_hChkBox.Checked;
+			this.m_hCmbBox_Reminder.Enabled = boChecked;
+			this.m_hbtnOk.Enabled = boChecked;
+			this.m_hbtnContinue.Enabled = !boChecked;
 		}
 
 		private void m_hCmbBox_Reminder_SelectedIndexChanged(object f_hObjSender, EventArgs f_hEvtArgs)
@@ -196,7 +196,7 @@ namespace NotiFu
 
 		private void ForcedUpgradePopUpTimeout_Tick(object f_hObjSender, EventArgs f_hEvntArgs)
 		{
-			bool flag = true;
+			bool boTrue = true;
 			int num = this.m_nForcedUpgradePopUpTimeoutTimerTickCount + 1;
 			this.m_nForcedUpgradePopUpTimeoutTimerTickCount = num;
 			// Remaining seconds = timeout minutes * 60 - ticks; for example, 5 minutes after 10
@@ -216,12 +216,12 @@ namespace NotiFu
 					this.Close();
 					Application.Exit();
 				}
-				else if (flag == this.isFileModified(this.m_hStrFilePathOfListOfDevices))
+				else if (boTrue == this.isFileModified(this.m_hStrFilePathOfListOfDevices))
 				{
 					// Reset before reloading so the same file change is not seen again on the next
 					// poll.
 					this.m_objLastAccessTimeInNofityApp = DateTime.Now;
-					if (flag == this.displayListOfDevicesToBeUpgraded() && flag == this.updateDenyCountInFile())
+					if (boTrue == this.displayListOfDevicesToBeUpgraded() && boTrue == this.updateDenyCountInFile())
 					{
 						// The countdown restarts only when the list reloaded and a deny was
 						// recorded; at the maximum deny count it keeps running.
