@@ -379,9 +379,15 @@ namespace DWAdapterImpl
                     continue;
                 }
 
-                Monitor.Enter(m_hlstDevicePaths);
-                l_hlstDevicePaths = new List<String>(m_hlstDevicePaths);
-                Monitor.Exit(m_hlstDevicePaths);
+                // The dispose clears the list before it aborts this thread: the thread then ends.
+                List<String> l_hlstPaths = m_hlstDevicePaths;
+                if (null == l_hlstPaths)
+                {
+                    return;
+                }
+                Monitor.Enter(l_hlstPaths);
+                l_hlstDevicePaths = new List<String>(l_hlstPaths);
+                Monitor.Exit(l_hlstPaths);
 
                 foreach (String l_hStrDevicePath in l_hlstDevicePaths)
                 {
