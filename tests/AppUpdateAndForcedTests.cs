@@ -156,18 +156,27 @@ namespace Tests
             /// </summary>
             private static void kill(int f_nPid)
             {
-                try
+                foreach (string strProc in Directory.GetDirectories("/proc"))
                 {
-                    foreach (string strTask in Directory.GetDirectories("/proc/" + f_nPid + "/task"))
+                    int nChild;
+                    try
                     {
-                        foreach (string strPid in File.ReadAllText(strTask + "/children").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                        // "pid (name) state ppid ...": a kernel without /proc/<pid>/task/<tid>/children has it too
+                        if (int.TryParse(Path.GetFileName(strProc), out nChild) && f_nPid.ToString() == File.ReadAllText(strProc + "/stat").Split(')').Last().Split(' ')[2])
                         {
-                            kill(int.Parse(strPid));
+                            kill(nChild);
                         }
                     }
+                    catch (IOException)
+                    {
+                        // ended meanwhile
+                    }
+                }
+                try
+                {
                     Process.GetProcessById(f_nPid).Kill();
                 }
-                catch (Exception hException) when (hException is IOException || hException is ArgumentException || hException is InvalidOperationException)
+                catch (Exception hException) when (hException is ArgumentException || hException is InvalidOperationException)
                 {
                     // ended meanwhile
                 }
