@@ -348,6 +348,8 @@ namespace Tests
                 File.Move(strFirmware, strFirmware + ".moved");
                 Assert.Equal(FWUEvents.FIRMWARE_UPGRADE_FAILED, updateFromRow(DW));
                 File.Move(strFirmware + ".moved", strFirmware);
+                // an Update is dropped while the UI manager still holds the finished window
+                Assert.True(m_hProgram.waitFor(() => null == field<frmFWUpdateStatusWindow>(m_hProgram.Core.getUIManager(), "m_hUpdateStatusWindow"), 30));
                 Assert.Equal(FWUEvents.FIRMWARE_UPGRADE_SUCCESSFUL, updateFromRow(DW));
             }
             finally
