@@ -156,21 +156,9 @@ namespace Tests
             /// </summary>
             private static void kill(int f_nPid)
             {
-                foreach (string strProc in Directory.GetDirectories("/proc"))
+                foreach (string strChild in TrayAndPopUp.children(f_nPid))
                 {
-                    int nChild;
-                    try
-                    {
-                        // "pid (name) state ppid ...": a kernel without /proc/<pid>/task/<tid>/children has it too
-                        if (int.TryParse(Path.GetFileName(strProc), out nChild) && f_nPid.ToString() == File.ReadAllText(strProc + "/stat").Split(')').Last().Split(' ')[2])
-                        {
-                            kill(nChild);
-                        }
-                    }
-                    catch (IOException)
-                    {
-                        // ended meanwhile
-                    }
+                    kill(int.Parse(Path.GetFileName(strChild)));
                 }
                 try
                 {

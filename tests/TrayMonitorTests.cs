@@ -398,11 +398,10 @@ namespace Tests
             return strCommand;
         }
 
-        /// <summary>Kills the programs of the suite this process started; the last one's command line.</summary>
-        public static string killStarted(string f_hStrProgram = ".exe")
+        /// <summary>The /proc folders of the processes that the process f_nPid started and that still run.</summary>
+        public static List<string> children(int f_nPid)
         {
-            string strSelf = Process.GetCurrentProcess().Id.ToString();
-            string strFound = null;
+            List<string> hlstChildren = new List<string>();
             foreach (string strDir in Directory.GetDirectories("/proc"))
             {
                 if (!char.IsDigit(Path.GetFileName(strDir)[0]))
@@ -411,11 +410,29 @@ namespace Tests
                 }
                 try
                 {
+                    // "pid (name) state ppid ...": a kernel without /proc/<pid>/task/<tid>/children has it too
                     string strStat = File.ReadAllText(strDir + "/stat");
-                    if (strSelf != strStat.Substring(strStat.LastIndexOf(')') + 2).Split(' ')[1])
+                    if (f_nPid.ToString() == strStat.Substring(strStat.LastIndexOf(')') + 2).Split(' ')[1])
                     {
-                        continue;
+                        hlstChildren.Add(strDir);
                     }
+                }
+                catch (IOException)
+                {
+                    // A process that has ended meanwhile.
+                }
+            }
+            return hlstChildren;
+        }
+
+        /// <summary>Kills the programs of the suite this process started; the last one's command line.</summary>
+        public static string killStarted(string f_hStrProgram = ".exe")
+        {
+            string strFound = null;
+            foreach (string strDir in children(Process.GetCurrentProcess().Id))
+            {
+                try
+                {
                     string strCommand = File.ReadAllText(strDir + "/cmdline").Replace('\0', ' ').Trim();
                     if ((strCommand.Contains("LorneDex.exe") || strCommand.Contains("NotiFu.exe")) && strCommand.Contains(f_hStrProgram))
                     {
