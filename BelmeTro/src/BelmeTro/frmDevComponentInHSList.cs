@@ -61,15 +61,8 @@ namespace BelmeTro
             //Make the interface pointer as null
             if (null != m_hEventListener)
             {
-                // The listener is disposed only if it implements IDisposable, so disposing this
-                // row also disposes a listener that other forms may share.
-                IDisposable hDisposableListener = m_hEventListener as IDisposable;
-                if (null != hDisposableListener)
-                {
-                    hDisposableListener.Dispose();
-                }
-                // The reference is cleared in both cases, so the listener cannot be used after the
-                // row is disposed.
+                // The listener (the UI manager, shared by the forms and the other rows) is not
+                // this row's to dispose; only the reference is cleared.
                 m_hEventListener = null;
             }
 
