@@ -838,9 +838,9 @@ namespace BelmeTro
 
             if ((false == isAppUpdateAvailable) && (false == isFWUpdateAvailable))
             {
-                // Here the close path is taken only for a manual start, and only after the
-                // application update file has been read.
-                if (false == m_boManualStart)
+                // As in displayUpdateData, the close path is taken only for an automatic start,
+                // and only after the application update file has been read.
+                if (true == m_boManualStart)
                 {
                     boDisplayUpdates = true;
                 }
