@@ -313,13 +313,25 @@ namespace Tests
             }
         }
 
+        // The language chosen from the menu, as a user's click (in the UI thread's own context).
+        private void language(string f_hStrItem)
+        {
+            using (System.Threading.ExecutionContext.SuppressFlow())
+            {
+                m_hProgram.ui(() => { field<ToolStripMenuItem>(m_hProgram.MainForm, f_hStrItem).PerformClick(); return 0; });
+            }
+        }
+
         // Job 9: technical mode with one headset connected shows its model and versions; the
-        // firmware folder given and Start update run the update, and the new versions show.
+        // firmware folder given and Start update run the update, and the new versions show. Back
+        // in the simple mode, the list of Update selected is in the chosen language (German),
+        // though the technical update's status window was English.
         [Fact]
         public void TechnicalModeUpdatesFromTheGivenFirmwareFolder()
         {
             List<CStandInDevice> hlstOriginal = CDeviceFile.load();
             FrmTechnicalModeFWU hTech = m_hProgram.ui(() => openForms().OfType<FrmTechnicalModeFWU>().Single());
+            language("m_hMnuStrpItemGerman");
             CDeviceFile.save(new List<CStandInDevice>());
             Assert.True(m_hProgram.waitFor(() => null == m_hProgram.row(DW), 30));
             CDeviceFile.save(hlstOriginal.Where(d => d.Name == DW).ToList());
@@ -337,9 +349,22 @@ namespace Tests
                 Assert.True(m_hProgram.waitFor(() => !openForms().OfType<frmFWUpdateStatusWindow>().Any(), 30));
                 Assert.Equal("2.1.0/2.1.0", device(DW).HeadsetVersion + "/" + device(DW).BaseVersion);
                 Assert.True(m_hProgram.waitFor(() => "2.1.0" == MainProgram.label(hTech, "m_hlblHeadsetVer") && "2.1.0" == MainProgram.label(hTech, "m_hlblBaseStationVer"), 30));
+                m_hProgram.ui(() => m_hProgram.MainForm.GetType().GetMethod("m_hMnuStrpItemSimpleMode_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_hProgram.MainForm, new object[] { null, null }));
+                replug(hlstOriginal, DW);
+                mark(DW);
+                Assert.True(m_hProgram.waitFor(() => field<Button>(m_hProgram.MainForm, "m_hBtnUpdateSelected").Enabled, 10));
+                click(m_hProgram.MainForm, "m_hBtnUpdateSelected");
+                frmSelectedHSForUpgradeList hList = openForm<frmSelectedHSForUpgradeList>();
+                string strListText = m_hProgram.ui(() => field<Label>(hList, "m_hlblSelectedDevs").Text);
+                click(hList, "m_hbtnDevsUpgradeCancel");
+                Assert.True(m_hProgram.waitFor(() => !openForms().OfType<frmSelectedHSForUpgradeList>().Any(), 30));
+                mark(DW);
+                Assert.True(m_hProgram.waitFor(() => !field<Button>(m_hProgram.MainForm, "m_hBtnUpdateSelected").Enabled, 10));
+                Assert.Equal("Die folgenden Headsets werden aktualisiert:", strListText);
             }
             finally
             {
+                language("m_hMnuStrpItemEnglish");
                 m_hProgram.ui(() => m_hProgram.MainForm.GetType().GetMethod("m_hMnuStrpItemSimpleMode_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_hProgram.MainForm, new object[] { null, null }));
                 replug(hlstOriginal, DW);
                 Assert.True(m_hProgram.waitFor(() => hlstOriginal.Where(d => d.Vid == "0x1395").All(d => null != m_hProgram.row(d.Name)), 60));

@@ -82,6 +82,7 @@ namespace BelmeTro
                 // assigning the language
                 //
                 m_hStrCurrentLanguage = f_hStrCurrentLanguage;
+                makeSettingsForLanguage();
                 //
                 // code to add the dynamic labes list
                 //

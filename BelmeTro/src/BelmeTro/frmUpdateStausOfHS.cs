@@ -85,6 +85,7 @@ namespace BelmeTro
                 // the language variable has to initilized first
                 //
                 m_hStrCurrentLanguage = f_hStrCurrentLanguage;
+                makeSettingsForLanguage();
                 // 
                 // Check the check conditions, if DWO headset is undocked,
                 // change the variables of the message labels accordingly
