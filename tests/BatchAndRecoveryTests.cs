@@ -313,15 +313,6 @@ namespace Tests
             }
         }
 
-        // The language chosen from the menu, as a user's click (in the UI thread's own context).
-        private void language(string f_hStrItem)
-        {
-            using (System.Threading.ExecutionContext.SuppressFlow())
-            {
-                m_hProgram.ui(() => { field<ToolStripMenuItem>(m_hProgram.MainForm, f_hStrItem).PerformClick(); return 0; });
-            }
-        }
-
         // Job 9: technical mode with one headset connected shows its model and versions; the
         // firmware folder given and Start update run the update, and the new versions show. Back
         // in the simple mode, the list of Update selected is in the chosen language (German),
@@ -331,7 +322,7 @@ namespace Tests
         {
             List<CStandInDevice> hlstOriginal = CDeviceFile.load();
             FrmTechnicalModeFWU hTech = m_hProgram.ui(() => openForms().OfType<FrmTechnicalModeFWU>().Single());
-            language("m_hMnuStrpItemGerman");
+            m_hProgram.clickMenu("m_hMnuStrpItemGerman");
             CDeviceFile.save(new List<CStandInDevice>());
             Assert.True(m_hProgram.waitFor(() => null == m_hProgram.row(DW), 30));
             CDeviceFile.save(hlstOriginal.Where(d => d.Name == DW).ToList());
@@ -364,7 +355,7 @@ namespace Tests
             }
             finally
             {
-                language("m_hMnuStrpItemEnglish");
+                m_hProgram.clickMenu("m_hMnuStrpItemEnglish");
                 m_hProgram.ui(() => m_hProgram.MainForm.GetType().GetMethod("m_hMnuStrpItemSimpleMode_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_hProgram.MainForm, new object[] { null, null }));
                 replug(hlstOriginal, DW);
                 Assert.True(m_hProgram.waitFor(() => hlstOriginal.Where(d => d.Vid == "0x1395").All(d => null != m_hProgram.row(d.Name)), 60));

@@ -115,6 +115,19 @@ namespace Tests
             return find(MainForm, c => c is FrmLorneDexeComponents && (label(c, "m_hlblCompName") == f_hStrNameOrPath || field<string>(c, "m_hStrComponentPath") == f_hStrNameOrPath));
         }
 
+        /// <summary>
+        /// Clicks the main window's menu item as the user would: the click runs in the UI thread's own
+        /// context (the test thread's would flow into it and undo the language's culture that the click
+        /// sets there).
+        /// </summary>
+        public void clickMenu(string f_hStrItem)
+        {
+            using (ExecutionContext.SuppressFlow())
+            {
+                ui(() => { field<ToolStripMenuItem>(MainForm, f_hStrItem).PerformClick(); return 0; });
+            }
+        }
+
         /// <summary>A button click of the user (also one that opens a modal dialog, so it is not awaited).</summary>
         public static void click(Control f_hForm, string f_hStrButton)
         {

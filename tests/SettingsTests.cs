@@ -37,18 +37,6 @@ namespace Tests
             return (ToolStripMenuItem)field(m_hProgram.MainForm, f_hStrName);
         }
 
-        /// <summary>
-        /// Clicks the menu item as the user would: the click runs in the UI thread's own context (the
-        /// test thread's would flow into it and undo the language's culture that the click sets there).
-        /// </summary>
-        private void click(string f_hStrItem)
-        {
-            using (ExecutionContext.SuppressFlow())
-            {
-                m_hProgram.ui(() => { item(f_hStrItem).PerformClick(); return 0; });
-            }
-        }
-
         private string text(string f_hStrItem)
         {
             return m_hProgram.ui(() => item(f_hStrItem).Text);
@@ -61,7 +49,7 @@ namespace Tests
         {
             try
             {
-                click("m_hMnuStrpItemGerman");
+                m_hProgram.clickMenu("m_hMnuStrpItemGerman");
                 Assert.Equal("Optionen", text("m_hMnuStrpItemOptions"));
                 Assert.Equal("Auswahl updaten", m_hProgram.ui(() => ((Button)field(m_hProgram.MainForm, "m_hBtnUpdateSelected")).Text));
                 Assert.Equal("Aktuelle Version", m_hProgram.ui(() => ((ColumnHeader)field(field(m_hProgram.MainForm, "m_hfrmSimpleMode"), "m_hcolHdrCurrentVersion")).Text));
@@ -72,7 +60,7 @@ namespace Tests
             }
             finally
             {
-                click("m_hMnuStrpItemEnglish");
+                m_hProgram.clickMenu("m_hMnuStrpItemEnglish");
             }
             Assert.Equal("Options", text("m_hMnuStrpItemOptions"));
             Assert.Equal("en", CCommonUtilities.readConfigFile(ms_hStrPDSFile, "Language"));
@@ -94,7 +82,7 @@ namespace Tests
         {
             for (int nClick = 0; nClick < 2; nClick++)
             {
-                click("m_hMnuStrpItemLaunchApp");
+                m_hProgram.clickMenu("m_hMnuStrpItemLaunchApp");
                 bool boChecked = m_hProgram.ui(() => item("m_hMnuStrpItemLaunchApp").Checked);
                 string strRun = (string)Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run").GetValue("BelmeTroApp");
                 Assert.Equal(boChecked.ToString(), CCommonUtilities.readConfigFile(ms_hStrPDSFile, "LaunchOption"));
@@ -131,13 +119,13 @@ namespace Tests
         {
             try
             {
-                click("m_hMnuStrpItemTechnicalMode");
+                m_hProgram.clickMenu("m_hMnuStrpItemTechnicalMode");
                 Assert.True(m_hProgram.ui(() => ((Panel)field(m_hProgram.MainForm, "m_hPanelTech")).Visible && !((Panel)field(m_hProgram.MainForm, "m_hPanelSimple")).Visible));
                 Assert.False(m_hProgram.ui(() => item("m_hMnuStrpItemChkForUpdates").Enabled || item("m_hMnuStrpItemLanguage").Enabled));
             }
             finally
             {
-                click("m_hMnuStrpItemSimpleMode");
+                m_hProgram.clickMenu("m_hMnuStrpItemSimpleMode");
             }
             Assert.True(m_hProgram.ui(() => ((Panel)field(m_hProgram.MainForm, "m_hPanelSimple")).Visible && item("m_hMnuStrpItemChkForUpdates").Enabled && item("m_hMnuStrpItemLanguage").Enabled));
         }
@@ -181,20 +169,20 @@ namespace Tests
             Process hHelp = null;
             try
             {
-                click("m_hMnuStrpItemHelp");
+                m_hProgram.clickMenu("m_hMnuStrpItemHelp");
                 hHelp = m_hProgram.ui(() => (Process)field(m_hProgram.MainForm, "m_hHelpProcess"));
                 Assert.EndsWith("Docs\\Help_en.txt", hHelp.StartInfo.FileName);
                 Assert.False(hHelp.WaitForExit(1000), "the help viewer ended");
-                click("m_hMnuStrpItemGerman");
+                m_hProgram.clickMenu("m_hMnuStrpItemGerman");
                 Assert.True(hHelp.WaitForExit(5000), "the help stayed open");
-                click("m_hMnuStrpItemHelp");
+                m_hProgram.clickMenu("m_hMnuStrpItemHelp");
                 hHelp = m_hProgram.ui(() => (Process)field(m_hProgram.MainForm, "m_hHelpProcess"));
                 Assert.EndsWith("Docs\\Help_de.txt", hHelp.StartInfo.FileName);
                 Assert.False(hHelp.WaitForExit(1000), "the help viewer ended");
             }
             finally
             {
-                click("m_hMnuStrpItemEnglish");
+                m_hProgram.clickMenu("m_hMnuStrpItemEnglish");
             }
             Assert.True(hHelp.WaitForExit(5000), "the help stayed open");
         }
@@ -215,7 +203,7 @@ namespace Tests
                     // The monitor hears the message once its window is up.
                     for (int nTry = 0; nTry < 20 && !hMonitor.HasExited; nTry++)
                     {
-                        click("m_hMnuStrpItemExit");
+                        m_hProgram.clickMenu("m_hMnuStrpItemExit");
                         hMonitor.WaitForExit(1000);
                     }
                     Assert.True(hMonitor.HasExited, "the tray monitor did not exit");
